@@ -1,0 +1,12 @@
+namespace PeldaTia.Framework.Data.Properties.WorldMap
+{
+    /// <summary>
+    /// Holds no data; only the type exists.
+    /// </summary>
+    public class WavesComponent
+    {
+        public WavesComponent()
+        {
+        }
+    }
+}

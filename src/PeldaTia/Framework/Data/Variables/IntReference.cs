@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+namespace PeldaTia.Framework.Data.Variables
+{
+    [Serializable]
+    public class IntReference : ReferenceBlueprint<int, IntVariable>
+    {
+        public IntReference()
+        {
+        }
+
+        /// <summary>
+        /// Local mode stores the int inline.
+        /// </summary>
+        public IntReference(int value)
+        {
+            useLocal = true;
+            localVariable = value;
+        }
+
+        /// <summary>
+        /// Asset mode hands the asset to dataVariable through SetValue.
+        /// </summary>
+        public IntReference(IntVariable value)
+        {
+            useLocal = false;
+            dataVariable.SetValue(value);
+        }
+
+        /// <summary>
+        /// Adds in either mode; in asset mode this ends up in IntVariable's initialValue.
+        /// </summary>
+        public override int ApplyChanges(int value)
+        {
+            if (useLocal)
+                return localVariable += value;
+            else
+                return dataVariable.ApplyChanges(value);
+        }
+    }
+}
