@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Attributes;
 using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Features.UI;

@@ -2,7 +2,6 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
-using Missions;
 using UnityEngine;
 
 /// <summary>

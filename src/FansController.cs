@@ -1,6 +1,7 @@
 using System;
 using TPC_Controller;
 using UnityEngine;
+using DZInteractiveObject = TPC_Controller.DZInteractiveObject;
 
 /// <summary>
 /// Plays a random crowd clip whenever something enters the trigger or a damage event fires, but

@@ -1,9 +1,7 @@
 using RALTEVIK.UI;
 using PrilaVo.Framework.Systems;
 using PeldaTia.Core;
-using PeldaTia.Networking;
 using PlayFab;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

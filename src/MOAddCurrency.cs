@@ -1,10 +1,8 @@
-using PrilaVo.Framework.Abilities;
 using PrilaVo.Framework.Data.Profiles.Financial;
 using PrilaVo.Framework.Systems;
 using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Tests;
-using PeldaTia.UI.World;
 using UnityEngine;
 
 /// <summary>

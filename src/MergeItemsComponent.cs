@@ -1,4 +1,3 @@
-using PrilaVo.Framework.Data.Profiles.Common;
 using PrilaVo.Framework.Systems;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Properties;

@@ -1,8 +1,4 @@
-using ootii.Actions;
-using ootii.Messages;
 using UnityEngine;
-using AI=ootii.AI;
-using ootii.Geometry;
 
 public class Mob : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using PrilaVo.Framework.Systems;
 using PeldaTia.Core;
 using PlayFab;
 using PlayFab.ClientModels;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using PeldaTia.Framework.Data.Profiles.Units;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using PeldaTia.Framework.Services;
-using PeldaTia.Framework.Services.UnityServices;
 using PrilaVo.Framework.Systems;
 
 /// <summary>

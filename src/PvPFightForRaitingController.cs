@@ -4,7 +4,6 @@ using PeldaTia.Core;
 using PeldaTia.Features.UI;
 using PeldaTia.Framework.Data;
 using PlayFab.ClientModels;
-using RPG_UK.Core;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using RALTEVIK.UI;
 using PlayFab.ClientModels;
-using RPG_UK;
 using System.Collections.Generic;
 using UnityEngine;
 

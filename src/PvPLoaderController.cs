@@ -1,13 +1,10 @@
 using BattleGenerator;
-using PrilaVo.Framework.Profiles.Avatars;
+using PrilaVo;
 using PrilaVo.Framework.Systems;
-using PrilaVo.Framework.Systems.Data;
-using PrilaVo.Framework.Systems.Static.Locator;
 using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Features.UI;
 using PeldaTia.Framework.Data.Profiles.Units;
-using PeldaTia.Framework.Services.UnityServices;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;

@@ -2,7 +2,6 @@ using PrilaVo.Framework.Systems;
 using UnityEngine;
 using PlayFab;
 
-using PeldaTia.Framework.Data.Profiles.Game;
 using PlayFab.ClientModels;
 public class ResetProfile : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Common;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Project.Features.Stats.Data.Commons;
 using UnityEngine;
 
 /// <summary>

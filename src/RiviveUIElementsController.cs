@@ -54,7 +54,7 @@ public class RiviveUIElementsController : MonoBehaviour
     private void OnEnable()
     {
         // A revive is offered when the battle has no time limit or time remains, and never in PvP.
-        bool isShowResurrectBtn = (CurrentBattleController.Duration <= 0 || CurrentBattleController.Timer < CurrentBattleController.Duration) && !(ArenaMode == ArenaMode.PvP);
+        bool isShowResurrectBtn = (CurrentBattleController.Duration <= 0 || CurrentBattleController.Timer < CurrentBattleController.Duration) && !(GG2WaveSpawner.ArenaMode == PeldaTia.ArenaMode.PvP);
 
         if (isShowResurrectBtn) 
         {
@@ -86,7 +86,7 @@ public class RiviveUIElementsController : MonoBehaviour
         }
 
         // The ad revive is offered once per battle and only when a video is ready.
-        bool showAdsBtn = !revivedForAds && AdvertisingManager.Instance.IsReadyRewardedVideo(PrilaVo.AdvertisingManager.UnityPlacementIDs.rewardedVideo);
+        bool showAdsBtn = !revivedForAds && PrilaVo.AdvertisingManager.Instance.IsReadyRewardedVideo(PrilaVo.AdvertisingManager.UnityPlacementIDs.rewardedVideo);
         adsReviveElement.gameObject.SetActive(showAdsBtn);
 
         // Cost doubles with each paid revive: 25, 50, 100 from the base value.

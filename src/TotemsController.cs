@@ -6,7 +6,6 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Project.Features.Stats.Data;
-using PeldaTia.Project.Features.Stats.Data.Constants;
 using UnityEngine;
 
 /// <summary>

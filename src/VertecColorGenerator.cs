@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Runs in the editor too; the serialized limits are kept for the inspector.

@@ -1,4 +1,3 @@
-using StylizedGrass;
 using UnityEngine;
 
 /// <summary>

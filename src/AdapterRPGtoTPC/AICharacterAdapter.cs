@@ -520,7 +520,7 @@ namespace AdapterRPGtoTPC
         private AbstractAIJob CreateEasyMediumPvpOpponent(InteractiveObject io)
         {
 	        // This differs from medium by the 4 s delay before attacking and by recall priority 1.
-	        AttackAiPvpJob job = new AttackAiPvpJob(timeToStartAttack: 4f, actionRecallPriority: 1) 
+	        AttackAiPvpJob job = new AttackAiPvpJob(stupidity: 4f, maxComboCount: 1) 
 	        { 
 		        Target = io.ObjTransform, 
 		        AttackDist = _attackDist + 1f,

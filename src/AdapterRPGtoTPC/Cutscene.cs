@@ -3,7 +3,6 @@ using DZ_RPG_Engine;
 using UnityEngine;
 using UnityEngine.Playables;
 using PeldaTia;
-using Missions;
 using PeldaTia.Core;
 using TPC_Controller;
 using TPC_Controller.DZInteractiveObject;

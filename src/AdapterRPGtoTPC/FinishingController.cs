@@ -1,5 +1,4 @@
 using UnityEngine;
-using Missions;
 using PeldaTia;
 using DZ_RPG_Engine;
 

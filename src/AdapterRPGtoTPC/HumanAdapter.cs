@@ -4,21 +4,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TPC_Controller;
-using TPC_Controller.Actions;
 using TPC_Controller.AI;
 using TPC_Controller.DZInteractiveObject;
-using DZ_RPG_Engine.HumanCharacterContainer;
+using ClothArmor = TPC_Controller.DZInteractiveObject.ClothArmor;
 using PeldaTia.Framework.Data.Profiles.Units;
-using PrilaVo.Framework.Variants;
 using PeldaTia.Framework.Data.Common;
-using gg.Frameworks.Localization;
 using PeldaTia;
-using PeldaTia.Framework.Data.Profiles.Abilities;
-using PeldaTia.Framework.Data.Profiles.Abilities.Active;
-using PeldaTia.Framework.Data.Profiles.Game;
 using PrilaVo.Framework.Systems.Abilities;
 using PrilaVo.Framework.Data.Profiles.Game;
-using PeldaTia.Framework.Data.Profiles.SimpleHierarchies;
 using PeldaTia.Framework.Data.Profiles.Items;
 
 namespace AdapterRPGtoTPC

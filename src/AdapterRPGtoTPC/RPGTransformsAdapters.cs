@@ -4,8 +4,6 @@ using TPC_Controller.DZInteractiveObject;
 
 using System.Collections.Generic;
 using TPC_Controller;
-using DZ_RPG_Engine.HumanCharacterContainer;
-using TPCActions;
 
 namespace AdapterRPGtoTPC
 {

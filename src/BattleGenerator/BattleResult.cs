@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using BattleGenerator;
-using BattleGenerator.Data;
-using PrilaVo.Framework.Analytics;
-using PrilaVo.Framework.AsyncRxProgressBus;
 using PrilaVo.Framework.Systems;
-using PeldaTia.Framework.Data.Profiles.Interface;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
-using PeldaTia.Framework.Data.Profiles.WorldMap.Rewards;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

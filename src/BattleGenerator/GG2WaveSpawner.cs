@@ -1,23 +1,17 @@
 using System;
 using AdapterRPGtoTPC;
 using BattleGenerator;
-using BattleGenerator.Data;
 using DZ_RPG_Engine;
-using DZ_RPG_Engine.Stats;
-using RALTEVIK.SM;
 using RALTEVIK.UI;
-using PrilaVo.Framework.Analytics;
 using PrilaVo.Framework.Systems;
 using PeldaTia;
 using PeldaTia.Core;
-using PeldaTia.Features.UI.UIController;
-using RPGComponents;
+using static PeldaTia.Features.UI.UIController;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PeldaTia.Framework.Data.Properties.WorldMap;
 using PeldaTia.Project.Features.Stats.Data;
-using PeldaTia.Project.Features.Stats.Data.Constants;
 
 namespace BattleGenerator
 {

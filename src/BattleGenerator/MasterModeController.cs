@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using AdapterRPGtoTPC;
-using AdapterRPGtoTPC.NavData;
 using BattleGenerator;
 using DZ_RPG_Engine;
-using DZ_RPG_Engine.Stats;
-using PrilaVo.Framework.Analytics;
 using PrilaVo.Framework.Systems;
-using PeldaTia.Framework.Data.Profiles.Interface;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
-using PeldaTia.Framework.Data.Profiles.WorldMap.Rewards;
 using TPC_Controller;
 using UnityEngine;
 
@@ -49,7 +44,7 @@ namespace BattleGenerator
 			TPCGlobalEventSystem.OnDamage -= OnDamage;
 		}
 
-		void OnDamage(DamageParameters damag, DZInteractiveObject.InteractiveObject intrObj)
+		void OnDamage(DamageParameters damag, TPC_Controller.DZInteractiveObject.InteractiveObject intrObj)
 		{
 			var rpgGoSource = RPGGOTransformsManager.GetRPGGO(damag.Source.ObjTransform) as HumanCharacter;
 			var rpgGoTarget = RPGGOTransformsManager.GetRPGGO(damag.Source.ObjTransform) as HumanCharacter;

@@ -1,6 +1,4 @@
 using BattleGenerator;
-using BattleGenerator.Data;
-using PrilaVo.Framework.AsyncRxProgressBus;
 using PrilaVo.Framework.Systems;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;

@@ -4,7 +4,6 @@ using PrilaVo.Framework.Systems;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PeldaTia.Project.Features.Stats.Data;
-using PeldaTia.Project.Features.Stats.Data.Constants;
 using TPC_Controller;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AdapterRPGtoTPC;
 using BattleGenerator;
-using PrilaVo.Framework.AsyncRxProgressBus;
 using PrilaVo.Framework.Systems;
 using PeldaTia;
 using PeldaTia.Core;

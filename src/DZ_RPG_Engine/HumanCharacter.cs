@@ -9,7 +9,6 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using PeldaTia;
-using Core.Constant;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Project.Features.Stats.Data;
 using PeldaTia.Project.Features.Stats;

@@ -10,17 +10,12 @@ using LocalPushNotification;
 using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Framework.Data.Profiles.Game;
 using PeldaTia.Framework.Data.Properties;
 using PeldaTia.Framework.Data.Properties.Marathons;
 using PeldaTia.Framework.Data.Properties.WorldMap;
-using PeldaTia.Framework.Utilities;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
-using PlayFab.GroupsModels;
-using PrilaVo.Framework.Data.Profiles.ArenaObjetcs.Avatars;
-using PrilaVo.Framework.Data.Profiles.Items;
 using PrilaVo.Framework.Data.Profiles.Marathons;
 using PrilaVo.Framework.Data.Profiles.Notifications;
 

@@ -6,7 +6,7 @@ namespace PeldaTia
 {
     public static class UIExtensions
     {
-        public static void SwitchCanvasGroup(this CanvasGroup group, bool state)
+        public static void SwitchCanvasGroup(this CanvasGroup group, bool state = true)
         {
             // Unity's bool conversion also treats destroyed objects as missing.
             if (!group)
@@ -17,7 +17,7 @@ namespace PeldaTia
             group.interactable = state;
         }
 
-        public static void SwitchButton(this Button button, bool state)
+        public static void SwitchButton(this Button button, bool state = true)
         {
             if (!button)
                 return;

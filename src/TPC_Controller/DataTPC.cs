@@ -12,7 +12,7 @@ namespace TPC_Controller
     {
         public enum RagdollState
         {
-            standable, grouped, dead
+            standable, grouped, dead, animated = standable
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace TPC_Controller
         public enum AttackTypes
         {
             startBlock, fastAttack, midleAttack, havyAttack, stopBlock,
-            startPreperingHeavyAttack, stopPreperingHeavyAttack, kick
+            startPreperingHeavyAttack, stopPreperingHeavyAttack, kick, none
         }
         public delegate void OnStartDelegate();
         private OnStartDelegate _onStart;

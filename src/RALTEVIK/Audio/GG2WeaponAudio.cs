@@ -3,7 +3,6 @@ using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Units;
-using Missions;
 using System.Linq;
 using TPC_Controller;
 using UnityEngine;

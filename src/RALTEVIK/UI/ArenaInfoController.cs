@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.QuestSystem;
 using PeldaTia;

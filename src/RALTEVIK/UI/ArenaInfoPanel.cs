@@ -7,7 +7,7 @@ using PeldaTia.Framework.Data.Properties.WorldMap;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace raltevik.ui
+namespace RALTEVIK.UI
 {
     public class ArenaInfoPanel : MonoBehaviour
     {

@@ -1,34 +1,21 @@
 using System;
 using System.Collections.Generic;
-using PrilaVo.Framework.Data.Profiles.Dialgs;
 using UnityEngine;
 using PeldaTia.Core;
 using PeldaTia.Features.UI;
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Framework.Data.Profiles.Dialgs;
 using PeldaTia.Framework.Data.Profiles.Quests;
 using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Systems;
 using PeldaTia.Framework.Data.Properties;
-using PeldaTia.Framework.Data.Trees;
 using PeldaTia.Framework.Data.Properties.WorldMap;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Framework.Data.Profiles.Buildings;
 using PeldaTia.Framework.Data.Profiles.Items;
-using PeldaTia.Framework.Systems.Time;
-using PeldaTia.Features.UI.Animations;
-using PrilaVo.Framework.Systems.Coroutines;
-using PeldaTia.Main;
 using UnityEngine.SceneManagement;
-using PeldaTia.Framework.Data.Profiles.Localization;
-using PeldaTia.Project.Main;
-using PeldaTia.Project.Systems.LocalizeScaner;
 using UnityEngine.Events;
 using static PeldaTia.QuestStatus;
-using PrilaVo.Framework.Data.Config;
 using PeldaTia;
 using RALTEVIK.UI;
-using PeldaTia.Project.Systems.Battle;
 
 namespace RALTEVIK.UI
 {

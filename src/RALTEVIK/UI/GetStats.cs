@@ -2,10 +2,8 @@ using System.Linq;
 using AdapterRPGtoTPC;
 using DZ_RPG_Engine;
 using PeldaTia.Project.Features.Stats.Data;
-using PeldaTia.Project.Features.Stats.Data.Info;
 using UnityEngine;
 using UnityEngine.UI;
-using ZETA.MergedClasses;
 
 namespace RALTEVIK.UI
 {

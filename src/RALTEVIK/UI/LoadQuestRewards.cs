@@ -12,7 +12,6 @@ using PeldaTia.Framework.Data.Properties;
 using PeldaTia.Framework.Tests;
 using PeldaTia.Project.Features.Rewards.Data;
 using PeldaTia.Core;
-using PeldaTia.Features.UI.Animations;
 
 
 namespace RALTEVIK.UI

@@ -1,7 +1,6 @@
 using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using RALTEVIK.UI.Bank;
-using PrilaVo.Framework.Data.Profiles.Purchasing;
 using PeldaTia.Core;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PrilaVo.Framework.Profiles.Items;
 using PrilaVo.Framework.Systems;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;

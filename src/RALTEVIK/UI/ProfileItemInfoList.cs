@@ -4,13 +4,9 @@ using System.Linq;
 using PrilaVo.Framework.Systems;
 using UnityEngine;
 using UnityEngine.UI;
-using PrilaVo.Framework.Profiles.Items;
-using PrilaVo.Project.Features.Inventory.Managers;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Properties;
-using PeldaTia.StageLight.Framework.UI.Crafting.Custom;
-using PeldaTia.StageLight.Project.Features.Stats;
 
 namespace RALTEVIK.UI
 {

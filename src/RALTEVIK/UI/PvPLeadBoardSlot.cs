@@ -1,6 +1,5 @@
 using gg.ui;
 using I2.Loc;
-using PrilaVo.Framework.Systems.Static.Locator;
 using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.UI;

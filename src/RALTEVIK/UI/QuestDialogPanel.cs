@@ -1,15 +1,12 @@
 using System;
 using PrilaVo.Framework.Systems;
-using PrilaVo.Framework.Systems.Coroutines;
 using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Features.UI;
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Framework.Data.Profiles.Localization;
 using PeldaTia.Framework.Data.Profiles.Quests;
 using PeldaTia.Framework.Data.Properties;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Project.Main;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using com.ootii.Messages;
 using I2.Loc;
 using PrilaVo;
 using PrilaVo.Framework.Common;
-using PrilaVo.Framework.Common.Utility;
 using PrilaVo.Framework.Data.Profiles.Notifications;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.Notifies;
@@ -13,7 +12,6 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Quests;
 using PeldaTia.Framework.Data.Properties;
-using PeldaTia.Project.Features.Chests.Data;
 using UnityEngine;
 using UnityEngine.UI;
 #if CPA_SDK && (UNITY_ANDROID || UNITY_IOS)

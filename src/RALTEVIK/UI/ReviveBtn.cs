@@ -2,7 +2,6 @@ using PrilaVo;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.Notifies;
 using PeldaTia;
-using PeldaTia.Features.UI.Bindings;
 using TPC_Controller;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,4 +1,4 @@
-using PrilaVo.AdvertisingManager;
+using static PrilaVo.AdvertisingManager;
 using PrilaVo.Framework.Profiles.Stats;
 using PrilaVo.Framework.Systems;
 using System;

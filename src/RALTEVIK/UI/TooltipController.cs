@@ -1,5 +1,3 @@
-using gg.core.Utils;
-using Audio;
 using BattleGenerator;
 using PeldaTia;
 using UnityEngine;

@@ -42,7 +42,7 @@ namespace RALTEVIK.UI
 
         private void PlayerDataManagerOnEndBattle(BattleGenerator.BattleResult result)
         {
-            image.sprite = result.resultType == ActionResultType.Success ? win : fail;
+            image.sprite = result.resultType == BattleGenerator.BattleResultType.Win ? win : fail;
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using RALTEVIK.UI;
-using iRobi;
 using PrilaVo.Framework.Data.Profiles.Financial;
 using PrilaVo.Framework.Data.Profiles.Game;
 using PrilaVo.Framework.Profiles.Stats;
@@ -11,7 +10,6 @@ using PrilaVo.Framework.Systems.Notifies;
 using PeldaTia;
 using PeldaTia.Core;
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Framework.Data.Profiles.Financial;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Properties;
 using PeldaTia.Project.Features.Stats.Data.Leveling;
@@ -295,7 +293,7 @@ namespace RALTEVIK.UI
                 EquipmentSlotProperty equipmentSlot =
                     PlayerDataManager.GetPlayerAvatar().GetEquipmentSlot(currentSlot);
 
-                itemDescriptionPanel.Init(currentSlot);
+                itemDescriptionPanel.Init(currentSlot, true);
                 // Equipment is set again so the equipped item picks up its new level.
                 PlayerDataManager.GetPlayerAvatar().SetEquipment(equipmentSlot.First, currentSlot.Index);
                 PlayerDataManager.RemoveCurrency(Currency.Soft, (int) price);

@@ -1,5 +1,4 @@
 using RALTEVIK.UI;
-using PrilaVo.Framework.Core;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.Tutorial;
 using PeldaTia;

@@ -2,7 +2,6 @@ using PrilaVo.Framework.Systems;
 using PeldaTia;
 using UnityEngine;
 using PlayFab;
-using PeldaTia.Framework.Data.Profiles.Game;
 
 namespace RALTEVIK.UI.Bank
 {

@@ -6,7 +6,6 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Properties;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Project.Features.Rewards.Data.Extensions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Features.Localization;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

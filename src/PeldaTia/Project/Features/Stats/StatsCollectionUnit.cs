@@ -4,7 +4,6 @@ namespace PeldaTia.Project.Features.Stats
 {
     using System;
     using System.Collections.Generic;
-    using PrilaVo.Framework.Data.Models.Base;
     using PrilaVo.Framework.Profiles.Stats;
     using PeldaTia.Framework.Data.Profiles;
     using PeldaTia.Framework.Data.Profiles.Units;

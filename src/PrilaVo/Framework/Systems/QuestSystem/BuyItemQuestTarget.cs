@@ -2,7 +2,6 @@ using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Quests;
 using PeldaTia.Framework.Data.Properties;
-using PeldaTia.Framework.Systems;
 using UnityEngine;
 
 namespace PrilaVo.Framework.Systems.QuestSystem
@@ -18,7 +17,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
 
         public void OnBuyItem(ItemProfileBase profile,int count)
         {
-            if(target.TargetCategory ==  QuestTargetComponent.QuestTargetCollectionType.All)
+            if(target.TargetCategory ==  PeldaTia.QuestTargetCategories.Any)
             {
                 AddProgress(count);
             }

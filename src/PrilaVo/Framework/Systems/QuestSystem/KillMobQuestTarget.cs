@@ -25,7 +25,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
             if (arenaModeData.Mode != PeldaTia.ArenaMode.PvP && questProfile.Model.Category == PeldaTia.QuestCategories.PvP) return;
 
             // Lost or otherwise unfinished battles add nothing, even if mobs were killed.
-            if (result.resultType == PeldaTia.BattleResultTypes.Win)
+            if (result.resultType == BattleGenerator.BattleResultType.Win)
             {
                 // Each killed mob adds 1. Once the target completes, Break runs through Quest, but
                 // the rest of the loop keeps calling AddProgress.

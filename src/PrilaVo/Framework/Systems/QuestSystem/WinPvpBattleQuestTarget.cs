@@ -17,7 +17,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
         private void PlayerDataManagerOnEndBattle(BattleGenerator.BattleResult result)
         {
             // The result is checked before the arena mode lookup, so losses cost no lookup.
-            if (result.resultType != PeldaTia.BattleResultTypes.Win)
+            if (result.resultType != BattleGenerator.BattleResultType.Win)
                 return;
             var arenaModeData=PlayerDataManager.GetCurrentArenaMode(result.arenaProfile);
             // Only battles whose arena mode is PvP count. Each win adds 1.

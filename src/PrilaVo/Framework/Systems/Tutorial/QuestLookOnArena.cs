@@ -1,7 +1,6 @@
 using PrilaVo.Framework.Systems.QuestSystem;
 using PeldaTia;
 using PeldaTia.Core;
-using PeldaTia.Features.Province;
 using PeldaTia.Features.UI;
 using UnityEngine;
 

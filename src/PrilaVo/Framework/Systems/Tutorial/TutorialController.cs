@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using PrilaVo.Framework.Data.Profiles.Tutorial;
 using PeldaTia;
-using PeldaTia.Features.FX;
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Localization;
 using UnityEngine;
 using System;
-using PeldaTia.Features.UI.ManaRegeneration;
-using ootii.Actions;
-using ootii.Messages;
 
 namespace PrilaVo.Framework.Systems.Tutorial
 {

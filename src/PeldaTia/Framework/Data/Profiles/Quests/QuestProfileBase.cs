@@ -6,9 +6,7 @@ using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PeldaTia.Framework.Data.Properties;
-using PeldaTia.Project.Features.DialogManager.Data;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Project.Features.WorldMap.Data.ArenaManager;
 using UnityEngine;
 using UnityEngine.Serialization;
 

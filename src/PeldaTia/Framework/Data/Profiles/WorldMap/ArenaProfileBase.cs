@@ -7,7 +7,6 @@ using PeldaTia.Features.Spawning.Data.Properties;
 using PeldaTia.Framework.Data.Models.WorldMap;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Project.Features.Rewards.Data;
-using PeldaTia.Project.UI.Screens.Overlays.Hud;
 using UnityEngine;
 
 namespace PeldaTia.Framework.Data.Profiles.WorldMap

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PrilaVo.Framework.Services.Animations;
-using PrilaVo.Framework.Services.Effects;
-using PrilaVo.Framework.Services.Sounds;
 using PrilaVo.Framework.Systems;
-using PrilaVo.Framework.UI;
-using PeldaTia.Framework.Data.Profiles.Abilities;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Units;
 using UnityEngine;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaVo.Framework.Data.Profiles;
 using PrilaVo.Framework.Systems;
-using PeldaTia.Framework.Data.Leveling;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Project.Features.Stats.Data.Leveling;
-using PeldaTia.Project.Features.Towns.Scripts.Data.Models;
-using Packages.SimpleSpritePacker.Source.Runtime;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,5 +1,4 @@
 using PeldaTia;
-using PeldaTia.Project.Features.Stats.Data.Commons;
 using UnityEngine;
 
 namespace PeldaTia.Project.Features.Rewards.Data

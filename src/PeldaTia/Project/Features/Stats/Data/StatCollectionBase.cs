@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaVo.Framework.Profiles;
 using PrilaVo.Framework.Profiles.Stats;
-using PrilaVo.Framework.Data.Models.Base;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Units;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using PeldaTia.Framework.Data.Profiles.Items;
-using PeldaTia.Framework.Data.Profiles.Stats;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PeldaTia.Framework.Data.Properties;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using PeldaTia.Framework.Data.Profiles.Stats;
 using UnityEngine;
 
 namespace PeldaTia.Project.Features.Stats.Data

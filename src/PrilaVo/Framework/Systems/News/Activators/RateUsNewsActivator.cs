@@ -1,5 +1,4 @@
 using PeldaTia;
-using PeldaTia.Features.Menus;
 using UnityEngine;
 
 namespace PrilaVo.Framework.Systems.News.Activators

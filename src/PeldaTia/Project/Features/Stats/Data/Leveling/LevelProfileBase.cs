@@ -1,5 +1,4 @@
 using PeldaTia.Framework.Data.Profiles;
-using PeldaTia.Framework.Data.Profiles.Attributes;
 using UnityEngine;
 
 namespace PeldaTia.Project.Features.Stats.Data.Leveling

@@ -1,0 +1,12 @@
+namespace BattleGenerator
+{
+	/// <summary>
+	/// How a battle ended.
+	/// </summary>
+	public enum BattleResultType
+	{
+		Win,
+		Fail,
+		Escape
+	}
+}

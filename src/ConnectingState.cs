@@ -1,0 +1,9 @@
+/// <summary>
+/// State of the connection to PlayFab.
+/// </summary>
+public enum ConnectingState
+{
+	disconnected,
+	connecting,
+	connected
+}

@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of ability.
+    /// </summary>
+    public enum AbilityCategory
+    {
+        Active
+    }
+}

@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Whom an ability targets.
+    /// </summary>
+    public enum AbilityTargetType
+    {
+        None
+    }
+}

@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of arena.
+    /// </summary>
+    public enum ArenaCategories
+    {
+        Base
+    }
+}

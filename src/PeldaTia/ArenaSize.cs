@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Size of an arena.
+    /// </summary>
+    public enum ArenaSize
+    {
+        Small
+    }
+}

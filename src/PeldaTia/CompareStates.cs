@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Comparison of two values.
+    /// </summary>
+    public enum CompareStates
+    {
+        None
+    }
+}

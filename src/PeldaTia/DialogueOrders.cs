@@ -1,0 +1,13 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// When a quest dialogue plays.
+    /// </summary>
+    public enum DialogueOrders
+    {
+        OnStart,
+        OnFinish,
+        OnStartInBattle,
+        OnFinishInBattle
+    }
+}

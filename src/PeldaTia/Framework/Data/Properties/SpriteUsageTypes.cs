@@ -1,0 +1,12 @@
+namespace PeldaTia.Framework.Data.Properties
+{
+    /// <summary>
+    /// Where a profile's sprite is shown.
+    /// </summary>
+    public enum SpriteUsageTypes
+    {
+        StoreUI,
+        CombatUI,
+        DialogUI
+    }
+}

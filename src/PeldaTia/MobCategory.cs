@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of mob.
+    /// </summary>
+    public enum MobCategory
+    {
+        Base
+    }
+}

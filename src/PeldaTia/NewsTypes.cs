@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of news entry.
+    /// </summary>
+    public enum NewsTypes
+    {
+        Monetization
+    }
+}

@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of notification.
+    /// </summary>
+    public enum NotificationTypes
+    {
+        None
+    }
+}

@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Kind of province.
+    /// </summary>
+    public enum ProvinceCategories
+    {
+        Regular
+    }
+}

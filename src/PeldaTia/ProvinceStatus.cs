@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// State of a province for the player.
+    /// </summary>
+    public enum ProvinceStatus
+    {
+        None
+    }
+}

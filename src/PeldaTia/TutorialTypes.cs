@@ -1,0 +1,13 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// Tutorials, in the order the player meets them.
+    /// </summary>
+    public enum TutorialTypes
+    {
+        startFight,
+        fighting,
+        totemFirst,
+        totemSecond
+    }
+}

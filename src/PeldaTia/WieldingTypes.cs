@@ -1,0 +1,10 @@
+namespace PeldaTia
+{
+    /// <summary>
+    /// How a weapon is held.
+    /// </summary>
+    public enum WieldingTypes
+    {
+        OneHanded
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine's KeyCode (the keys the game names, with their key codes).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48,
+		Alpha1 = 49,
+		Alpha2 = 50,
+		Alpha3 = 51,
+		Alpha4 = 52,
+		Alpha5 = 53,
+		Alpha6 = 54,
+		Alpha7 = 55,
+		Alpha8 = 56,
+		Alpha9 = 57
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine's Touch (one finger on the screen).
+namespace UnityEngine
+{
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 rawPosition { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+}

@@ -1,0 +1,84 @@
+// Base of the tests: a fresh engine, a fresh persistent data folder and the game's statics as at a new start.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly string DataPath;
+
+		protected GameTest()
+		{
+			DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(DataPath);
+			Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
+			EngineHost.Reset();
+			ResetStatics();
+			Debug.Silent = true;
+			Host.Scenes.Register();
+		}
+
+		// The game keeps singletons and events in statics; a new start has them at their first values (empty collections emptied anew).
+		static System.Collections.Generic.List<(FieldInfo field, object value)> firstValues;
+
+		static void ResetStatics()
+		{
+			if (firstValues == null)
+			{
+				firstValues = new System.Collections.Generic.List<(FieldInfo, object)>();
+				foreach (Type type in typeof(PlayFabLogin).Assembly.GetTypes().Concat(typeof(PlayFab.PlayFabClientAPI).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("PlayFab"))))
+				{
+					if (type.ContainsGenericParameters)
+					{
+						continue;
+					}
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!field.IsLiteral)
+						{
+							firstValues.Add((field, field.GetValue(null)));
+						}
+					}
+				}
+			}
+			foreach ((FieldInfo field, object value) in firstValues)
+			{
+				if (value is System.Collections.IList list && !(value is Array) && list.Count == 0 || value is System.Collections.ICollection c && !(value is Array) && c.Count == 0)
+				{
+					value.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null) ?? value, null);
+					if (!field.IsInitOnly)
+					{
+						field.SetValue(null, field.GetValue(null) ?? value);
+					}
+				}
+				else if (!field.IsInitOnly)
+				{
+					field.SetValue(null, value);
+				}
+			}
+		}
+
+		// Runs frames until the condition holds, failing after the limit.
+		protected static void RunUntil(Func<bool> condition, int maxFrames = 3000)
+		{
+			for (int i = 0; i < maxFrames && !condition(); i++)
+			{
+				EngineHost.Frame();
+			}
+			Assert.True(condition(), "condition not reached in " + maxFrames + " frames");
+		}
+
+		public void Dispose()
+		{
+			EngineHost.Reset();
+		}
+	}
+}
