@@ -64,7 +64,13 @@ namespace Host
 			Set(controller, "fadeInDuration", Variable<FloatVariable, float>(0.5f));
 			Set(controller, "fadeOutDuration", Variable<FloatVariable, float>(0.5f));
 
+			CoreScreens(root, controller);
 			UIScreens(root, controller);
+			ShopScreens(root, controller);
+			PvPScreens(root, controller);
+			QuestScreens(root, controller);
+			MenuScreens(root, controller);
+			AccountScreens(root, controller);
 			foreach (ScreenTypes type in Enum.GetValues(typeof(ScreenTypes)))
 			{
 				if (!Screens.ContainsKey(type))
@@ -72,6 +78,8 @@ namespace Host
 					AddScreen<UIScreen>(root, type);
 				}
 			}
+			BattleScreens(root, controller);
+			FightControls(root, controller);
 			Set(controller, "startingScreen", Screens[ScreenTypes.empty].GetComponent<UIScreen>());
 			root.SetActive(true);
 			gameManager.SetActive(true);
@@ -80,7 +88,17 @@ namespace Host
 		// Each area's system prefabs (spawned by GameManager) and screens; written beside the area's scene code.
 		static partial void SystemPrefabs(List<GameObject> prefabs);
 
+		static partial void CoreScreens(GameObject root, UIController controller);
+
 		static partial void UIScreens(GameObject root, UIController controller);
+		static partial void ShopScreens(GameObject root, UIController controller);
+		static partial void PvPScreens(GameObject root, UIController controller);
+		static partial void QuestScreens(GameObject root, UIController controller);
+		static partial void MenuScreens(GameObject root, UIController controller);
+		static partial void AccountScreens(GameObject root, UIController controller);
+
+		static partial void BattleScreens(GameObject root, UIController controller);
+		static partial void FightControls(GameObject root, UIController controller);
 
 		// A screen of the UI root: inactive, with its CanvasGroup and the screen Animator.
 		public static T AddScreen<T>(GameObject root, ScreenTypes type) where T : UIScreen
@@ -89,6 +107,8 @@ namespace Host
 			go.SetActive(false);
 			T screen = go.AddComponent<T>();
 			Set(screen, "screenType", type);
+			Set(screen, "defaultEnabledElements", new List<GameObject>());
+			Set(screen, "defaultDisabledElements", new List<GameObject>());
 			go.GetComponent<Animator>().runtimeAnimatorController = ScreenAnimation;
 			SetGroup(go.GetComponent<CanvasGroup>(), false);
 			Screens[type] = go;

@@ -100,7 +100,7 @@ public class FriendsListController : MonoBehaviour
                 // throw.
                 foreach (var friend in friends.ToArray())
                 {
-                    if (friend.FacebookInfo.FacebookId == null)
+                    if (friend.FacebookInfo == null || friend.FacebookInfo.FacebookId == null)
                     {
                         friends.Remove(friend);
                     }

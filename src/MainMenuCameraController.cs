@@ -229,7 +229,7 @@ public class MainMenuCameraController : MonoBehaviour
         
         _inst = this;
         _lastEvalibleProvince = 0;
-        var profiles = PeldaTia.Framework.Data.Profiles.EntityProfilesDb.GetProfiles<PeldaTia.Framework.Data.Profiles.WorldMap.ProvinceProfileBase>();
+        var profiles = PeldaTia.Framework.Data.Profiles.EntityProfilesDb.GetProfiles<PeldaTia.Framework.Data.Profiles.WorldMap.ProvinceProfileBase>().OrderBy(x => x.Model.Order).ToArray();
         // Walks backwards to find the highest province whose first city is not locked. Index 0 is
         // never tested, so 0 is the fallback. This assumes the profile list is at least as long as
         // _centerProvinces.

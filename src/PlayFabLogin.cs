@@ -102,6 +102,7 @@ public class PlayFabLogin : MonoBehaviour
         // Unscaled time keeps the clock running while the connection checker has timeScale set to
         // 0.
         ServerDateTime = ServerDateTime.Add(TimeSpan.FromSeconds(Time.unscaledDeltaTime));
+        CloudSaver.Instance.Update(Time.unscaledDeltaTime);
     }
     public void AuthPlayer()
     {

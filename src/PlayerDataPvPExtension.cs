@@ -83,7 +83,7 @@ public static class PlayerDataPvPExtension
 
         PlayFabClientAPI.GetLeaderboardAroundPlayer(gbr,
             (result) => {
-                OnLeaderBoardLoaded?.Invoke(result.Leaderboard[0]);
+                if (result.Leaderboard.Count > 0) OnLeaderBoardLoaded?.Invoke(result.Leaderboard[0]);
             },
             (error) => {Debug.LogError("GetLeaderboardAroundPlayerRequest Error -> " + error.Error);});
     }
@@ -280,7 +280,7 @@ public static class PlayerDataPvPExtension
             }
 
             var suits = EntityProfilesDb.GetProfiles<SuitProfileBase>();
-            var suit = suits[UnityEngine.Random.Range(0, suits.Length - 1)];
+            var suit = suits[UnityEngine.Random.Range(0, suits.Length)];
             playerRaitingData.currentInventory.AddItem(new ItemInfoProperty(suit.Id), 1);
             playerRaitingData.currentEquipment.SetSlotItem(EquipmentSlots.Body, playerRaitingData.currentInventory.GetItemSlot(suit).Index);
         }
@@ -418,7 +418,7 @@ public static class PlayerDataPvPExtension
                 null
             );
             var mobs = EntityProfilesDb.GetProfiles<MobProfileBase>();
-            SavePvPPlayer(mobs[UnityEngine.Random.Range(0, mobs.Length - 1)]);
+            SavePvPPlayer(mobs[UnityEngine.Random.Range(0, mobs.Length)]);
         }, null);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using PeldaTia.Core;
 using PeldaTia.Framework.Data.Profiles.WorldMap;
@@ -76,7 +77,7 @@ public class ProvinceTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
         if (_provinceNum >= 0)
         {
-            Province = EntityProfilesDb.GetProfiles<ProvinceProfileBase>()[_provinceNum];
+            Province = EntityProfilesDb.GetProfiles<ProvinceProfileBase>().OrderBy(x => x.Model.Order).ToArray()[_provinceNum];
             // The first city of province 0 is always unlocked here, so the starting province can
             // never be locked.
             if (_provinceNum == 0 && PrilaVo.Framework.Systems.PlayerDataManager.GetArenaStatus(Province.Model.Cities[0]) == PeldaTia.ArenaStatus.Locked)

@@ -66,6 +66,7 @@ public class PvPLoaderController : MonoBehaviour {
     if (currentHardCurrency >= 15)
     {
       PlayerDataManager.RemoveCurrency(PeldaTia.Currency.Hard, 15);
+      PlayerDataManager.Save();
       Reset();
     }
   }

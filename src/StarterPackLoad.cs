@@ -114,6 +114,7 @@ public class StarterPackLoad : MonoBehaviour
                 throw new ArgumentOutOfRangeException("starterPackTrigger", starterPackTrigger, null);
         }
         Init();
+        if (!isActive) return;
         // Refreshes both tiers after any purchase while the panel is open. ClosePanel unsubscribes
         // it.
         IAPListenerAdapter.OnCompletePurchase += Init;
@@ -122,6 +123,7 @@ public class StarterPackLoad : MonoBehaviour
     }
     void Init()
     {
+        if (PlayerDataManager.GetStarterPackInSpecial(1) == null || PlayerDataManager.GetStarterPackInSpecial(2) == null) { ClosePanel(); return; }
         StarterPackTier1.InitStarterPack(PlayerDataManager.GetStarterPackInSpecial(1));
         StarterPackTier2.InitStarterPack(PlayerDataManager.GetStarterPackInSpecial(2));
     }

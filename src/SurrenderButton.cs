@@ -23,7 +23,6 @@ public class SurrenderButton : MonoBehaviour, IPointerClickHandler
             return;
         isPressed = true;
 
-        PlayerDataManager.PlayerData.PveEscapes++;
         // Ends the battle as an Escape with zero score on the current arena.
         PlayerDataManager.EndBattle(new BattleResult(StaticBattleGenerator.CurrentArena, null, ArenaType.Content, 0, BattleResultType.Escape));
     }

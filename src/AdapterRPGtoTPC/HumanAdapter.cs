@@ -226,7 +226,7 @@ namespace AdapterRPGtoTPC
             if (_humanRPGObject == null || _humanIntrObj == null)
                 return;
 
-            _humanRPGObject.Update(Time.fixedDeltaTime);
+            UpdateRPG(Time.fixedDeltaTime);
             abilityHandlersController.Update(Time.fixedDeltaTime);
 
             _attackMultiplier = 1f;
@@ -342,6 +342,9 @@ namespace AdapterRPGtoTPC
         {
             if (interaction is HoldInteraction)
                 _humanRPGObject.ClosedOnHuman.TryCarryObject((CarringType)(interaction as HoldInteraction).TakingType, RPGGOTransformsManager.GetRPGGO(interaction.SubmessiveObject.ObjTransform));
+
+            if (interaction is DodgeInteraction)
+                (interaction as DodgeInteraction).ChanceToDodge = _humanRPGObject.AvoidChance;
 
             AttackInteraction attackIr = interaction as AttackInteraction;
 

@@ -81,8 +81,8 @@ namespace BattleGenerator
 			{
 				OnStartAnyBattle();
 			}
-			// The first wave comes on the next update, once the player's components have started.
-			_dalayedActions.Add(new BCDalayedAction(_timer, NextWave));
+			// The first wave comes a second later, once the player's components have started.
+			_dalayedActions.Add(new BCDalayedAction(_timer + 1f, NextWave));
 		}
 
 		public virtual void Stop()

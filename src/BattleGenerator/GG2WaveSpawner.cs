@@ -101,6 +101,7 @@ namespace BattleGenerator
 				case ArenaMode.Resistance:
 					_currentBattleController = new ResistenceModeController(transform, StaticBattleGenerator.CurrentArena);
 					break;
+				case ArenaMode.None:
 				case ArenaMode.Normal:
 					_currentBattleController = new NoModesController(transform, StaticBattleGenerator.CurrentArena);
 					break;

@@ -47,12 +47,12 @@ namespace BattleGenerator
 		void OnDamage(DamageParameters damag, TPC_Controller.DZInteractiveObject.InteractiveObject intrObj)
 		{
 			var rpgGoSource = RPGGOTransformsManager.GetRPGGO(damag.Source.ObjTransform) as HumanCharacter;
-			var rpgGoTarget = RPGGOTransformsManager.GetRPGGO(damag.Source.ObjTransform) as HumanCharacter;
+			var rpgGoTarget = RPGGOTransformsManager.GetRPGGO(intrObj.ObjTransform) as HumanCharacter;
 			if (rpgGoSource.ControlledByPlayer)
 			{
 				_score++;
 			}
-			if (!rpgGoTarget.ControlledByPlayer)
+			if (rpgGoTarget.ControlledByPlayer)
 			{
 				enemiesScore++;
 			}

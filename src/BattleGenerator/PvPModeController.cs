@@ -52,6 +52,7 @@ namespace BattleGenerator
 		/// </summary>
 		protected override void OnKilling(HumanCharacter killer, HumanCharacter secreface)
 		{
+			if (_battleComplited) return;
 			_battleComplited = true;
 
 			if (secreface.ControlledByPlayer)

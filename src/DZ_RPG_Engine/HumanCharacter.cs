@@ -157,7 +157,7 @@ namespace DZ_RPG_Engine{
         public float CurrentEndurence
         {
             get { return statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue; }
-            set { statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue = 100; }
+            set { statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue = value; }
         }
         public float MaxEndurence
         {

@@ -62,9 +62,6 @@ namespace TPC_Controller
 
             _abilityActivData = new AbilitysActivatorsData();
             _transform = transform;
-            // Needs a HitBox on the transform, or the next line throws.
-            _humanInteractiveObject = new Human(this, _transform);
-            _transform.GetComponent<HitBox>().SetInteractiveObject(_humanInteractiveObject);
             _animator = transform.GetComponent<Animator>();
             _moveAxis = new MoveInterface(_animator);
 
@@ -86,6 +83,9 @@ namespace TPC_Controller
             // Zero friction so the body does not stick to walls or slopes when pushed.
             _capsuleCollider.material.dynamicFriction = 0.0f;
             _capsuleCollider.material.staticFriction = 0.0f;
+            // Needs a HitBox on the transform, or the next line throws.
+            _humanInteractiveObject = new Human(this, _transform);
+            _transform.GetComponent<HitBox>().SetInteractiveObject(_humanInteractiveObject);
             
             
             // Uses the Animator via its property, so it must come after _animator is assigned.

@@ -1,7 +1,8 @@
-// Stand-in for PlayFabClientAPI: each call answers at once through its callbacks from what PlayFabStore keeps.
+// Stand-in for PlayFabClientAPI: each call answers through its callbacks from what PlayFabStore keeps; at once, except logins, which answer on the loop's next pass as a network reply would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Newtonsoft.Json;
 using PlayFab.ClientModels;
 using PlayFab.SharedModels;
@@ -17,6 +18,18 @@ namespace PlayFab
 		}
 
 		static void Call<TResult>(Action<TResult> resultCallback, Action<PlayFabError> errorCallback, object customData, bool needsLogin, Func<TResult> answer)
+			where TResult : PlayFabResultCommon
+		{
+			SynchronizationContext loop = SynchronizationContext.Current;
+			if (!needsLogin && loop != null)
+			{
+				loop.Post(_ => Answer(resultCallback, errorCallback, customData, needsLogin, answer), null);
+				return;
+			}
+			Answer(resultCallback, errorCallback, customData, needsLogin, answer);
+		}
+
+		static void Answer<TResult>(Action<TResult> resultCallback, Action<PlayFabError> errorCallback, object customData, bool needsLogin, Func<TResult> answer)
 			where TResult : PlayFabResultCommon
 		{
 			TResult result;

@@ -49,6 +49,12 @@ namespace Game.Tests
 					}
 				}
 			}
+			// CloudSaver's single instance (a readonly static) holds the connection: back to a new one's state.
+			CloudSaver fresh = new CloudSaver();
+			foreach (FieldInfo field in typeof(CloudSaver).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				field.SetValue(CloudSaver.Instance, field.GetValue(fresh));
+			}
 			foreach ((FieldInfo field, object value) in firstValues)
 			{
 				if (value is System.Collections.IList list && !(value is Array) && list.Count == 0 || value is System.Collections.ICollection c && !(value is Array) && c.Count == 0)
@@ -64,6 +70,14 @@ namespace Game.Tests
 					field.SetValue(null, value);
 				}
 			}
+		}
+
+		// A second start of the program on the same data folder.
+		protected static void Restart()
+		{
+			EngineHost.Reset();
+			ResetStatics();
+			Host.Scenes.Register();
 		}
 
 		// Runs frames until the condition holds, failing after the limit.

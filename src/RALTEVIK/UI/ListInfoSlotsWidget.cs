@@ -15,8 +15,7 @@ namespace RALTEVIK.UI
     public class ListInfoSlotsWidget : MonoBehaviour
     {
         /// <summary>
-        /// Set only by CreateInstance; ShowReward dereferences it, so CreateInstance must run
-        /// before any ShowReward call.
+        /// Set by CreateInstance, which Awake calls; ShowReward dereferences it.
         /// </summary>
         public static ListInfoSlotsWidget instance;
 
@@ -37,6 +36,11 @@ namespace RALTEVIK.UI
                 Init(rewards);
                 panel.gameObject.SetActive(true);
             }
+        }
+
+        private void Awake()
+        {
+            CreateInstance();
         }
 
         public void CreateInstance()

@@ -90,6 +90,7 @@ namespace RALTEVIK.UI
         /// </summary>
         public void ShowNotEnoughCurrencyPanel(PeldaTia.Currency currency, int amount)
         {
+            if (PlayerDataManager.GetFittingIap(currency, amount) == null) return;
             fitIapSlot.Init(PlayerDataManager.GetFittingIap(currency, amount));
             expensiveIapSlot.Init(PlayerDataManager.GetMostCapableIap(currency));
             OpenPanel();

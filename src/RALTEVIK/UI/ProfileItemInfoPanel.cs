@@ -80,6 +80,7 @@ namespace RALTEVIK.UI
 			}
 
 			_itemList.OnClick += ItemListOnClick;
+			_itemList.OnDoubleClick += ItemListOnDoubleClick;
 			_itemList.OnHold += ItemListOnHold;
 
 			equipButton.onClick.AddListener(EquipButton_OnCLick);

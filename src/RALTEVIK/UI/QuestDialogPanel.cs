@@ -113,12 +113,19 @@ namespace RALTEVIK.UI
             ShowCurrentReplica();
             OnComplete = onComplete;
             GetComponentInParent<CanvasGroup>().interactable = true;
-            // Skips automatically after 0.1 s, so dialogs go straight to rewards or completion.
-            Invoke( "SkipDialogButton_OnClick",0.1f);
         }
 
+        /// <summary>
+        /// Shows the current line: the speaker's portrait on its side, the speaker's name and the text.
+        /// </summary>
         private void ShowCurrentReplica()
         {
+            bool left = dialogController.GetCurrentReplicaPlacement() == ReplicaPlacements.Left;
+            leftAvatar.SetActive(left);
+            rightAvatar.SetActive(!left);
+            (left ? leftAvatar : rightAvatar).GetComponentInChildren<Image>(true).sprite = dialogController.GetCurrentReplicaSprite();
+            nameText.text = dialogController.GetCurrentReplicaActorName();
+            replicaText.text = dialogController.GetCurrentReplicaContent();
         }
     }
 }

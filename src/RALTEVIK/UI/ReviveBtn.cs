@@ -58,9 +58,8 @@ namespace RALTEVIK.UI
                     break;
                 case Types.forGold:
                     int curAmount = PlayerDataManager.GetCurrency(Currency.Soft);
-                    // Soft-currency cost is fixed here at 500; the price passed to Init does not
-                    // affect it.
-                    int goldPrice = 500;
+                    // The soft-currency price comes from Init (the fail screen's doubling cost).
+                    int goldPrice = price;
                     if (curAmount >= goldPrice)
                     {
                         PlayerDataManager.RemoveCurrency(Currency.Soft, goldPrice);

@@ -63,10 +63,6 @@ namespace RALTEVIK.UI
                 // do not end training or charge again.
                 if (this.statInTraining)
                 {
-                    var statsUpgradesPrice = PlayerDataManager.GetPlayerAvatar(0).GetStatsUpgradePrice();
-                    // The upgrade price is taken even on the natural end of the timer, in addition
-                    // to EndStatTraining(false).
-                    PlayerDataManager.RemoveCurrency(statsUpgradesPrice.Price.First, statsUpgradesPrice.Price.Second);
                     PlayerDataManager.EndStatTraining(false);
                     this.statInTraining = false;
                 }

@@ -50,6 +50,7 @@ namespace RALTEVIK.UI
         private void OnDisable()
         {
             RPGObjectByDataBaseGenerator.OnGenerateHuman -= RpgObjectByDataBaseGeneratorOnGenerateHuman;
+            PlayerDataManager.OnSetTotem -= PlayerDataManagerOnSetTotem;
         }
 
         private void RpgObjectByDataBaseGeneratorOnGenerateHuman(HumanCharacter obj)
@@ -120,8 +121,10 @@ namespace RALTEVIK.UI
                     throw new ArgumentOutOfRangeException();
             }
             
+            // A repeated totem only extends its time, so its modifier is applied once.
+            if (statModifiers.ContainsKey(totemProfile.Id))
+                return;
             humanCharacter.StatsController.AddStatModifier(modifier.StatType, modifier);
-            // Dictionary.Add throws if the same totem id is added twice.
             statModifiers.Add(totemProfile.Id,modifier);
         }
 

@@ -159,8 +159,8 @@ namespace TPC_Controller.AI
                     _attackJob.AiController.Human.Actions.Moving.Move.ForwardAxis = 0.0f;
                     _attackJob.AiController.Human.Actions.Moving.Move.StrafeAxis = 0;
                 }
-                // int.MaxValue is passed to ComboAttackState; its meaning is defined there.
-                _attackJob.CurrentState = new ComboAttackState(_attackJob, int.MaxValue);
+                // The wind-up state goes on to the combo.
+                _attackJob.CurrentState = new PreperingAttackState(_attackJob);
                 if (_attackJob.AiController.Human.Actions.Attacks.BlockStop != null)
                     _attackJob.AiController.Human.Actions.Attacks.BlockStop.StartAction();
             }

@@ -267,9 +267,9 @@ namespace TPC_Controller.DZInteractiveObject
         {
             if (action.ActionType == TPCActionTypes.attack)
             {
-                // AnyAttack keeps the first real strike that was added. Block stop, heavy
-                // preparation, kick and none are left out, but start block can fill this slot.
-                if (_anyAttack == null && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.none && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopBlock && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.startPreperingHeavyAttack && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopPreperingHeavyAttack && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.kick)
+                // AnyAttack keeps the first real strike that was added. Blocks, heavy preparation,
+                // kick and none are left out.
+                if (_anyAttack == null && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.none && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.startBlock && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopBlock && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.startPreperingHeavyAttack && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopPreperingHeavyAttack && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.kick)
                 {
                     _anyAttack = action;
                 }

@@ -75,7 +75,7 @@ namespace TPC_Controller.DZInteractiveObject
 				return;
 			}
 			TakebleObject takebleObject = this.SubmessiveObject as TakebleObject;
-			if (takebleObject.StartTakeInteraction(this.MasterObject as Human, this._takingType, false))
+			if (takebleObject.StartTakeInteraction(this.MasterObject as Human, this._takingType, true))
 			{
 				return;
 			}

@@ -64,6 +64,10 @@ namespace TPC_Controller.UI
             {
                 return;
             }
+            if (TPCStaticActionListner.TPCHuman.Actions.Attacks.StopPrepering != null && TPCStaticActionListner.TPCHuman.Actions.Attacks.AttackHavy != null)
+            {
+                TPCStaticActionListner.TPCHuman.Actions.Attacks.AttackHavy.StartAction();
+            }
         }
     }
 }

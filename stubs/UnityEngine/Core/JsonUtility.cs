@@ -92,19 +92,24 @@ namespace UnityEngine
 			return Write(value ?? SerializationRules.Create(type), depth);
 		}
 
-		internal static void ReadInto(object target, JObject json, RefReader refs)
+		// fill >= 0 (assets): as Unity, a serialized plain class or list left out of the data is built empty, never null (10 deep, inside defaults too).
+		internal static void ReadInto(object target, JObject json, RefReader refs, int fill = -1)
 		{
 			foreach (FieldInfo f in SerializationRules.Fields(target.GetType()))
 			{
 				JToken token = json[f.Name];
-				if (token == null) continue;
 				object current = f.GetValue(target);
-				object value = ReadValue(token, f.FieldType, current, refs, 0);
+				if (token == null && fill >= 0 && fill < 10 && (current == null || !f.FieldType.IsValueType && SerializationRules.ElementType(f.FieldType) == null) && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(UnityEventBase).IsAssignableFrom(f.FieldType))
+				{
+					token = new JObject();
+				}
+				if (token == null) continue;
+				object value = ReadValue(token, f.FieldType, current, refs, 0, fill);
 				if (value != null || !f.FieldType.IsValueType) f.SetValue(target, value);
 			}
 		}
 
-		internal static object ReadValue(JToken token, Type type, object current, RefReader refs, int depth)
+		internal static object ReadValue(JToken token, Type type, object current, RefReader refs, int depth, int fill = -1)
 		{
 			if (typeof(UnityEventBase).IsAssignableFrom(type)) return current;
 			if (token.Type == JTokenType.Null) return type.IsValueType ? current : null;
@@ -118,7 +123,7 @@ namespace UnityEngine
 			{
 				JArray array = token as JArray ?? new JArray();
 				Array items = Array.CreateInstance(element, array.Count);
-				for (int i = 0; i < array.Count; i++) items.SetValue(ReadValue(array[i], element, null, refs, depth + 1), i);
+				for (int i = 0; i < array.Count; i++) items.SetValue(ReadValue(array[i], element, null, refs, depth + 1, fill < 0 ? -1 : fill + 1), i);
 				if (type.IsArray) return items;
 				IList list = (IList)Activator.CreateInstance(type);
 				foreach (object item in items) list.Add(item);
@@ -126,7 +131,7 @@ namespace UnityEngine
 			}
 			if (!(token is JObject obj) || depth > 10) return current;
 			object result = current ?? SerializationRules.Create(type);
-			ReadInto(result, obj, refs);
+			ReadInto(result, obj, refs, fill < 0 ? -1 : fill + 1);
 			return result;
 		}
 	}

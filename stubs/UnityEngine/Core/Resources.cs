@@ -111,7 +111,7 @@ namespace UnityEngine
 			ScriptableObject so = ScriptableObject.CreateSilently(concrete);
 			so.name = json["name"] != null ? (string)json["name"] : defaultName;
 			if (cachePath != null) cache[cachePath] = so;
-			JsonIO.ReadInto(so, json, ReadRef);
+			JsonIO.ReadInto(so, json, ReadRef, 0);
 			ScriptableObject.Enable(so);
 			return so;
 		}

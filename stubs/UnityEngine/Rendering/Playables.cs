@@ -24,7 +24,11 @@ namespace UnityEngine.Playables
 		[SerializeField]
 		private PlayableAsset m_PlayableAsset;
 
-		private readonly Dictionary<Object, Object> genericBindings = new Dictionary<Object, Object>();
+		// The scene bindings, serialized as the director keeps them (so Instantiate carries them, pointed at the copy's objects).
+		[SerializeField]
+		private List<Object> m_BindingKeys = new List<Object>();
+		[SerializeField]
+		private List<Object> m_BindingValues = new List<Object>();
 
 		public PlayableAsset playableAsset { get { return m_PlayableAsset; } set { m_PlayableAsset = value; } }
 		public double time { get; set; }
@@ -48,12 +52,22 @@ namespace UnityEngine.Playables
 
 		public Object GetGenericBinding(Object key)
 		{
-			return key != null && genericBindings.TryGetValue(key, out var value) ? value : null;
+			int i = key != null ? m_BindingKeys.IndexOf(key) : -1;
+			return i >= 0 ? m_BindingValues[i] : null;
 		}
 
 		public void SetGenericBinding(Object key, Object value)
 		{
-			genericBindings[key] = value;
+			int i = m_BindingKeys.IndexOf(key);
+			if (i < 0)
+			{
+				m_BindingKeys.Add(key);
+				m_BindingValues.Add(value);
+			}
+			else
+			{
+				m_BindingValues[i] = value;
+			}
 		}
 
 		private void Update()

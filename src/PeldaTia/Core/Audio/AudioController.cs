@@ -112,9 +112,9 @@ namespace PeldaTia.Core.Audio
 
         public void PlayClip(AudioClip clip)
         {
-            // PlayOneShot scales by SoundVolume on top of the source volume, which the setter
-            // already set to the same value, so e.g. 0.5 gives 0.25 overall.
-            effectsPlayer.PlayOneShot(clip, SoundVolume);
+            // The source volume is already SoundVolume (set by the setter), so the shot is not
+            // scaled again.
+            effectsPlayer.PlayOneShot(clip, 1f);
         }
 
         public void PlayEventClip(AudioClip clip)

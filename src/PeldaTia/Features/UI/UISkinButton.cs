@@ -46,9 +46,9 @@ namespace PeldaTia.Features.UI
             }
 
 
-            // The "Icon" child is looked up only when useIcon is False. Otherwise icon stays null
+            // The "Icon" child is looked up only when useIcon is True. Otherwise icon stays null
             // and the colour and icon switch below is skipped.
-            if (useIcon == BooleanStates.False)
+            if (useIcon == BooleanStates.True)
             {
                 icon = transform.Find("Icon").GetComponent<Image>();
             }

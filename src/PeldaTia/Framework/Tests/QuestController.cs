@@ -57,7 +57,7 @@ namespace PeldaTia.Framework.Tests
             foreach (var quest in quests)
             {
                 var status = PlayerDataManager.GetQuestStatus(quest.Id);
-                if (status == QuestStatus.NotActivated && TryActivateQuest(quest))
+                if (status == QuestStatus.Locked && TryActivateQuest(quest))
                     save = true;
             }
 

@@ -196,7 +196,7 @@ namespace PrilaVo.Framework.Systems
             // Cloud data is applied only when no local file was parsed; a parsed local file always
             // wins over the cloud record.
             if (data != null && data.Count > 0 && !loadedDataFromLocalFile && data.ContainsKey("PlayerDataModel"))
-                playerData = JsonUtility.FromJson<PlayerDataModel>(DecompressString(data.Values.First().Value));
+                playerData = JsonUtility.FromJson<PlayerDataModel>(DecompressString(data["PlayerDataModel"].Value));
             
             // Building the avatar here copies the loaded model into the profile, or creates a
             // fresh model when nothing was loaded, so playerData is non-null after this call.
@@ -251,6 +251,7 @@ namespace PrilaVo.Framework.Systems
 
         public static void Reset(Action OnComplete)
         {
+            RemoveLocalAccountDataFile();
             CloudSaver.Reset(OnComplete);
         }
 
@@ -314,7 +315,9 @@ namespace PrilaVo.Framework.Systems
                     playerProfileBase.LevelController.SetLevelCurrent(playerData.Level.Index);
                     playerProfileBase.LevelController.SetExperienceCurrent(playerData.Level.First);
                     playerProfileBase.LevelController.SetExperienceRequired(playerData.Level.Second);
-                    playerProfileBase.Unit.Inventory = playerData.CurrentInventory;
+                    playerProfileBase.Unit.Inventory.Inventory.Clear();
+                    playerProfileBase.Unit.Inventory.Inventory.AddRange(playerData.CurrentInventory.Inventory);
+                    playerData.CurrentInventory = playerProfileBase.Unit.Inventory;
                     playerProfileBase.Unit.Stats = playerData.Stats;
                     playerProfileBase.Unit.Equipment = playerData.CurrentEquipment;
                 }
@@ -367,14 +370,14 @@ namespace PrilaVo.Framework.Systems
         
         private static void PlayerProfileBase_OnLevelChanged(int prev, int level)
         {
-            // The count is never reset here, so rewards from GenerateLevelUpRewards grow with
-            // every level gained since GainedLevels was last cleared by the caller.
-            gainedLevels += (level - prev);
-            
+            playerData.Level = playerProfileBase.Unit.Leveling;
+            // The count is never reset here (the level-up screen clears it); only the levels just
+            // gained are rewarded.
+            int shownLevels = gainedLevels + (level - prev);
+            gainedLevels = level - prev;
             GenerateLevelUpRewards();
+            gainedLevels = shownLevels;
             
-            // Level-up rewards are all worked out at the current level, once for each level in
-            // gainedLevels.
             GetPlayerAvatar().AddRewards(lastLevelUpRewards);
             
             OnLevelChanged?.Invoke(prev, level);
@@ -396,7 +399,7 @@ namespace PrilaVo.Framework.Systems
                 if (quest != null
                     && quest.Model.Category == QuestCategories.Daily
                     && DateTime.TryParse(propertyQuest.EndDateTime, out DateTime date)
-                    && PlayFabLogin.ServerDateTime.Day > date.Day
+                    && PlayFabLogin.ServerDateTime.Date > date.Date
                     
                     && PlayFabLogin.ServerDateTime.DayOfWeek == quest.Model.DayOfWeek)
                 {
@@ -829,6 +832,7 @@ namespace PrilaVo.Framework.Systems
                             {
                                 nextArena = nextProvince.GetArenas()[0];
                                 SetArenaStatus(nextArena.Id, ArenaStatus.Unlocked);
+                                OnUnlockProvince?.Invoke(nextProvince);
                             }
                         }
                     }
@@ -1399,9 +1403,8 @@ namespace PrilaVo.Framework.Systems
 
         public static DateTime GetOpenChestDateTime()
         {
-            // The start value is DateTime.MinValue, so no date can be lower and the result is
-            // always built from MinValue.
-            DateTime dateTime = new DateTime();
+            // The earliest chest still cooling down, as local time (MinValue when there is none).
+            DateTime dateTime = DateTime.MaxValue;
             foreach (var chestStatus in PlayerData.ChestStatuses)
             {
                 var date = DateTime.Parse(chestStatus.First);
@@ -1409,7 +1412,7 @@ namespace PrilaVo.Framework.Systems
                     dateTime = date;
             }
 
-            return PlayFabLogin.ServerDateTime.AddSeconds((dateTime - PlayFabLogin.ServerDateTime).TotalSeconds);
+            return dateTime == DateTime.MaxValue ? DateTime.MinValue : DateTime.Now.AddSeconds((dateTime - PlayFabLogin.ServerDateTime).TotalSeconds);
         }
 
         public static double GetOpenChestElapsedTime(ChestProfile profile)
@@ -1572,9 +1575,8 @@ namespace PrilaVo.Framework.Systems
                 // reward matched above.
                 var currentValue = (EntityProfilesDb.GetProfile(iap.AipModel.RewardProfileId) as RewardProfileBase).GetReward(1, false)[0].Amount;
                 var resultValue = (EntityProfilesDb.GetProfile(resultIap.AipModel.RewardProfileId) as RewardProfileBase).GetReward(1, false)[0].Amount;
-                // Picks a smaller pack that still covers more than amountToFind, but only compared
-                // with the current choice, which starts at the first match.
-                if (currentValue > amountToFind && currentValue < resultValue)
+                // Picks the smallest pack that covers more than amountToFind.
+                if (currentValue > amountToFind && (currentValue < resultValue || resultValue <= amountToFind))
                 {
                     resultIap = iap;
                 }
@@ -1711,10 +1713,9 @@ namespace PrilaVo.Framework.Systems
                 {
                     if (DateTime.TryParse(property.First, out DateTime date))
                     {
-                        // The repeat check uses date minus today in day-of-year; only a year
-                        // change or that difference being above DaysOffset resets progress.
+                        // A year change or more than DaysOffset days since the last progress resets it.
                         if (PlayFabLogin.ServerDateTime.Year > date.Year ||
-                            date.DayOfYear - PlayFabLogin.ServerDateTime.DayOfYear > profile.Model.DaysOffset)
+                            PlayFabLogin.ServerDateTime.DayOfYear - date.DayOfYear > profile.Model.DaysOffset)
                         {
                             property.First = PlayFabLogin.ServerDateTime.ToString("G");
                             property.Second = 0;

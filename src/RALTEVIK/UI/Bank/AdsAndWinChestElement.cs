@@ -126,6 +126,7 @@ namespace RALTEVIK.UI.Bank
             // Starts the ad cooldown before granting the chest.
             PlayerDataManager.SetOpenChestTime(profile, false);
             OpenChest();
+            PlayerDataManager.Save();
 			
         }
     }

@@ -117,6 +117,7 @@ namespace RALTEVIK.UI.Bank
                 // the chest has opened.
                 PlayerDataManager.RemoveCurrency(currency, amount);
                 OpenChest();
+                PlayerDataManager.Save();
                 OnForceOpenButtonClick?.Invoke(this);
             }
             else

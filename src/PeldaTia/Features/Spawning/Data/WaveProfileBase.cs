@@ -33,8 +33,8 @@ namespace PeldaTia.Features.Spawning.Data
         }
 
         /// <summary>
-        /// Returns an empty list when the count or the variant list is zero. Entries may be null
-        /// when no variant fits the level.
+        /// Returns an empty list when the count or the variant list is zero; picks where no variant
+        /// fits the level are left out.
         /// </summary>
         public List<MobProfileBase> GetMobs(int playerLevel)
         {
@@ -44,7 +44,7 @@ namespace PeldaTia.Features.Spawning.Data
             {
                 for (int j = 0; j < Wave.MobsInWaveCount; j++)
                 {
-                    mobs.Add(GetRandomBot(playerLevel));
+                    if (GetRandomBot(playerLevel) is MobProfileBase mob) mobs.Add(mob);
                 }
             }
             return mobs;
@@ -74,8 +74,8 @@ namespace PeldaTia.Features.Spawning.Data
                 
                 total += (float)Wave.Mobs[i].Second;
                 var mob=EntityProfilesDb.Instance.GetById(Wave.Mobs[i].Index) as MobProfileBase;
-                // Dictionary.Add throws if the same mob appears twice among the eligible entries.
-                mobsPreference.Add(mob,total);
+                // A mob listed twice keeps its last cumulative value.
+                mobsPreference[mob] = total;
             }
 
             var sortingMobs = mobsPreference.ToList();

@@ -4,13 +4,12 @@ using UnityEngine;
 namespace PeldaTia.Framework.Data.Properties
 {
     /// <summary>
-    /// Amount, damage category and magic element. attackDuration defaults to 0.8 and is not a
-    /// serialized field.
+    /// Amount, damage category and magic element. attackDuration defaults to 0.8.
     /// </summary>
     [Serializable]
     public class DamageProperty : TupleTrioBlueprint<float, DamageCategories, MagicElements>
     {
-        float attackDuration = .8f;
+        [SerializeField] float attackDuration = .8f;
 
         public float AttackDuration
         {

@@ -82,7 +82,7 @@ namespace PeldaTia.Framework.Data.Properties
             {
                 return actorProfile.GetLocalizedName();
             }
-            return actorProfile.GetLocalizedName();
+            return string.Empty;
         }
 
         public DialogueOrders GetCurrentDialogOrder()

@@ -22,7 +22,7 @@ namespace PeldaTia.Framework.Data.Variables
         {
             useLocal = false;
             // Writes into the dataVariable field; it must already exist.
-            dataVariable.SetValue(value);
+            dataVariable = value;
         }
     }
 }

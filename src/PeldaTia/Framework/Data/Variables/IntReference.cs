@@ -20,16 +20,16 @@ namespace PeldaTia.Framework.Data.Variables
         }
 
         /// <summary>
-        /// Asset mode hands the asset to dataVariable through SetValue.
+        /// Asset mode keeps the asset in dataVariable.
         /// </summary>
         public IntReference(IntVariable value)
         {
             useLocal = false;
-            dataVariable.SetValue(value);
+            dataVariable = value;
         }
 
         /// <summary>
-        /// Adds in either mode; in asset mode this ends up in IntVariable's initialValue.
+        /// Adds in either mode; in asset mode it goes to the asset's runtime value.
         /// </summary>
         public override int ApplyChanges(int value)
         {

@@ -25,7 +25,7 @@ namespace PeldaTia.Framework.Data.Variables
         public KeyCodeReference(KeyCodeVariable value)
         {
             useLocal = false;
-            dataVariable.SetValue(value);
+            dataVariable = value;
         }
     }
 }

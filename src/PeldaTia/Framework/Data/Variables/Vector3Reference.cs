@@ -25,11 +25,11 @@ namespace PeldaTia.Framework.Data.Variables
         public Vector3Reference(Vector3Variable value)
         {
             useLocal = false;
-            dataVariable.SetValue(value);
+            dataVariable = value;
         }
 
         /// <summary>
-        /// Adds in either mode; in asset mode the sum lands in Vector3Variable's initialValue.
+        /// Adds in either mode; in asset mode the sum goes to the asset's runtime value.
         /// </summary>
         public override Vector3 ApplyChanges(Vector3 value)
         {

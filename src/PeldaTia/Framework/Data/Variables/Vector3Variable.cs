@@ -3,7 +3,7 @@ using UnityEngine;
 namespace PeldaTia.Framework.Data.Variables
 {
     /// <summary>
-    /// Vector3 asset whose changes are written to initialValue.
+    /// Vector3 asset whose runtime changes go to RuntimeValue.
     /// </summary>
     [CreateAssetMenu(menuName = "PeldaTia / Data / Variables / Vector3 variable", fileName = "New Vector3", order = 4)]
     public class Vector3Variable : VariableBlueprint<Vector3>
@@ -13,15 +13,15 @@ namespace PeldaTia.Framework.Data.Variables
         /// </summary>
         public override Vector3 ApplyChanges(Vector3 value)
         {
-            return initialValue += value;
+            return RuntimeValue += value;
         }
 
         /// <summary>
-        /// Adds the other asset's InitialValue.
+        /// Adds the other asset's runtime value.
         /// </summary>
         public override Vector3 ApplyChanges(VariableBlueprint<Vector3> value)
         {
-            return initialValue += value.InitialValue;
+            return RuntimeValue += value.RuntimeValue;
         }
     }
 }

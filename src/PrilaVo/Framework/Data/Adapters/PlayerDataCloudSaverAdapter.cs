@@ -28,8 +28,8 @@ namespace PrilaVo.Framework.Data.Adapters
 
         public Dictionary<string, int> GetStatisticsToSave()
         {
-            // Null means this adapter sends no statistics.
-            return null;
+            // Empty: this adapter sends no statistics.
+            return new Dictionary<string, int>();
         }
 
         public void OnDataLoaded(Dictionary<string, UserDataRecord> data)
@@ -55,7 +55,7 @@ namespace PrilaVo.Framework.Data.Adapters
             {
                 string storedVersion = data["AppVersion"].ToString();
 
-                if (!string.IsNullOrEmpty(storedVersion))
+                if (!string.IsNullOrEmpty(storedVersion) && storedVersion.Split('.').All(x => int.TryParse(x, out _)))
                 {
                     // Order matters: the stored version comes first, so More means the cloud holds
                     // a newer app version than the running build.
@@ -101,9 +101,10 @@ namespace PrilaVo.Framework.Data.Adapters
             // Any part that is not an integer makes int.Parse throw FormatException.
             List<int> first_arr = first.Split('.').Select(int.Parse).ToList();
             List<int> second_arr = second.Split('.').Select(int.Parse).ToList();
+            while (second_arr.Count < first_arr.Count) second_arr.Add(0);
 
-            // Loops over the first string's parts; if the second has fewer, indexing it throws,
-            // and extra parts in the second are ignored, so "1.2" equals "1.2.5".
+            // Loops over the first string's parts; missing parts of the second count as 0, and
+            // extra parts in the second are ignored, so "1.2" equals "1.2.5".
             for (int i = 0; i < first_arr.Count; i++)
             {
                 if (first_arr[i] > second_arr[i])

@@ -17,6 +17,7 @@ namespace PrilaVo.Framework.Systems.GameActionsSystem
                     PlayerDataManager.AddMarathonProgress(marathon);
                 }
             }
+            Finish();
         }
 
         public override void UpdateAction()

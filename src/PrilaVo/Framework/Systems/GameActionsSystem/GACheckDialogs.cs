@@ -11,6 +11,9 @@ namespace PrilaVo.Framework.Systems.GameActionsSystem
         {
             dialogControllerActivator.SetOnComplete(OnComplete);
             base.Execute();
+            dialogControllerActivator.CheckOnFinishDialogs();
+            dialogControllerActivator.CheckOnStartDialogs();
+            dialogControllerActivator.StartDialogs();
         }
 
         private void OnComplete()

@@ -12,6 +12,7 @@ namespace PrilaVo.Framework.Systems.GameActionsSystem
             base.Execute();
             var ui = UnityEngine.Object.FindObjectOfType<UIController>();
             ui.SwitchScreen(targetScreenType);
+            Finish();
         }
 
         public override void UpdateAction()

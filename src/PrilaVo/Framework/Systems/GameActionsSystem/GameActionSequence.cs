@@ -35,6 +35,10 @@ namespace PrilaVo.Framework.Systems.GameActionsSystem
                     {
                         currentAction.Execute();
                     }
+                    else
+                    {
+                        currentAction.Finish();
+                    }
                 }
                 else if (currentAction.Loop && currentAction.CheckConditions())
                 {

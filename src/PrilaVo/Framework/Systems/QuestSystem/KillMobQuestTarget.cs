@@ -27,8 +27,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
             // Lost or otherwise unfinished battles add nothing, even if mobs were killed.
             if (result.resultType == BattleGenerator.BattleResultType.Win)
             {
-                // Each killed mob adds 1. Once the target completes, Break runs through Quest, but
-                // the rest of the loop keeps calling AddProgress.
+                // Each killed mob adds 1; once the target completes, AddProgress ignores the rest.
                 foreach (var mobProfile in result.killedMobs)
                 {
                     this.OnKillMob(mobProfile);

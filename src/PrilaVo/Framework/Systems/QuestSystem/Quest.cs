@@ -110,8 +110,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
             // the third completion fires OnComplete.
             if (this.questTargets.Where(x => x.Completed) .ToList().Count == this.questTargets.Count)
             {
-                // Nothing stops this from running again if a target completes a second time, so
-                // OnComplete can fire more than once.
+                // A completed target takes no more progress, so this runs once.
                 this.completed = true;
                 this.OnComplete?.Invoke(this);
             }

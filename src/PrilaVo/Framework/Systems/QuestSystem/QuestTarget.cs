@@ -52,6 +52,7 @@ namespace PrilaVo.Framework.Systems.QuestSystem
         /// </summary>
         public virtual void AddProgress(int count)
         {
+            if (this.completed) return;
             this.currentProgress += count;
             this.OnChangeProgress?.Invoke(this);
             // Reaching or passing the goal counts, and overshoot is kept in currentProgress.

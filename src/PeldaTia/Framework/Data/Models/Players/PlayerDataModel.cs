@@ -90,7 +90,7 @@ namespace PeldaTia.Framework.Data.Models.Players
         [SerializeField] private int pvpCurrentGroup = -1;
         /// <summary>
         /// Holds a "G"-formatted date string; it stays null until the first group change, and
-        /// reading PvpLastDailyRewardTime before then throws.
+        /// PvpLastDailyRewardTime reads the server time until then.
         /// </summary>
         [SerializeField] private string pvpLastDailyRewardTime;
         [SerializeField] private List<MarathonStatusProperty> marathonStatusProperties = new List<MarathonStatusProperty>();
@@ -170,7 +170,7 @@ namespace PeldaTia.Framework.Data.Models.Players
         /// </summary>
         public DateTime PvpLastDailyRewardTime
         {
-            get => DateTime.Parse(pvpLastDailyRewardTime);
+            get => string.IsNullOrEmpty(pvpLastDailyRewardTime) ? PlayFabLogin.ServerDateTime : DateTime.Parse(pvpLastDailyRewardTime);
             set => pvpLastDailyRewardTime = value.ToString("G");
         }
 

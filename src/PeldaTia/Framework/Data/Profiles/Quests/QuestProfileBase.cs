@@ -59,7 +59,7 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
              
              for (int i = 0; i < model.QuestDrop.Count; i++)
              {
-              var reward = (RewardProfileBase)EntityProfilesDb.GetProfile(model.QuestDrop[i].DropId);
+              var reward = EntityProfilesDb.GetProfile(model.QuestDrop[i].DropId) as RewardProfileBase;
                  if(reward)
                     result.AddRange( reward.GetReward(level, true));
 
@@ -98,12 +98,12 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
 
                  // Pity counter: once CurrentAttempCount reaches AttempCount the roll is forced to
                  // succeed and the counter resets. With AttempCount 3, rolls 1 to 3 are random and
-                 // roll 4 always drops. This mutates the serialized model, so the counter persists
-                 // on the profile.
-                 if (model.QuestDrop[i].CurrentAttempCount >= model.QuestDrop[i].AttempCount)
+                 // roll 4 always drops. AttempCount 0 means no forced roll. The counter lives on the
+                 // shared profile and is not saved.
+                 if (model.QuestDrop[i].AttempCount > 0 && model.QuestDrop[i].CurrentAttempCount >= model.QuestDrop[i].AttempCount)
                  {
                      model.QuestDrop[i].CurrentAttempCount = 0;
-                     chance = 1;
+                     chance = 0;
                  }
                  else
                  {
@@ -112,7 +112,7 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
 
                  if (chance <= model.QuestDrop[i].Chance)
                  {
-                     var reward = (RewardProfileBase)EntityProfilesDb.GetProfile(model.QuestDrop[i].DropId);
+                     var reward = EntityProfilesDb.GetProfile(model.QuestDrop[i].DropId) as RewardProfileBase;
                      if(reward)
                      {
                          var get = reward.GetReward(level, false);
@@ -154,8 +154,7 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
         }
         
         /// <summary>
-        /// Only the first target with a recognised action decides the result; later targets are
-        /// never checked.
+        /// True when any target with a recognised action can be worked on in this arena.
         /// </summary>
         public bool HasQuestInArena(ArenaProfileBase currentArena)
         {
@@ -166,13 +165,13 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
                 switch (target.Action)
                 {
                     case QuestActionCategories.KillMob:
-                        return CheckMobs(currentArena, target);
+                        if (CheckMobs(currentArena, target)) return true; break;
                     case QuestActionCategories.CollectItem:
-                        return CheckItems(currentArena, target);
+                        if (CheckItems(currentArena, target)) return true; break;
                     case QuestActionCategories.OpenArena:
-                        return CheckArenas(currentArena, target);
+                        if (CheckArenas(currentArena, target)) return true; break;
                     case QuestActionCategories.OpenProvince:
-                        return CheckProvinces(currentArena, target);
+                        if (CheckProvinces(currentArena, target)) return true; break;
                 }
             }
 
@@ -333,9 +332,8 @@ namespace PeldaTia.Framework.Data.Profiles.Quests
                     case QuestDropSourceCategories.ConcreteMobs:
 
                        
-                        // ConcreteMobs drops are matched against the arena id here, not against
-                        // mob ids as in GenerateDrop.
-                        if (dropItem.DropSourceIds.Contains(currentArena.Id))
+                        // ConcreteMobs drops are matched against the mobs of this arena, as in GenerateDrop.
+                        if (currentArena.GetPossibleMobs(PrilaVo.Framework.Systems.PlayerDataManager.GetPlayerAvatar().GetCurrentLevel()).Any(m => dropItem.DropSourceIds.Contains(m.Id)))
                         {
                             castedReward = EntityProfilesDb.GetProfile(dropItem.DropId) as RewardProfileBase;
 

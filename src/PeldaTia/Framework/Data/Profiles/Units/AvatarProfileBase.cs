@@ -58,6 +58,7 @@ namespace PeldaTia.Framework.Data.Profiles.Units
 
         private void OnLevelChangedCallback(int prev, int next)
         {
+            MirrorLeveling();
             if (OnLevelChanged != null)
                 OnLevelChanged.Invoke(prev, next);
         }
@@ -105,7 +106,7 @@ namespace PeldaTia.Framework.Data.Profiles.Units
                 case BonusCategories.Stat:
                     var stat = Unit.Stats.Find(x => x.First == (int) reward.EntityId);
                     if (stat != null)
-                        stat.Second += (int) reward.Amount;
+                        ModifyStatValue(stat.First, (int) reward.Amount);
                     break;
 
                 case BonusCategories.Bonus:
@@ -129,11 +130,16 @@ namespace PeldaTia.Framework.Data.Profiles.Units
 
         /// <summary>
         /// Mirrors the controller's level and experience into Unit.Leveling so the serialized unit
-        /// stays in step.
+        /// stays in step; level-up listeners already see the new level.
         /// </summary>
         public void AddXp(int amount)
         {
             LevelController.ModifyExp(amount);
+            MirrorLeveling();
+        }
+
+        private void MirrorLeveling()
+        {
             Unit.Leveling.Index = LevelController.LevelCurrentValue;
             Unit.Leveling.First = LevelController.ExperienceCurrent;
             Unit.Leveling.Second = LevelController.ExperienceRequired;

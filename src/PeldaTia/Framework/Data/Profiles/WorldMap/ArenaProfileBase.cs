@@ -55,7 +55,7 @@ namespace PeldaTia.Framework.Data.Profiles.WorldMap
 
             foreach (var waveProfile in waves)
             {
-                var mobs = waveProfile.Wave.Mobs.Select(x => EntityProfilesDb.GetProfile(x.Index) as MobProfileBase);
+                var mobs = waveProfile.Wave.Mobs.Where(x => playerLevel >= x.First).Select(x => EntityProfilesDb.GetProfile(x.Index) as MobProfileBase).Where(x => x != null);
 
                 res.AddRange(mobs);
             }
@@ -78,13 +78,13 @@ namespace PeldaTia.Framework.Data.Profiles.WorldMap
         }
 
         /// <summary>
-        /// firstPass picks model.Reward here, while GetRewards maps firstPass to model.RewardFirst.
+        /// firstPass picks model.RewardFirst, as GetRewards does.
         /// </summary>
         public RewardProfileBase GetRewardProfile(bool firstPass)
         {
             var profile = firstPass
-                ? EntityProfilesDb.GetProfile(model.Reward) as RewardProfileBase
-                : EntityProfilesDb.GetProfile(model.RewardFirst) as RewardProfileBase;
+                ? EntityProfilesDb.GetProfile(model.RewardFirst) as RewardProfileBase
+                : EntityProfilesDb.GetProfile(model.Reward) as RewardProfileBase;
             return profile;
         }
 

@@ -18,7 +18,7 @@ namespace PeldaTia.Framework.Data.Profiles.WorldMap
         public ProvinceProfileBase() { }
         public ProvinceModel Model => model;
 
-        public void InitProfile(int id)
+        public override void InitProfile(int id)
         {
             base.InitProfile(id);
             model = new ProvinceModel();

@@ -12,7 +12,7 @@ namespace PeldaTia.Project.Features.Rewards.Data
         [SerializeField] private LevelRangeProperty levels;
         [SerializeField] private int minAmount;
         [SerializeField] private int maxAmount;
-        [SerializeField] private double chance;
+        [SerializeField] private double chance = 0.25;
         [SerializeField] private int weight;
 
         public LevelRangeProperty Levels => levels;
@@ -42,9 +42,8 @@ namespace PeldaTia.Project.Features.Rewards.Data
         }
 
         /// <summary>
-        /// Zero is treated as unset and replaced with a default: levels 1 to 100, a chance of 0.25,
-        /// and 1 for the amounts and the weight. As a result, a chance of exactly 0 cannot be
-        /// stored.
+        /// Zero is treated as unset and replaced with a default: levels 1 to 100 and 1 for the
+        /// amounts and the weight. The chance defaults to 0.25 and may be 0.
         /// </summary>
         protected override void OnEnable()
         {
@@ -53,11 +52,6 @@ namespace PeldaTia.Project.Features.Rewards.Data
             if (levels == null)
             {
                 levels = new LevelRangeProperty(1, 100);
-            }
-
-            if (chance == 0)
-            {
-                chance = 0.25;
             }
 
             if (minAmount == 0)

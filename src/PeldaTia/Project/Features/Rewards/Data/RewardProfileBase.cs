@@ -33,14 +33,14 @@ namespace PeldaTia.Project.Features.Rewards.Data
 
         /// <summary>
         /// Rolls the table. When max is true, the chance checks are skipped and item amounts use
-        /// MaxAmount. It returns null, not an empty list, when the overall roll fails.
+        /// MaxAmount. It returns an empty list when the overall roll fails.
         /// </summary>
         public List<Reward> GetReward(int level, bool max = false)
         {
             List<Reward> result = new List<Reward>();
             
             
-            if (!max && Random.Range(0f,1f) > Reward.Chance) return null;
+            if (!max && Random.Range(0f,1f) > Reward.Chance) return result;
             // Caps the number of items dropped; the max is inclusive, so 1 to 2 allows 1 or 2
             // items.
             int itemRune = Random.Range(Reward.MinItemElements, Reward.MaxItemElements + 1);
@@ -83,10 +83,7 @@ namespace PeldaTia.Project.Features.Rewards.Data
                             
                             if (!max && chance > ((ItemBonusElement)bonusElement).Chance) break;
 
-                            // The item's own level range is checked against the player's level,
-                            // not the level argument.
-                            var currLevel = PlayerDataManager.GetPlayerAvatar().LevelController.LevelCurrentValue;
-                            if (!itemProfile.InLevelRange(currLevel))
+                            if (!itemProfile.InLevelRange(level))
                                 break;
 
                             // If the player already owns the item, it is skipped once it reaches

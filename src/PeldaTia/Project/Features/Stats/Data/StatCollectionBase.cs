@@ -161,7 +161,7 @@ namespace PeldaTia.Project.Features.Stats.Data
                 if (consumable == null) continue;
                 
                 // Dictionary.Add throws if two consumables share a type.
-                consumablesActualStatValues.Add(stat.Type, consumable.CurrentValue / consumable.StatValue);
+                consumablesActualStatValues.Add(stat.Type, consumable.StatValue > 0 ? consumable.CurrentValue / consumable.StatValue : 1);
             }
             
             // Passing true applies the modifiers now, so StatValue below already holds the new

@@ -70,6 +70,7 @@ namespace PeldaTia.Project.Features.Stats.Data.Leveling
                     if (LevelCurrentValue >= profileBase.Levels.MaxLevel)
                     {
                         SetExperienceCurrent(0);
+                        break;
                     }
                     else
                     {
@@ -80,6 +81,7 @@ namespace PeldaTia.Project.Features.Stats.Data.Leveling
                 else if (ExperienceCurrent < 0)
                 {
                     ChangeExperienceCurrent(ProfileBase.GetExpRequiredForLevel(LevelCurrentValue - 1));
+                    SetExperienceRequired(ProfileBase.GetExpRequiredForLevel(SetLevelCurrent(LevelCurrentValue - 1)));
                 }
                 else
                 {

@@ -1,0 +1,243 @@
+// The battle area's part of the scenes (issue 9): an arena scene for each scene index the arena profiles name (and PvP's scene 4),
+// holding the battle objects; the battle screens of scene 1 (HUD, pause, victory, fail) and the arena screen's Fight button.
+using System.Collections.Generic;
+using AdapterRPGtoTPC;
+using BattleGenerator;
+using Cinemachine;
+using gg.ui;
+using PeldaTia;
+using PeldaTia.Features.UI;
+using PeldaTia.Framework.Data.Profiles;
+using PeldaTia.Framework.Data.Profiles.Items;
+using PeldaTia.Framework.Data.Profiles.Units;
+using PeldaTia.Framework.Data.Profiles.WorldMap;
+using PrilaVo.Framework.Systems;
+using RALTEVIK.UI;
+using RALTEVIK.UI.fighting;
+using TPC_Controller;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Playables;
+using UnityEngine.UI;
+using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public const int PvPScene = 4;
+
+		// One scene per arena scene index of the data (the menu scenes 0-2 aside), and the PvP scene.
+		static partial void ArenaScenes()
+		{
+			SortedSet<int> indexes = new SortedSet<int> { PvPScene };
+			foreach (ArenaProfileBase arena in EntityProfilesDb.GetProfiles<ArenaProfileBase>())
+			{
+				if (arena.Model.SceneIndex > 2)
+				{
+					indexes.Add(arena.Model.SceneIndex);
+				}
+			}
+			foreach (int index in indexes)
+			{
+				EngineHost.RegisterScene(index, "Arena" + index, Arena);
+			}
+		}
+
+		// An arena: ground, camera rig, totems, the spawner with its points (child i = team i), the finishing cutscenes and the unit HUD.
+		static void Arena()
+		{
+			Characters.FillComponentsAsset();
+			DressCharacters();
+			Characters.Ground();
+			GameObject rig = new GameObject("[CameraRig]");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.transform.SetParent(rig.transform, false);
+			camera.transform.localPosition = new Vector3(0f, 3f, -5f);
+
+			new GameObject("[Totems]").AddComponent<TotemsController>();
+			GameObject spawner = new GameObject("[GG2WaveSpawner]");
+			spawner.AddComponent<GG2WaveSpawner>();
+			SpawnPoints(spawner, "Team0", -5f, 0f, 1);
+			SpawnPoints(spawner, "Team1", 5f, 180f, 3);
+
+			Cutscene cutscene = CutscenePrefab();
+			List<FinishingController.CutSceneContainer> scenes = new List<FinishingController.CutSceneContainer>();
+			foreach (FinishingController.Directions direction in new[] { FinishingController.Directions.fromUp, FinishingController.Directions.fromRight, FinishingController.Directions.fromLeft })
+			{
+				scenes.Add(new FinishingController.CutSceneContainer { scene = cutscene, direction = direction, weaponType = WeaponCategories.Swords });
+			}
+			Set(new GameObject("[Finishing]").AddComponent<FinishingController>(), "_scenes", scenes.ToArray());
+
+			GameObject canvas = Ui("[BattleCanvas]", null);
+			canvas.AddComponent<Canvas>();
+			UnitUIManager units = canvas.AddComponent<UnitUIManager>();
+			Set(units, "_unitUIPrefub", UnitUI(canvas, "UnitUI"));
+			Set(units, "_unitUIPrefub_alter", UnitUI(canvas, "UnitUIAlter"));
+			GameObject damage = Ui("Damage", canvas);
+			DamagShower shower = Ui("DamagShower", damage).AddComponent<DamagShower>();
+			Set(shower, "_text", shower.gameObject.AddComponent<Text>());
+			Set(damage.AddComponent<DamagShowerManager>(), "_dmgShwPrefub", Template(shower.gameObject).GetComponent<DamagShower>());
+			GameObject bots = Ui("BotStatus", canvas);
+			PreperingShower prepering = Ui("PreperingShower", bots).AddComponent<PreperingShower>();
+			Set(prepering, "_text", prepering.gameObject.AddComponent<Text>());
+			Set(bots.AddComponent<BotStatusShowerManager>(), "_prefub", Template(prepering.gameObject).GetComponent<PreperingShower>());
+		}
+
+		static void SpawnPoints(GameObject spawner, string team, float z, float yaw, int count)
+		{
+			GameObject points = new GameObject(team);
+			points.transform.SetParent(spawner.transform, false);
+			for (int i = 0; i < count; i++)
+			{
+				GameObject point = new GameObject("Point" + i);
+				point.transform.SetParent(points.transform, false);
+				point.transform.position = new Vector3(3f * (i - count / 2), 0f, z);
+				point.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+			}
+		}
+
+		// The character prefabs the unit and body-armour profiles name, as character prefabs (built once; profiles stay loaded).
+		public static void DressCharacters()
+		{
+			List<EntityProfileInGame> profiles = new List<EntityProfileInGame>(EntityProfilesDb.GetProfiles<UnitProfileBase>());
+			profiles.AddRange(EntityProfilesDb.GetProfiles<SuitProfileBase>());
+			if (PlayerDataManager.PlayerData != null)
+			{
+				profiles.Add(PlayerDataManager.GetPlayerAvatar());
+			}
+			foreach (EntityProfileInGame profile in profiles)
+			{
+				GameObject prefab = profile.EntityWithArt.Prefab.Second;
+				if (prefab == null || prefab.GetComponentInChildren<TPCController>(true) == null)
+				{
+					profile.EntityWithArt.Prefab.Second = Characters.HumanPrefab(prefab != null ? prefab.name : profile.name);
+				}
+			}
+		}
+
+		// A bar-and-damage template for the enemies, kept inactive beside its copies.
+		static UnitUIController UnitUI(GameObject canvas, string name)
+		{
+			GameObject go = Ui(name, canvas);
+			go.SetActive(false);
+			UnitUIController ui = go.AddComponent<UnitUIController>();
+			Set(ui, "_healthBar", Ui("Health", go).AddComponent<Image>());
+			Set(ui, "_rageBar", Ui("Rage", go).AddComponent<Image>());
+			GameObject number = Ui("DamageNumber", go);
+			number.AddComponent<Text>();
+			Set(ui, "_damagElement", number);
+			return ui;
+		}
+
+		static GameObject Template(GameObject go)
+		{
+			go.SetActive(false);
+			return go;
+		}
+
+		// The finishing cutscene: a timeline with the killer's and the victim's tracks bound to stand-in actors, and its camera.
+		static Cutscene CutscenePrefab()
+		{
+			GameObject go = EngineHost.NewPrefab("FinishingCutscene");
+			PlayableDirector director = go.AddComponent<PlayableDirector>();
+			PlayableAsset timeline = ScriptableObject.CreateInstance<PlayableAsset>();
+			timeline.duration = 2d;
+			director.playableAsset = timeline;
+			for (int i = 0; i < 2; i++)
+			{
+				PlayableAsset track = ScriptableObject.CreateInstance<PlayableAsset>();
+				timeline.bindings.Add(new PlayableBinding { sourceObject = track });
+				GameObject actor = new GameObject("Actor" + i);
+				actor.transform.SetParent(go.transform, false);
+				director.SetGenericBinding(track, actor.AddComponent<Animator>());
+			}
+			GameObject vcam = new GameObject("VirtualCamera");
+			vcam.transform.SetParent(go.transform, false);
+			vcam.AddComponent<CinemachineVirtualCamera>();
+			return go.AddComponent<Cutscene>();
+		}
+
+		// Scene 1's battle screens, filled once every screen exists: the fight HUD, the pause, victory and fail screens, and Fight.
+		static partial void BattleScreens(GameObject root, UIController controller)
+		{
+			GameObject fighting = Screens[ScreenTypes.fighting];
+			Ui("Timer", fighting).AddComponent<Text>().gameObject.AddComponent<TimerController>();
+			Ui("Health", fighting).AddComponent<Image>().gameObject.AddComponent<HealthBar>();
+			Ui("Rage", fighting).AddComponent<Image>().gameObject.AddComponent<RageBar>();
+			Ui("Block", fighting).AddComponent<Button>().gameObject.AddComponent<GG2BlockBtn>();
+			GameObject mode = Ui("Mode", fighting);
+			ModeElement modeElement = mode.AddComponent<ModeElement>();
+			Set(modeElement, "modeCounterBackground", mode.AddComponent<Image>());
+			Set(modeElement, "modeCounterText", Ui("Counter", mode).AddComponent<Text>());
+			Set(modeElement, "modeTimer", Ui("Timer", mode).AddComponent<Text>());
+			Set(modeElement, "modeProgress", Ui("Slider", Ui("Progress", mode)).AddComponent<Slider>());
+			foreach (string icon in new[] { "masterIcon", "killerIcon", "survivalIcon", "resistanceIcon" })
+			{
+				Set(modeElement, icon, new Sprite { name = icon });
+			}
+			Ui("Pause", fighting).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)GG2WaveSpawner.OnPaused);
+
+			GameObject paused = Screens[ScreenTypes.fightingPaused];
+			Ui("Continue", paused).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)GG2WaveSpawner.OnContinue);
+			GameObject surrender = Ui("Surrender", paused);
+			surrender.AddComponent<SurrenderButton>();
+			surrender.AddComponent<CheckStarterPack>();
+			Counters(paused);
+
+			GameObject victory = Screens[ScreenTypes.victory];
+			GameObject chest = Ui("Chest", victory);
+			ChestWinRewardWidget chestWidget = chest.AddComponent<ChestWinRewardWidget>();
+			Set(chestWidget, "chestId", 203);
+			Set(chestWidget, "chestIcon", Ui("Icon", chest).AddComponent<Image>());
+			Set(chestWidget, "winText", Ui("Wins", chest).AddComponent<Text>());
+			Set(chestWidget, "oldWinCountSlider", Ui("Old", chest).AddComponent<Image>());
+			Set(chestWidget, "newWinCountSlider", Ui("New", chest).AddComponent<Image>());
+			LoadRewards rewards = Ui("Rewards", victory).AddComponent<LoadRewards>();
+			Set(rewards, "_prefubRewardElement", RewardElementPrefab());
+			Set(rewards, "chestWinRewardWidget", chestWidget);
+			victory.GetComponent<UIScreen>().OnScreenStarts.AddPersistentListener((UnityAction)rewards.Load);
+			CheckLevelUpButton next = Ui("Continue", victory).AddComponent<CheckLevelUpButton>();
+			next.OnLevelUp = new UnityEvent();
+			next.OnLevelUp.AddListener(() => controller.SwitchScreen(ScreenTypes.levelUpScreen));
+			Counters(victory);
+
+			GameObject fail = Screens[ScreenTypes.fail];
+			RiviveUIElementsController revive = fail.AddComponent<RiviveUIElementsController>();
+			Set(revive, "defeatDescriptionText", Ui("Description", fail).AddComponent<Text>());
+			Set(revive, "headerPanel", Ui("Header", fail).AddComponent<Text>());
+			Button toMap = Ui("ToMap", fail).AddComponent<Button>();
+			toMap.gameObject.AddComponent<CheckStarterPack>();
+			Set(revive, "toMapButton", toMap);
+			Set(revive, "adsReviveElement", ReviveButton(fail, "AdsRevive", ReviveBtn.Types.forAds));
+			Set(revive, "goldReviveElement", ReviveButton(fail, "GoldRevive", ReviveBtn.Types.forGold));
+			Counters(fail);
+
+			Ui("Fight", Screens[ScreenTypes.arena]).AddComponent<FightBtn>();
+		}
+
+		static ReviveBtn ReviveButton(GameObject parent, string name, ReviveBtn.Types type)
+		{
+			GameObject go = Ui(name, parent);
+			ReviveBtn button = go.AddComponent<ReviveBtn>();
+			Set(button, "_type", type);
+			Set(button, "button", go.AddComponent<Button>());
+			Set(button, "priceText", Ui("Price", go).AddComponent<Text>());
+			return button;
+		}
+
+		// The PvE/PvP victories, fails and escapes shown on the result screens.
+		static void Counters(GameObject screen)
+		{
+			GameObject counters = Ui("Counters", screen);
+			Ui("PvEVictories", counters).AddComponent<Text>().gameObject.AddComponent<GetPvEVictories>();
+			Ui("PvEFails", counters).AddComponent<Text>().gameObject.AddComponent<GetPvEFails>();
+			Ui("PvEEscapes", counters).AddComponent<Text>().gameObject.AddComponent<GetPvEEscapes>();
+			Ui("PvPVictories", counters).AddComponent<Text>().gameObject.AddComponent<GetPvPVictories>();
+			Ui("PvPFails", counters).AddComponent<Text>().gameObject.AddComponent<GetPvPFails>();
+			Ui("PvPEscapes", counters).AddComponent<Text>().gameObject.AddComponent<GetPvPEscapes>();
+		}
+	}
+}

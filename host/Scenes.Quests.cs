@@ -1,0 +1,179 @@
+// The quests' part of scene 1: the quest runtime root, the dialogue screen and its activator, the library screen (quest list, card, detail panel).
+using PeldaTia.Features.UI;
+using PeldaTia.Framework.Tests;
+using PrilaVo.Framework.Systems;
+using PrilaVo.Framework.Systems.GameActionsSystem;
+using PrilaVo.Framework.Systems.Notifies;
+using RALTEVIK.UI;
+using RALTEVIK.UI.Notifies;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// The notices a locked quest card raises (level too low, not its weekday).
+		public const int QuestLevelLockNotifyId = 3010;
+		public const int QuestDayLockNotifyId = 3011;
+
+		static partial void QuestScreens(GameObject root, UIController controller)
+		{
+			// The quest runtime reads the player's data, which the boot scene loads before this one.
+			if (PlayerDataManager.PlayerData != null)
+			{
+				new GameObject("[QuestController]").AddComponent<QuestController>();
+			}
+
+			GameObject dialog = AddScreen<UIScreen>(root, ScreenTypes.dialog).gameObject;
+			GameObject panel = Ui("QuestDialogPanel", dialog);
+			QuestDialogPanel dialogPanel = panel.AddComponent<QuestDialogPanel>();
+			GameObject replica = Ui("Replica", panel);
+			foreach (string side in new[] { "leftAvatar", "rightAvatar" })
+			{
+				GameObject avatar = Ui(side, replica);
+				Ui("Portrait", avatar).AddComponent<Image>();
+				Set(dialogPanel, side, avatar);
+			}
+			Set(dialogPanel, "nameText", Ui("Name", replica).AddComponent<Text>());
+			Set(dialogPanel, "replicaText", Ui("Text", replica).AddComponent<Text>());
+			Ui("Next", replica).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)dialogPanel.NextReplicaButton_OnClick);
+			Set(dialogPanel, "replicaPanel", replica);
+			Set(dialogPanel, "skipDialogButton", Ui("Skip", panel).AddComponent<Button>());
+			GameObject rewards = Ui("QuestRewards", panel);
+			rewards.SetActive(false);
+			LoadQuestRewards questRewards = rewards.AddComponent<LoadQuestRewards>();
+			Set(questRewards, "_prefubRewardElement", RewardElementPrefab());
+			Set(questRewards, "container", Ui("Container", rewards).GetComponent<RectTransform>());
+			Button close = Ui("Close", rewards).AddComponent<Button>();
+			close.onClick.AddPersistentListener((UnityAction)questRewards.CloseButton_OnClick);
+			Set(questRewards, "closeButton", close);
+			Set(dialogPanel, "rewardsPanel", questRewards);
+
+			DialogControllerActivator activator = new GameObject("[DialogControllerActivator]").AddComponent<DialogControllerActivator>();
+			Set(activator, "dialogPanel", dialogPanel);
+			Set(activator, "targetScreens", ScreenTypes.province | ScreenTypes.map | ScreenTypes.arena);
+
+			GameObject library = AddScreen<UIScreen>(root, ScreenTypes.libraryScreen).gameObject;
+			LibraryScreen libraryScreen = library.AddComponent<LibraryScreen>();
+			GameObject info = Ui("QuestInfoPanel", library);
+			info.SetActive(false);
+			QuestInfoPanel infoPanel = info.AddComponent<QuestInfoPanel>();
+			Set(infoPanel, "nameText", Ui("Name", info).AddComponent<Text>());
+			Set(infoPanel, "descriptionText", Ui("Description", info).AddComponent<Text>());
+			Set(infoPanel, "progressText", Ui("Progress", info).AddComponent<Text>());
+			Set(infoPanel, "progressSlider", Ui("ProgressBar", info).AddComponent<Slider>());
+			Set(infoPanel, "dialogueButton", Ui("Dialogue", info).AddComponent<Button>());
+			Set(Ui("PossibleRewards", info).AddComponent<LoadPossibleQuestRewards>(), "rewardElementPrefab", RewardElementPrefab());
+			Set(infoPanel, "rewardsPanel", info.GetComponentInChildren<LoadPossibleQuestRewards>(true));
+			Ui("Close", info).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)libraryScreen.OpenCloseQuestInfoPanel);
+			Set(libraryScreen, "questInfoPanel", info);
+
+			GameObject list = Ui("QuestList", library);
+			QuestList questList = list.AddComponent<QuestList>();
+			Set(questList, "questElementPrefab", QuestElementPrefab(infoPanel));
+			Set(questList, "scrollRect", list.AddComponent<ScrollRect>());
+			Set(questList, "container", Ui("Container", list).GetComponent<RectTransform>());
+			Set(questList, "autoScrollToCurrent", true);
+			questList.targetCategories = PeldaTia.QuestCategories.Story | PeldaTia.QuestCategories.Daily | PeldaTia.QuestCategories.PvP;
+
+			GameObject notifies = Ui("[Notifies]", root);
+			NotifySystem notifySystem = notifies.AddComponent<NotifySystem>();
+			GameObject notify = Ui("Notify", notifies);
+			notify.SetActive(false);
+			NotifyElement notifyElement = notify.AddComponent<NotifyElement>();
+			Set(notifyElement, "icon", Ui("Icon", notify).AddComponent<Image>());
+			Set(notifyElement, "title", Ui("Title", notify).AddComponent<Text>());
+			Set(notifyElement, "description", Ui("Description", notify).AddComponent<Text>());
+			Set(notifyElement, "actionButton", Ui("Action", notify).AddComponent<Button>());
+			Set(notifySystem, "element", notifyElement);
+			notifies.AddComponent<ActionInvoker>().OnStart.AddPersistentListener((UnityAction)notifySystem.Activate);
+
+			MarathonScreens(root, controller);
+		}
+
+		// The daily-login marathon: its days, and the screen that grants the day's reward.
+		public const int MarathonId = 303;
+
+		static void MarathonScreens(GameObject root, UIController controller)
+		{
+			UIScreen marathon = AddScreen<UIScreen>(root, ScreenTypes.marathon);
+			MarathonScreen marathonScreen = marathon.gameObject.AddComponent<MarathonScreen>();
+			marathon.OnScreenStarts.AddPersistentListener((UnityAction)marathonScreen.CheckMarathons);
+			MarathonList days = Ui("Days", marathon.gameObject).AddComponent<MarathonList>();
+			Set(days, "marathonProfileId", MarathonId);
+			Set(days, "elementPrefab", MarathonElementPrefab());
+			Set(days, "container", Ui("Container", days.gameObject).GetComponent<RectTransform>());
+			Ui("Collect", marathon.gameObject).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)(() => controller.SwitchScreen(ScreenTypes.marathonRewards)));
+
+			GameObject collected = AddScreen<UIScreen>(root, ScreenTypes.marathonRewards).gameObject;
+			MarathonCollectedList collectedList = collected.AddComponent<MarathonCollectedList>();
+			Set(collectedList, "elementPrefab", MarathonElementPrefab());
+			Set(collectedList, "container", Ui("Container", collected).GetComponent<RectTransform>());
+			GameObject rewards = Ui("Rewards", collected);
+			rewards.SetActive(false);
+			Set(rewards.AddComponent<LoadMarathonRewards>(), "_prefubRewardElement", RewardElementPrefab());
+			Set(collectedList, "rewardsPanel", rewards);
+			Ui("Collect", collected).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)collectedList.CollectButton_OnClick);
+			Ui("Close", rewards).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)marathonScreen.CheckMarathons);
+		}
+
+		static MarathonElement MarathonElementPrefab()
+		{
+			GameObject go = Ui("MarathonDay", null);
+			MarathonElement element = go.AddComponent<MarathonElement>();
+			Set(element, "nameText", Ui("Name", go).AddComponent<Text>());
+			Set(element, "icon", Ui("Icon", go).AddComponent<Image>());
+			Set(element, "dayText", Ui("Day", go).AddComponent<Text>());
+			GameObject got = Ui("Got", go);
+			got.SetActive(false);
+			Set(element, "collectButton", got.AddComponent<Button>());
+			Set(element, "descriptionButton", Ui("Description", go).AddComponent<Button>());
+			Set(element, "rewardNameText", Ui("RewardName", go).AddComponent<Text>());
+			Set(element, "rewardDescriptionText", Ui("RewardDescription", go).AddComponent<Text>());
+			return EngineHost.MakePrefab(go).GetComponent<MarathonElement>();
+		}
+
+		// Scene 2's game actions, run once the menu starts: the quest dialogues waiting.
+		static partial void QuestMainObjects()
+		{
+			if (PlayerDataManager.PlayerData == null || DialogControllerActivator.Instance == null)
+			{
+				return;
+			}
+			GameObject actions = new GameObject("[GameActions]");
+			GameActionConsequenceController consequence = actions.AddComponent<GameActionConsequenceController>();
+			actions.AddComponent<ActionInvoker>().OnStart.AddPersistentListener((UnityAction)consequence.Execute);
+			GameObject dialogs = new GameObject("CheckDialogs");
+			dialogs.transform.SetParent(actions.transform, false);
+			Set(dialogs.AddComponent<GACheckDialogs>(), "dialogControllerActivator", DialogControllerActivator.Instance);
+		}
+
+		// A quest card: icon, name, progress, daily sticker and timer, the info, level-lock and ad-unlock buttons.
+		static QuestElement QuestElementPrefab(QuestInfoPanel infoPanel)
+		{
+			GameObject go = Ui("QuestElement", null);
+			QuestElement element = go.AddComponent<QuestElement>();
+			GameObject sticker = Ui("Sticker", go);
+			Set(element, "completeSticker", sticker);
+			Set(element, "stickerText", Ui("StickerText", sticker).AddComponent<Text>());
+			Set(element, "infoBlock", Ui("Info", go));
+			Button lockByLevel = Ui("LockByLevel", go).AddComponent<Button>();
+			Ui("Text", lockByLevel.gameObject).AddComponent<Text>();
+			Set(element, "lockByLevelButton", lockByLevel);
+			Set(element, "icon", Ui("Icon", go).AddComponent<Image>());
+			Set(element, "nameText", Ui("Name", go).AddComponent<Text>());
+			Set(element, "progressSlider", Ui("Progress", go).AddComponent<Slider>());
+			Set(element, "progressCounter", Ui("Counter", go).AddComponent<Text>());
+			Set(element, "questInfoButton", Ui("InfoButton", go).AddComponent<Button>());
+			Set(element, "questLockButton", Ui("Lock", go));
+			Set(element, "questInfoPanel", infoPanel);
+			Set(element, "closedByLevelDailyQuestNotifyId", QuestLevelLockNotifyId);
+			Set(element, "closedByDayDailyQuestNotifyId", QuestDayLockNotifyId);
+			Set(element, "unlockQuestAdsButton", Ui("UnlockForAds", go).AddComponent<Button>());
+			return EngineHost.MakePrefab(go).GetComponent<QuestElement>();
+		}
+	}
+}

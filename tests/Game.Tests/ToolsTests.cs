@@ -1,0 +1,116 @@
+using System.Linq;
+using System.Reflection;
+using NodeEditorFramework;
+using NodeEditorFramework.Standard;
+using UnityEngine;
+using UnityStandardAssets.Cameras;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ToolsTests : GameTest
+	{
+		// Runs a [ContextMenu] method, as the editor's menu does.
+		static void ContextMenu(object target, string item)
+		{
+			target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.First(m => m.GetCustomAttribute<UnityEngine.ContextMenu>()?.menuItem == item).Invoke(target, null);
+		}
+
+		[Fact]
+		public void SplatMapImporterWritesEachLayerFromAColourChannel()
+		{
+			Texture2D map = new Texture2D(4, 4);
+			map.SetPixel(1, 2, new Color(0.1f, 0.2f, 0.3f, 0.4f));
+			TerrainData data = new TerrainData();
+			data.SetAlphamapSize(4, 3);
+			GameObject go = new GameObject("Terrain");
+			go.AddComponent<Terrain>().terrainData = data;
+			SplatMapImporter importer = go.AddComponent<SplatMapImporter>();
+			Host.Scenes.Set(importer, "_splatMap", map);
+
+			ContextMenu(importer, "Import Splat Map");
+
+			float[,,] alpha = data.GetAlphamaps(0, 0, 4, 4);
+			Assert.Equal(new[] { 0.1f, 0.2f, 0.3f }, new[] { alpha[1, 2, 0], alpha[1, 2, 1], alpha[1, 2, 2] });
+			Assert.Equal(0f, alpha[2, 1, 0]);
+		}
+
+		[Fact]
+		public void WaterfallScrollsItsTextureWithTime()
+		{
+			GameObject go = new GameObject("Waterfall");
+			MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+			go.AddComponent<Waterfall_UV>().WF_speed = 0.5f;
+			EngineHost.Run(50);
+			Assert.Equal(Time.time * 0.5f, renderer.material.GetTextureOffset("_MainTex").y, 4);
+			Assert.True(Time.time > 0.9f);
+		}
+
+		[Fact]
+		public void BeachWavesEmitOnlyAtPointsOnScreen()
+		{
+			GameObject cam = new GameObject("Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			ParticleSystem particles = new GameObject("Waves").AddComponent<ParticleSystem>();
+			WaveBeachGenefator waves = particles.gameObject.AddComponent<WaveBeachGenefator>();
+			Host.Scenes.Set(waves, "_particles", particles);
+			Host.Scenes.Set(waves, "_spawnPoints", new[] { new WaveBeachGenefator.SpawnPoint(new Vector3(100, 0, 10), Vector3.right, 0) });
+			EngineHost.Run(5);
+			Assert.Equal(0, particles.particleCount);
+
+			Host.Scenes.Set(waves, "_spawnPoints", new[] { new WaveBeachGenefator.SpawnPoint(new Vector3(0, 0, 10), Vector3.right, 0) });
+			EngineHost.Run(5);
+			Assert.Equal(5, particles.particleCount);
+		}
+
+		[Fact]
+		public void CalculationCanvasHasItsCalculatorAndFloatConnectionsCarryFloats()
+		{
+			CalculationCanvasType canvas = NodeCanvas.CreateCanvas<CalculationCanvasType>();
+			Assert.IsType<CanvasCalculator>(canvas.Traversal);
+			canvas.Traversal = null;
+			canvas.Validate();
+			Assert.Same(canvas, canvas.Traversal.nodeCanvas);
+			FloatConnectionType floats = new FloatConnectionType();
+			Assert.Equal(("Float", typeof(float)), (floats.Identifier, floats.Type));
+
+			GraphCanvasType graph = NodeCanvas.CreateCanvas<GraphCanvasType>();
+			graph.rootNode = ScriptableObject.CreateInstance<CountingNode>();
+			new GraphTraversal(graph).TraverseAll();
+			Assert.Equal(1, ((CountingNode)graph.rootNode).Calculations);
+		}
+
+		public class CountingNode : Node
+		{
+			public int Calculations;
+
+			public override bool Calculate()
+			{
+				Calculations++;
+				return true;
+			}
+		}
+
+		[Fact]
+		public void AutoCamEasesTowardItsTarget()
+		{
+			GameObject target = new GameObject("Player");
+			target.tag = "Player";
+			target.transform.position = new Vector3(10, 0, 0);
+			GameObject rig = new GameObject("Rig");
+			GameObject pivot = new GameObject("Pivot");
+			pivot.transform.SetParent(rig.transform, false);
+			pivot.AddComponent<Cinemachine.CinemachineVirtualCamera>();
+			AutoCamWithTargetGetter cam = rig.AddComponent<AutoCamWithTargetGetter>();
+			EngineHost.Run(1);
+			Assert.Same(target.transform, cam.Target);
+			float first = rig.transform.position.x;
+			Assert.True(first > 0 && first < 10);
+			EngineHost.Run(200);
+			Assert.Equal(10f, rig.transform.position.x, 1);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}
