@@ -9,6 +9,7 @@ namespace Host
 		{
 			int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 			Scenes.Register();
+			Scenes.PlayerGoesToBattle = true;
 			EngineHost.LoadFirstScene();
 			EngineHost.Run(frames);
 			return 0;

@@ -1,6 +1,7 @@
 // The battle area's part of the scenes (issue 9): an arena scene for each scene index the arena profiles name (and PvP's scene 4),
 // holding the battle objects; the battle screens of scene 1 (HUD, pause, victory, fail) and the arena screen's Fight button.
 using System.Collections.Generic;
+using System.Linq;
 using AdapterRPGtoTPC;
 using BattleGenerator;
 using Cinemachine;
@@ -203,6 +204,11 @@ namespace Host
 			next.OnLevelUp = new UnityEvent();
 			next.OnLevelUp.AddListener(() => controller.SwitchScreen(ScreenTypes.levelUpScreen));
 			Counters(victory);
+			GameObject levelUp = Screens[ScreenTypes.levelUpScreen];
+			LoadLevelUpRewards levelUpRewards = Ui("Rewards", levelUp).AddComponent<LoadLevelUpRewards>();
+			Set(levelUpRewards, "_prefubRewardElement", RewardElementPrefab());
+			levelUp.GetComponent<UIScreen>().OnScreenStarts.AddPersistentListener((UnityAction)levelUpRewards.Load);
+			Ui("Continue", levelUp).AddComponent<CheckLevelUpButton>();
 
 			GameObject fail = Screens[ScreenTypes.fail];
 			RiviveUIElementsController revive = fail.AddComponent<RiviveUIElementsController>();
@@ -216,6 +222,58 @@ namespace Host
 			Counters(fail);
 
 			Ui("Fight", Screens[ScreenTypes.arena]).AddComponent<FightBtn>();
+			root.AddComponent<BattlePlayer>();
+		}
+
+		// The program's person at the arenas (tests leave it off): on the province map it taps the first open arena, then Fight;
+		// in battle it swings every 0.8 s (aiming is the game's own); on the result screens it goes back to the map.
+		public static bool PlayerGoesToBattle;
+
+		class BattlePlayer : MonoBehaviour
+		{
+			int frame;
+
+			void Update()
+			{
+				UIScreen current = PlayerGoesToBattle && PeldaTia.Core.GameManager.Instance != null ? PeldaTia.Core.GameManager.Instance.UIControl.CurrentScreen : null;
+				if (current == null || ++frame % 40 != 0)
+				{
+					return;
+				}
+				switch (current.ScreenType)
+				{
+					case ScreenTypes.province:
+						ArenaTrigger open = FindObjectsOfType<ArenaTrigger>().FirstOrDefault(t => PlayerDataManager.GetArenaStatus(t.ArenaProfile.Id) != ArenaStatus.Locked);
+						if (open != null && !MainMenuCameraController.IsLerpingNow)
+						{
+							open.SendMessage("OnMouseUp");
+						}
+						break;
+					case ScreenTypes.arena:
+						Press<FightBtn>(current);
+						break;
+					case ScreenTypes.fighting:
+						TPCStaticActionListner.TPCHuman?.Actions.Attacks.SimpleAttack?.StartAction();
+						break;
+					case ScreenTypes.victory:
+					case ScreenTypes.levelUpScreen:
+						Press<CheckLevelUpButton>(current);
+						break;
+					case ScreenTypes.fail:
+						Press<CheckStarterPack>(current);
+						break;
+				}
+			}
+
+			static void Press<T>(UIScreen screen) where T : Component
+			{
+				T button = screen.GetComponentInChildren<T>();
+				if (button != null)
+				{
+					Debug.Log("[Host] the player presses " + button.name + " on " + screen.ScreenType);
+					UnityEngine.EventSystems.ExecuteEvents.Execute(button.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+				}
+			}
 		}
 
 		static ReviveBtn ReviveButton(GameObject parent, string name, ReviveBtn.Types type)

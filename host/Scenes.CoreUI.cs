@@ -120,6 +120,14 @@ namespace Host
 			breack.SetActive(false);
 			Set(loaderScreen, "_breackElement", breack);
 			Set(loaderScreen, "_breackText", Ui("BreakText", breack).AddComponent<Text>());
+
+			GameObject tooltip = Ui("[Tooltip]", root);
+			GameObject tooltipPanel = Ui("Panel", tooltip);
+			tooltipPanel.SetActive(false);
+			TooltipController tooltipController = tooltip.AddComponent<TooltipController>();
+			Set(tooltipController, "panel", tooltipPanel);
+			Set(tooltipController, "text", Ui("Text", tooltipPanel).AddComponent<Text>());
+			root.AddComponent<AutoQualitySettings>();
 		}
 
 		// Scene 2 "Main": the menu scene's entry screen and its automatic pop-ups; other areas add theirs through MainObjects.

@@ -137,11 +137,12 @@ namespace Host
 			hero.AddComponent<PlayerVisualizator>();
 			Set(new GameObject("[AvatarSpawner]").AddComponent<AwatarSpawner>(), "_prefub", EngineHost.MakePrefab(hero).transform);
 
+			Cheats();
 			DebugPanel(false);
 		}
 
-		// The debug panel (hidden on a device unless showOnDevice) over the cheat objects it edits.
-		public static ManagableDataUI DebugPanel(bool showOnDevice)
+		// The debug manager and the cheat objects it lists, each property and method of the cheats as editable data.
+		static void Cheats()
 		{
 			new GameObject("[ManagableObjects]").AddComponent<ManagableObjectsManager>();
 			GameObject cheats = new GameObject("[Cheats]");
@@ -162,7 +163,11 @@ namespace Host
 				}
 			}
 			cheats.SetActive(true);
+		}
 
+		// The debug panel over the managed objects, hidden on a device unless showOnDevice.
+		public static ManagableDataUI DebugPanel(bool showOnDevice)
+		{
 			GameObject canvas = Ui("[DebugCanvas]", null);
 			canvas.SetActive(false);
 			ManagableDataUI panel = Wire(canvas.AddComponent<ManagableDataUI>());
@@ -298,14 +303,13 @@ namespace Host
 			Set(panel, "breakClip", new AudioClip { name = "Break" });
 			UpgradeItemPanel upgrade = Ui("Upgrade", inventory).AddComponent<UpgradeItemPanel>();
 			upgrade.gameObject.AddComponent<CanvasGroup>();
-			GameObject statSlot = Ui("StatSlot", upgrade.gameObject);
-			statSlot.SetActive(false);
+			GameObject statSlot = Ui("StatSlot", null);
 			Ui("Icon", statSlot).AddComponent<Image>();
 			foreach (string text in new[] { "Name", "CurrentValue", "NextValue" })
 			{
 				Ui(text, statSlot).AddComponent<Text>();
 			}
-			Set(upgrade, "statSlotPrefab", statSlot);
+			Set(upgrade, "statSlotPrefab", EngineHost.MakePrefab(statSlot));
 			Set(upgrade, "itemDescriptionPanel", Description("Card", upgrade.gameObject));
 			Set(upgrade, "upgradeClip", new AudioClip { name = "Upgrade" });
 			Wire(upgrade).gameObject.SetActive(false);

@@ -15,6 +15,8 @@ namespace Host
 		static partial void PvPScreens(GameObject root, UIController controller)
 		{
 			GameObject leaders = AddScreen<UIScreen>(root, ScreenTypes.leaderBoard).gameObject;
+			MenuButton(root, controller, ScreenTypes.leaderBoard);
+			MenuButton(root, controller, ScreenTypes.socials);
 			GameObject rating = Ui("MyRating", leaders);
 			PvPFightForRaitingController fightForRating = rating.AddComponent<PvPFightForRaitingController>();
 			Set(fightForRating, "_raitingText", Ui("Text", rating).AddComponent<Text>());

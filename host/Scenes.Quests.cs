@@ -3,6 +3,8 @@ using PeldaTia.Features.UI;
 using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.GameActionsSystem;
+using PrilaVo.Framework.Systems.News;
+using PrilaVo.Framework.Systems.News.Activators;
 using PrilaVo.Framework.Systems.Notifies;
 using RALTEVIK.UI;
 using RALTEVIK.UI.Notifies;
@@ -92,6 +94,39 @@ namespace Host
 			notifies.AddComponent<ActionInvoker>().OnStart.AddPersistentListener((UnityAction)notifySystem.Activate);
 
 			MarathonScreens(root, controller);
+			NewsScreens(root);
+		}
+
+		// The rate-us news, added once the player has won enough PvP fights at a high enough level.
+		public const int RateUsNewsId = 3034;
+
+		static void NewsScreens(GameObject root)
+		{
+			GameObject news = AddScreen<UIScreen>(root, ScreenTypes.news).gameObject;
+			NewsList list = Ui("NewsList", news).AddComponent<NewsList>();
+			Set(list, "container", Ui("Container", list.gameObject).GetComponent<RectTransform>());
+			GameObject card = Ui("News", null);
+			NewsElement element = card.AddComponent<NewsElement>();
+			Set(element, "icon", Ui("Icon", card).AddComponent<Image>());
+			Set(element, "nameText", Ui("Name", card).AddComponent<Text>());
+			Set(element, "descriptionText", Ui("Description", card).AddComponent<Text>());
+			Set(element, "shortAnounce", Ui("Announce", card).AddComponent<Text>());
+			Set(element, "announceBanner", Ui("Banner", card).AddComponent<Image>());
+			Button link = Ui("Link", card).AddComponent<Button>();
+			Set(element, "actionButton", link);
+			Set(element, "actionButtonText", Ui("Text", link.gameObject).AddComponent<Text>());
+			Set(element, "closeButton", Ui("Close", card).AddComponent<Button>());
+			Set(list, "elementPrefab", EngineHost.MakePrefab(card).GetComponent<NewsElement>());
+
+			GameObject system = Ui("[NewsSystem]", root);
+			Set(system.AddComponent<NewsSystem>(), "newsList", list);
+			if (PlayerDataManager.PlayerData != null)
+			{
+				RateUsNewsActivator rateUs = system.AddComponent<RateUsNewsActivator>();
+				Set(rateUs, "newsProfileId", RateUsNewsId);
+				Set(rateUs, "pvpWinsCount", 3);
+				Set(rateUs, "level", 3);
+			}
 		}
 
 		// The daily-login marathon: its days, and the screen that grants the day's reward.

@@ -20,6 +20,7 @@ namespace Host
 		static partial void ShopScreens(GameObject root, UIController controller)
 		{
 			GameObject bank = AddScreen<UIScreen>(root, ScreenTypes.bankScreen).gameObject;
+			MenuButton(root, controller, ScreenTypes.bankScreen);
 			BankScreen bankScreen = bank.AddComponent<BankScreen>();
 			foreach (Currency currency in new[] { Currency.Soft, Currency.Hard, Currency.Iron })
 			{
@@ -119,6 +120,16 @@ namespace Host
 			Button closeInApp = Ui("Close", inAppRewards).AddComponent<Button>();
 			closeInApp.onClick.AddPersistentListener((UnityAction)rewardPanel.ClosePanel);
 			Set(controller, "inAppsRewardPanel", rewardPanel);
+		}
+
+		// A button of the main menu panel (the top bar's) that opens a screen; named after the screen.
+		public static void MenuButton(GameObject root, UIController controller, ScreenTypes type)
+		{
+			Transform menu = root.transform.Find("[TopBar]/MainMenuPanel");
+			if (menu != null)
+			{
+				Ui(type.ToString(), menu.gameObject).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)(() => controller.SwitchScreen(type)));
+			}
 		}
 
 		static object Get(object target, string field)

@@ -32,6 +32,9 @@ public class RewardItemCapTest : MonoBehaviour
                     Debug.Log(reward.GetName());
 
                     var itemProfile = EntityProfilesDb.GetProfile(reward.EntityId) as ItemProfileBase;
+                    // Only item rewards have an inventory slot to log.
+                    if (itemProfile == null)
+                        continue;
                     var itemSlot = PlayerDataManager.GetPlayerAvatar(0).GetInventorySlot(itemProfile);
                     Debug.Log($"Amount:{itemSlot.Second} Level:{itemSlot.First.Second.Index} Exp:{itemSlot.First.Second.First} NExt exp: {itemSlot.First.Second.Second}");
                 }

@@ -336,6 +336,8 @@ namespace AdapterRPGtoTPC
                 if (ability.Profile.Ability.ActiveAbilityType == type)
                     abilityHandlersController.OnStartAbility(ability);
             }
+            // Casting starts the ability's cooldown and its OnUse effects.
+            _humanRPGObject.AbilitiesController.UseActiveAbility(type);
         }
 
         void OnAddInteraction(Interaction interaction)

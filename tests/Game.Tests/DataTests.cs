@@ -15,6 +15,7 @@ using PeldaTia.Project.Features.Stats.Data;
 using PrilaVo.Framework.Data.Adapters;
 using PrilaVo.Framework.Data.Profiles.Financial;
 using PrilaVo.Framework.Data.Profiles.Game;
+using PrilaVo.Framework.Data.Profiles.News;
 using PrilaVo.Framework.Systems;
 using UnityEngine;
 using Xunit;
@@ -64,7 +65,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ConsumableKeepsItsFillWhenAModifierRaisesItsMaximum()
+		public void ConsumableKeepsItsFillWhenAModifierRaisesItsMaximumAndStatsStayUnderTheirLimit()
 		{
 			StatsCollectionUnit stats = new StatsCollectionUnit(Profile<AvatarProfileBase>(1));
 			StatConsumable health = stats.GetStatOfType<StatConsumable>(StatTypes.Health);
@@ -73,6 +74,8 @@ namespace Game.Tests
 			stats.AddStatModifier(StatTypes.Vitality, new StatModifierBaseAdd(StatTypes.Vitality, 10));
 			Assert.Equal(300, health.StatValue);
 			Assert.Equal(150, health.CurrentValue);
+			stats.AddStatModifier(StatTypes.CritChance, new StatModifierTotalAdd(StatTypes.CritChance, 5));
+			Assert.Equal(1, stats.GetStatOfType(StatTypes.CritChance).StatValue);
 		}
 
 		[Fact]
@@ -85,7 +88,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 2 }, levels);
 			Assert.Equal((2, 49, 4 + 200 + 100), (player.Unit.Leveling.Index, player.Unit.Leveling.First, player.Unit.Leveling.Second));
 			Assert.Equal((12500, 55), (PlayerDataManager.GetCurrency(Currency.Soft), PlayerDataManager.GetCurrency(Currency.Hard)));
-			Assert.Equal(250, player.LevelController.GetAllXp() - player.GetLevelProfile().GetExpRequiredForLevel(0));
+			Assert.Equal(49 + 100 + 201, player.LevelController.GetAllXp());
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -203,11 +206,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GameSettingsGiveAttackMultipliers()
+		public void GameSettingsGiveAttackMultipliersAndNewsItsTimeWindow()
 		{
 			GameSettingsProfile settings = GameSettingsProfile.Default();
 			Assert.Equal(3, settings.Id);
 			Assert.Equal((2f, 0.5f), (settings.GetAttackPowerMultiplier(AttackType.Heavy), settings.GetAttackSpeedMultiplier(AttackType.Heavy)));
+			Assert.True(Profile<NewsProfile>(305).CheckTime(System.DateTime.Now));
+			Assert.False(Profile<NewsProfile>(305).CheckTime(new System.DateTime(2100, 1, 2)));
 		}
 
 		[Fact]

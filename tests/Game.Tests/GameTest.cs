@@ -26,13 +26,13 @@ namespace Game.Tests
 		}
 
 		// The game keeps singletons and events in statics; a new start has them at their first values (empty collections emptied anew).
-		static System.Collections.Generic.List<(FieldInfo field, object value)> firstValues;
+		static System.Collections.Generic.List<(FieldInfo field, object value, bool empty)> firstValues;
 
 		static void ResetStatics()
 		{
 			if (firstValues == null)
 			{
-				firstValues = new System.Collections.Generic.List<(FieldInfo, object)>();
+				firstValues = new System.Collections.Generic.List<(FieldInfo, object, bool)>();
 				foreach (Type type in typeof(PlayFabLogin).Assembly.GetTypes().Concat(typeof(PlayFab.PlayFabClientAPI).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("PlayFab"))))
 				{
 					if (type.ContainsGenericParameters)
@@ -44,7 +44,8 @@ namespace Game.Tests
 					{
 						if (!field.IsLiteral)
 						{
-							firstValues.Add((field, field.GetValue(null)));
+							object first = field.GetValue(null);
+							firstValues.Add((field, first, first is System.Collections.ICollection c && !(first is Array) && c.Count == 0));
 						}
 					}
 				}
@@ -55,9 +56,9 @@ namespace Game.Tests
 			{
 				field.SetValue(CloudSaver.Instance, field.GetValue(fresh));
 			}
-			foreach ((FieldInfo field, object value) in firstValues)
+			foreach ((FieldInfo field, object value, bool empty) in firstValues)
 			{
-				if (value is System.Collections.IList list && !(value is Array) && list.Count == 0 || value is System.Collections.ICollection c && !(value is Array) && c.Count == 0)
+				if (empty)
 				{
 					value.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null) ?? value, null);
 					if (!field.IsInitOnly)

@@ -23,14 +23,22 @@ namespace Game.Tests
 {
 	public class ShopTests : GameTest
 	{
-		// From scene 0 to the main menu, then the bank opened as its menu button does.
+		// From scene 0 to the main menu, then a screen opened by its button in the main menu panel (or as a screen's own button does).
 		internal static GameObject OpenScreen(ScreenTypes type)
 		{
 			EngineHost.LoadFirstScene();
 			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null, 2000);
 			EngineHost.Run(120);
 			EngineHost.Exceptions.Clear();
-			GameManager.Instance.UIControl.SwitchScreen(type);
+			Transform button = Host.Scenes.Screens[type].transform.parent.Find("[TopBar]/MainMenuPanel/" + type);
+			if (button != null)
+			{
+				button.GetComponent<Button>().onClick.Invoke();
+			}
+			else
+			{
+				GameManager.Instance.UIControl.SwitchScreen(type);
+			}
 			RunUntil(() => Host.Scenes.Screens[type].activeInHierarchy, 100);
 			EngineHost.Frame();
 			return Host.Scenes.Screens[type];

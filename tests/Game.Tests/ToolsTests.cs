@@ -1,8 +1,15 @@
 using System.Linq;
 using System.Reflection;
+using ManagableObjects;
 using NodeEditorFramework;
 using NodeEditorFramework.Standard;
+using PeldaTia;
+using PeldaTia.Framework.Data.Profiles;
+using PeldaTia.Framework.Data.Profiles.Items;
+using PrilaVo.Framework.Systems;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityStandardAssets.Cameras;
 using Xunit;
 
@@ -111,6 +118,101 @@ namespace Game.Tests
 			EngineHost.Run(200);
 			Assert.Equal(10f, rig.transform.position.x, 1);
 			Assert.Empty(EngineHost.Exceptions);
+		}
+	
+		// The game started up to the main menu's map, where the debug objects live.
+		static void StartGame()
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && PlayerDataManager.IsDataLoaded, 2000);
+			EngineHost.Run(5);
+		}
+
+		static void Row(Transform window, string member, string value = null)
+		{
+			ManagableDataUIItem row = window.GetComponentsInChildren<ManagableDataUIItem>().First(r => r.transform.Find("_propertyName").GetComponent<Text>().text == member);
+			if (value != null)
+			{
+				row.transform.Find("_inputField").GetComponent<InputField>().text = value;
+				row.transform.Find("_toggle").GetComponent<Toggle>().isOn = value == "True";
+			}
+			row.transform.Find("_updateButton").GetComponent<Button>().onClick.Invoke();
+		}
+
+		[Fact]
+		public void DebugPanelListsTheObjectsAndItsCheatsSetAndCallTheirMembers()
+		{
+			StartGame();
+			Assert.False(GameObject.Find("[DebugCanvas]") != null, "hidden on a device");
+			ManagableDataUI panel = Host.Scenes.DebugPanel(true);
+			Assert.Single(Object.FindObjectOfType<ManagableObjectsManager>().Objects);
+			panel.transform.Find("_openButton").GetComponent<Button>().onClick.Invoke();
+			EngineHost.Frame();
+			ManagableObjectUIItem item = panel.GetComponentInChildren<ManagableObjectUIItem>();
+			Assert.Equal("[Cheats]", item.transform.Find("_gameObjectName").GetComponent<Text>().text);
+			item.OnPointerClick(null);
+			Transform window = panel.transform;
+			Assert.Equal(GameObject.Find("[Cheats]").GetComponent<ManagableObject>().ManagableDatas.Count, window.GetComponentsInChildren<ManagableDataUIItem>().Length);
+
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			Row(window, "Count", "250");
+			Row(window, "AddSoft");
+			Assert.Equal(soft + 250, PlayerDataManager.GetCurrency(Currency.Soft));
+			EngineHost.Frame();
+			Assert.Equal("250", window.GetComponentsInChildren<ManagableDataUIItem>()[0].transform.Find("_currentValueText").GetComponent<Text>().text);
+
+			Row(window, "Add");
+			Assert.Equal((4, 1000 - 201 - 304 - 409), (PlayerDataManager.GetPlayerAvatar().GetCurrentLevel(), PlayerDataManager.GetPlayerAvatar().GetXpCurrent()));
+
+			Row(window, "NoDamage", "True");
+			Assert.True((bool)typeof(AdapterRPGtoTPC.HumanAdapter).GetField("NoDamageToPlayer", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void AddAllItemsGrantsEveryWeaponAndMergesTheDuplicates()
+		{
+			StartGame();
+			MOAddAllItems cheat = Object.FindObjectOfType<MOAddAllItems>();
+			cheat.Count = 3;
+			cheat.AddWeapons();
+			foreach (WeaponProfileBase weapon in EntityProfilesDb.GetProfiles<WeaponProfileBase>())
+			{
+				PeldaTia.Framework.Data.Properties.InventorySlotProperty slot = PlayerDataManager.GetPlayerAvatar().GetInventorySlot(weapon);
+				Assert.Equal(1, slot.Second);
+				Assert.True(slot.First.GetAllXp() >= 2 * weapon.Item.Fusion.FusionExp, weapon.name);
+			}
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	
+		[Fact]
+		public void CompleteQuestsCheatGrantsTheRewardsAndCompletesEveryActiveQuest()
+		{
+			StartGame();
+			RunUntil(() => PlayerDataManager.ActiveQuests.Count > 0, 100);
+			PrilaVo.Framework.Systems.QuestSystem.Quest quest = PlayerDataManager.ActiveQuests[0];
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			Object.FindObjectOfType<MOCompleteQuests>().Complete();
+			Assert.Equal(QuestStatus.Completed, PlayerDataManager.GetQuestStatus(quest.QuestProfile.Id));
+			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) > soft);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void RewardTestsRollTheRewardProfileAndAddWhatTheyRoll()
+		{
+			StartGame();
+			GameObject go = new GameObject("RewardTests");
+			go.AddComponent<RewardsTest>().Test();
+			RewardItemCapTest cap = go.AddComponent<RewardItemCapTest>();
+			Host.Scenes.Set(cap, "testRewardId", 65);
+			Host.Scenes.Set(cap, "iterations", 2);
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			cap.Test();
+			Assert.Equal(soft + 500, PlayerDataManager.GetCurrency(Currency.Soft));
+			PeldaTia.Framework.Data.Properties.InventorySlotProperty gladius = PlayerDataManager.GetPlayerAvatar().GetInventorySlot(EntityProfilesDb.GetProfile(200) as ItemProfileBase);
+			Assert.Equal(1, gladius.Second);
+			Assert.True(gladius.First.GetAllXp() >= 20, "two copies fused");
 		}
 	}
 }

@@ -262,7 +262,7 @@ namespace RALTEVIK.UI
                 lockByLevelButton.gameObject.SetActive(!questProfile.InLevelRange(PlayerDataManager
                     .GetPlayerAvatar(0)
                     .GetCurrentLevel()));
-                lockByLevelButton.GetComponentInChildren<Text>().text =
+                lockByLevelButton.GetComponentInChildren<Text>(true).text =
                     LocalizationUtility.GetText("LvlReq@UIText").Replace("$0$", questProfile.EntityWithLevel.Levels.First.ToString());
             }
         }

@@ -67,13 +67,12 @@ namespace RALTEVIK.UI
 
             if (scrollRect.horizontal)
             {
-                // Position times count, floored, so with 4 items 0.6 gives index 2; a position of
-                // 1 gives 4 and is clamped to 3 below.
-                currentIndex = (int) (Mathf.Clamp01(scrollRect.normalizedPosition.x) * dataCount);
+                // The nearest item: with 4 items at i/3, 0.2 gives index 1 and 0.6 gives index 2.
+                currentIndex = Mathf.RoundToInt(Mathf.Clamp01(scrollRect.normalizedPosition.x) * (dataCount - 1));
             }
             if (scrollRect.vertical)
             {
-                currentIndex = (int) (Mathf.Clamp01(scrollRect.normalizedPosition.y) * dataCount);
+                currentIndex = Mathf.RoundToInt(Mathf.Clamp01(scrollRect.normalizedPosition.y) * (dataCount - 1));
             }
             
             currentIndex = Mathf.Clamp(currentIndex, 0, Mathf.Max(dataCount - 1, 0));

@@ -83,7 +83,7 @@ namespace PeldaTia.Features.UI
         /// <summary>
         /// ScreenTypes.none means no screen is queued for ShowNextScreen.
         /// </summary>
-        [SerializeField] private ScreenTypes nextScreen;
+        [SerializeField] private ScreenTypes nextScreen = ScreenTypes.none;
 
         //  #Fader
         [Header("Fader::")] [SerializeField] private Image fader;

@@ -30,9 +30,20 @@ namespace PrilaVo.Framework.Systems.Abilities
         public event Action<Ability> OnActivateAbility;
         public event Action<Ability> OnDeactivateAbility;
 
+        /// <summary>
+        /// The character starts with the abilities of the items it wears.
+        /// </summary>
         public AbilitiesController(HumanCharacter humChar)
         {
             humanCharacter = humChar;
+            var unit = humChar.UnitProfile;
+            foreach (var slot in unit.Unit.Equipment.Slots)
+            {
+                var inventorySlot = unit.GetInventorySlot(slot.Second);
+                if (inventorySlot != null)
+                    foreach (var ability in inventorySlot.First.GetAbilities())
+                        AddAbility(ability);
+            }
         }
 
         /// <summary>

@@ -10,6 +10,9 @@ namespace PrilaVo.Framework.Systems.Abilities
     {
         private AbilityStatEffectProperty data;
         private List<AbilityEffectReceiver> targets = new List<AbilityEffectReceiver>();
+        private float timeLeft;
+
+        public bool Active => timeLeft > 0f;
 
 
         /// <summary>
@@ -22,17 +25,18 @@ namespace PrilaVo.Framework.Systems.Abilities
         
         public void SetTargets(AbilityEffectReceiver[] receivers)
         {
-            
+            targets.AddRange(receivers);
         }
 
         public void SetTarget(AbilityEffectReceiver receiver)
         {
-            
+            targets.Add(receiver);
         }
 
         public void UpdateEffect()
         {
-            
+            // Counts the effect's time down; it ends once ActiveTime has passed.
+            timeLeft -= UnityEngine.Time.deltaTime;
         }
 
         public void ClearTargets()
@@ -42,11 +46,19 @@ namespace PrilaVo.Framework.Systems.Abilities
 
         public void Activate()
         {
-            
+            // Applies the effect to its targets for ActiveTime seconds, if its chance roll passes.
+            if (UnityEngine.Random.value > data.Chance)
+                return;
+            timeLeft = data.ActiveTime;
+            foreach (var target in targets)
+                target.AddEffect(this);
         }
 
         public void Deactivate()
         {
+            timeLeft = 0f;
+            foreach (var target in targets)
+                target.RemoveEffect(this);
         }
     }
 }

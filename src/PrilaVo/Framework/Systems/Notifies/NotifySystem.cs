@@ -54,6 +54,7 @@ namespace PrilaVo.Framework.Systems.Notifies
                     currentNotify = notify;
                     element.gameObject.SetActive( true );
                     element.Init( currentNotify );
+                    element.OnClose -= ElementOnClose;
                     element.OnClose += ElementOnClose;
                 }
             }
@@ -115,7 +116,7 @@ namespace PrilaVo.Framework.Systems.Notifies
                     if( !(notify is null) )
                     {
                         var customData = message.Data as NotifyCustomData;
-                        notify = new Notify( profile, customData );
+                        notifies[notifies.IndexOf( notify )] = new Notify( profile, customData );
                     }
                     else
                     {

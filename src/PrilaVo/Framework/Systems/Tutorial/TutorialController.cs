@@ -17,9 +17,12 @@ namespace PrilaVo.Framework.Systems.Tutorial
         /// </summary>
         private static List<TutorialTypes> _completedTutorials = new List<TutorialTypes>();
 
+        /// <summary>
+        /// Completion is also kept in the player's tutorial log, so it survives a restart.
+        /// </summary>
         public static bool IsTutorialCompleted(TutorialTypes type)
         {
-            return _completedTutorials.Contains(type);
+            return _completedTutorials.Contains(type) || ("," + PlayerDataManager.PlayerData?.TutorialLog + ",").Contains("," + type + ",");
         }
 
 
@@ -31,6 +34,8 @@ namespace PrilaVo.Framework.Systems.Tutorial
                 _completedTutorials.Add(type);
 
             }
+            if (PlayerDataManager.PlayerData != null && !("," + PlayerDataManager.PlayerData.TutorialLog + ",").Contains("," + type + ","))
+                PlayerDataManager.PlayerData.TutorialLog = string.IsNullOrEmpty(PlayerDataManager.PlayerData.TutorialLog) ? type.ToString() : PlayerDataManager.PlayerData.TutorialLog + "," + type;
         }
 
         public static bool TutorialInProgress()

@@ -30,7 +30,8 @@ namespace PrilaVo.Framework.Systems.News.Activators
         
         private void PlayerDataManagerOnEndBattle(BattleGenerator.BattleResult result)
         {
-            if (PlayerDataManager.PlayerData.PvpVictories >= pvpWinsCount)
+            if (PlayerDataManager.PlayerData.PvpVictories >= pvpWinsCount
+                && PlayerDataManager.GetPlayerAvatar(0).GetCurrentLevel() >= level)
             {
                 SingletonBlueprint<NewsSystem>.Instance.AddNews(newsProfileId);
             }
@@ -38,7 +39,7 @@ namespace PrilaVo.Framework.Systems.News.Activators
 
         private void PlayerDataManagerOnLevelChanged(int prev, int next)
         {
-            if (next >= level)
+            if (next >= level && PlayerDataManager.PlayerData.PvpVictories >= pvpWinsCount)
             {
                 SingletonBlueprint<NewsSystem>.Instance.AddNews(newsProfileId);
             }

@@ -1,0 +1,532 @@
+using System.Collections.Generic;
+using System.Linq;
+using PeldaTia;
+using PeldaTia.Core;
+using PeldaTia.Core.Audio;
+using PeldaTia.Features.UI;
+using PeldaTia.Features.UI.Extended;
+using PeldaTia.Framework.Data.Variables;
+using PeldaTia.Framework.Data.Profiles;
+using PrilaVo.Framework.Data.Profiles.Marathons;
+using PrilaVo.Framework.Systems;
+using PrilaVo.Framework.Systems.News;
+using PrilaVo.Framework.Systems.Tutorial;
+using RALTEVIK.UI;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
+
+namespace Game.Tests
+{
+	public class CoreUITests : GameTest
+	{
+		// The program's start: boot (login, data, consent), scene 1, then scene 2 "Main" with its entry screen.
+		static UIController StartUi(List<ScreenTypes> shown = null)
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => GameManager.Instance != null && GameManager.Instance.UIControl != null, 1000);
+			if (shown != null)
+			{
+				UI.OnSwitchScreen.AddListener(() => shown.Add(UI.CurrentScreen.ScreenType));
+			}
+			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 200);
+			EngineHost.Run(100);
+			return UI;
+		}
+
+		static UIController UI => GameManager.Instance.UIControl;
+
+		static GameObject Screen(ScreenTypes type) => Host.Scenes.Screens[type];
+
+		static T Find<T>(GameObject root, string path) where T : Component => root.transform.Find(path).GetComponent<T>();
+
+		static void Click(Button button) => button.OnPointerClick(new PointerEventData(EventSystem.current));
+
+		// Exceptions thrown in this area's code (other areas' are theirs to answer).
+		static void AssertNoCoreExceptions()
+		{
+			Assert.DoesNotContain(EngineHost.Exceptions, e =>
+			{
+				System.Type t = e.TargetSite?.DeclaringType;
+				while (t?.DeclaringType != null) t = t.DeclaringType;
+				return t != null && (CoreNamespaces.Contains(t.Namespace ?? "") || CoreTypes.Contains(t.Name));
+			});
+		}
+
+		static readonly string[] CoreNamespaces = { "PeldaTia.Core", "PeldaTia.Core.Audio", "PeldaTia.Features.UI", "PeldaTia.Framework.Data.Variables" };
+		static readonly string[] CoreTypes = { "InternetConnectionChecker", "LoaderScreenController", "LoadScreenOnStart", "MusicController", "ProgressBar", "SettingsScreen", "SpecialScreensActivator",
+			"RateUsButton", "PrivacyPolicyScreen", "TransitionScreenBackgroundController", "MainMenuScreenOnStart", "FloatingTextController", "PlaySoundEffect", "ScrollSnaping", "ScreenSpecial" };
+
+		[Fact]
+		public void StartHidesTheHolderWhileMainLoadsThenOpensTheProvince()
+		{
+			List<ScreenTypes> shown = new List<ScreenTypes>();
+			EngineHost.LoadFirstScene();
+			RunUntil(() => GameManager.Instance != null && GameManager.Instance.UIControl != null, 1000);
+			Assert.Equal(ScreenTypes.empty, UI.CurrentScreen.ScreenType);
+			Assert.False(FirstLoadingManager.UIHolder.activeSelf);
+			UI.OnSwitchScreen.AddListener(() => shown.Add(UI.CurrentScreen.ScreenType));
+			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 200);
+			RunUntil(() => shown.Count > 0, 10);
+			Assert.Equal(ScreenTypes.province, shown[0]);
+			Assert.True(FirstLoadingManager.UIHolder.activeSelf);
+			RunUntil(() => !Screen(ScreenTypes.empty).activeSelf, 50);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void SwitchScreenAndBackFollowTheHistoryWithTopBarBackgroundAndFader()
+		{
+			StartUi();
+			UIScreen from = UI.CurrentScreen;
+			UIScreen settings = Screen(ScreenTypes.settings).GetComponent<UIScreen>();
+			List<string> events = new List<string>();
+			settings.OnScreenStarts.AddListener(() => events.Add("starts"));
+			settings.OnScreenStartComplete.AddListener(() => events.Add("complete"));
+			from.OnScreenClose.AddListener(() => events.Add("close"));
+			UI.OnSwitchScreen.AddListener(() => events.Add("switch:" + UI.CurrentScreen.ScreenType));
+
+			Assert.False(UI.ShowNextScreen());
+			UI.AddNextScreen(ScreenTypes.settings);
+			Assert.True(UI.ShowNextScreen());
+			Assert.Equal(new[] { "close", "starts", "complete", "switch:settings" }, events);
+			Assert.False(UIController.IsScreenAwalible(ScreenTypes.settings));
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.settings), 30);
+			RunUntil(() => !from.gameObject.activeSelf, 30);
+			GameObject topBar = GameObject.Find("[TopBar]");
+			RunUntil(() => topBar.GetComponent<CanvasGroup>().interactable, 40);
+			Assert.True(topBar.transform.Find("BackButton").gameObject.activeSelf);
+			Assert.False(topBar.transform.Find("MainMenuButton").gameObject.activeSelf);
+			RunUntil(() => GameObject.Find("[Background]").GetComponent<CanvasGroup>().alpha >= 1, 40);
+			Image fader = GameObject.Find("[Fader]").GetComponent<Image>();
+			RunUntil(() => fader.canvasRenderer.GetAlpha() == 0, 100);
+			UI.FadeOut();
+			EngineHost.Run(5);
+			Assert.True(fader.canvasRenderer.GetAlpha() > 0);
+
+			Click(Find<Button>(topBar, "BackButton"));
+			Assert.Same(from, UI.CurrentScreen);
+			Assert.Same(settings, UI.PreviousScreen);
+			RunUntil(() => !settings.gameObject.activeSelf, 30);
+			RunUntil(() => fader.canvasRenderer.GetAlpha() == 0, 100);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void SceneLoadShowsTheTransitionScreenAndProgressThenCompletes()
+		{
+			StartUi();
+			List<string> events = new List<string>();
+			AsynchSceneLoader.OnLoadingBegin += (from, to) => events.Add("begin " + from + ">" + to);
+			AsynchSceneLoader.OnLoadingComleted += index => events.Add("done " + index);
+			Image bar = Find<Image>(Screen(ScreenTypes.transition), "ProgressBar");
+			Text loading = Find<Text>(Screen(ScreenTypes.transition), "ProgressBar/LoadingText");
+
+			AsynchSceneLoader.StartLoadScene("Main", 0.5f);
+			AsynchSceneLoader.StartLoadScene(2);
+			Assert.Equal(ScreenTypes.transition, UI.CurrentScreen.ScreenType);
+			RunUntil(() => events.Count > 0, 40);
+			Assert.Equal("begin 2>2", events[0]);
+			Assert.Equal("OnBattle", Find<Image>(Screen(ScreenTypes.transition), "Background").sprite.name);
+			RunUntil(() => bar.fillAmount > 0 && bar.fillAmount < 1, 10);
+			Assert.Equal("Loading (" + System.Math.Round(bar.fillAmount * 100) + "%)", loading.text);
+			RunUntil(() => events.Count == 2, 20);
+			Assert.Equal("done 2", events[1]);
+			Assert.Equal(1f, AsynchSceneLoader.CurrentProgress);
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.province, 10);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void LoaderOverlayFadesInAfterASecondAndShowsTheBreakWhenJobsStall()
+		{
+			StartUi();
+			GameObject overlay = GameObject.Find("[LoaderScreen]");
+			CanvasGroup group = overlay.GetComponent<CanvasGroup>();
+			RunUntil(() => !group.blocksRaycasts && group.alpha == 0, 300);
+			LoaderJob first = new LoaderJob(true, "Friends", 1.5f);
+			LoaderJob second = new LoaderJob(true, "", 1f);
+			LoaderScreenController.AddJob(first);
+			LoaderScreenController.AddJob(second);
+			first.Progress = 0.5f;
+			second.Progress = 1f;
+			EngineHost.Run(45);
+			Assert.Equal(0f, group.alpha);
+			Assert.True(group.blocksRaycasts);
+			EngineHost.Run(10);
+			Assert.True(group.alpha > 0);
+			Assert.Equal(0.75f, Find<Image>(overlay, "Progress/Fill").fillAmount);
+			Assert.Equal("Friends", Find<Text>(overlay, "JobText").text);
+			Assert.True(overlay.transform.Find("Spinner").gameObject.activeSelf);
+			EngineHost.Run(30);
+			Assert.True(overlay.transform.Find("Break").gameObject.activeSelf);
+			Assert.False(overlay.transform.Find("Spinner").gameObject.activeSelf);
+			Assert.Equal("Something went wrong", Find<Text>(overlay, "Break/BreakText").text);
+			LoaderScreenController.RemoveJob(first);
+			LoaderScreenController.RemoveJob(second);
+			RunUntil(() => group.alpha == 0 && !group.blocksRaycasts, 60);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void SavedVolumesApplyAtStartAndSettingsChangeAndMuteThem()
+		{
+			PlayerPrefs.SetFloat("SoundVolume", 0.4f);
+			PlayerPrefs.SetFloat("MusicVolume", 0.6f);
+			StartUi();
+			AudioController audio = GameManager.Instance.Audio;
+			Assert.Equal(0.6f, audio.MusicPlayer.volume);
+			Assert.Equal(0.4f, audio.EffectsPlayer.volume);
+			Assert.Same(Host.Scenes.MenuTheme, audio.MusicPlayer.clip);
+			Assert.True(audio.MusicPlayer.isPlaying);
+
+			UI.SwitchScreen(ScreenTypes.settings);
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.settings), 30);
+			GameObject settings = Screen(ScreenTypes.settings);
+			Assert.Equal(0.4f, Find<Slider>(settings, "SoundSlider").value);
+			Find<Slider>(settings, "MusicSlider").value = 0.2f;
+			Assert.Equal(0.2f, PlayerPrefs.GetFloat("MusicVolume"));
+			Assert.Equal(0.2f, audio.MusicPlayer.volume);
+			Click(Find<Button>(settings, "SoundButton"));
+			Assert.Equal(0f, audio.AuxPlayer.volume);
+			Assert.Equal(0f, Find<Slider>(settings, "SoundSlider").value);
+			Assert.Equal(0.5f, Find<Image>(settings, "SoundButton").color.a);
+			Click(Find<Button>(settings, "SoundButton"));
+			Assert.Equal(1f, audio.SoundVolume);
+			Assert.Equal(1f, Find<Image>(settings, "SoundButton").color.a);
+
+			Find<Slider>(settings, "SoundSlider").value = 0.5f;
+			AudioClip clip = new AudioClip { name = "Upgrade" };
+			audio.PlayClip(clip);
+			Assert.Same(clip, audio.EffectsPlayer.lastOneShot);
+			Assert.Equal(0.5f, audio.EffectsPlayer.volume * audio.EffectsPlayer.lastOneShotVolume);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void EventMusicSwitchesSnapshotsAndSoundPlayersUseTheSavedVolume()
+		{
+			StartUi();
+			AudioController audio = GameManager.Instance.Audio;
+			audio.SoundVolume = 0.3f;
+			AudioClip fanfare = new AudioClip { name = "Fanfare", length = 0.5f };
+			EventSoundPlayer player = null;
+			GameObject effect = null;
+			EngineHost.BuildObjects(() =>
+			{
+				player = new GameObject("Victory").AddComponent<EventSoundPlayer>();
+				Host.Scenes.Set(player, "howToPlay", ActionAtPlaying.RestartMainPlayers);
+				((PeldaTia.Framework.Data.Collections.SoundsCollection)typeof(SoundPlayer).GetField("sounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player))
+					.Sounds.Add(new PeldaTia.Framework.Data.Properties.SoundProperty("win", fanfare));
+				effect = new GameObject("Effect", typeof(AudioSource));
+				effect.GetComponent<AudioSource>().clip = new AudioClip { name = "Crowd", length = 2 };
+				effect.AddComponent<PlaySoundEffect>();
+			});
+			EngineHost.Frame();
+			AudioSource own = player.GetComponent<AudioSource>();
+			Assert.Same(fanfare, own.clip);
+			Assert.Equal(0.3f, own.volume);
+			Assert.True(effect.GetComponent<AudioSource>().isPlaying);
+			Assert.Equal(0.3f, effect.GetComponent<AudioSource>().volume);
+
+			player.TriggerSoundPlaying("win");
+			EngineHost.Run(12);
+			Assert.Equal("Event", AudioMixerSnapshot.lastTransitionedTo.name);
+			Assert.Same(fanfare, audio.EffectsPlayer.clip);
+			Assert.False(audio.MusicPlayer.isPlaying);
+			RunUntil(() => AudioMixerSnapshot.lastTransitionedTo.name == "Idle", 60);
+			RunUntil(() => audio.MusicPlayer.isPlaying, 20);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void TextsComeFromTheTableOrFallBackToTheKey()
+		{
+			StartUi();
+			Assert.Equal("Loading", LocalizationUtility.GetText("Hint@TransitionScreen@UIText"));
+			Assert.Equal("No@Such@Term", LocalizationUtility.GetText("No@Such@Term"));
+			LocalizationController localizator = GameManager.Instance.Localizator;
+			Assert.Equal("Gladiator", localizator.GetByCulture("GameTitle", GameManager.Instance.Culture == Cultures.En ? Cultures.En : Cultures.En));
+			Assert.Equal("Гладиатор", localizator.GetByKey("GameTitle").GetTextByCulture(Cultures.Ru));
+			Assert.Equal(string.Empty, localizator.GetByCulture("GameTitle", Cultures.De));
+			Assert.Null(localizator.GetByCulture("Missing", Cultures.En));
+		}
+
+		[Fact]
+		public void RateUsShowsOnlyOnTargetScreensOnceAndItsCloseIsSaved()
+		{
+			StartUi();
+			if (NewsSystem.Instance == null)
+			{
+				EngineHost.BuildObjects(() => new GameObject("[NewsSystem]").AddComponent<NewsSystem>());
+			}
+			TutorialController.SetTutorialCompleted(TutorialTypes.fighting);
+			foreach (MarathonProfile marathon in EntityProfilesDb.GetProfiles<MarathonProfile>())
+			{
+				PlayerDataManager.AddMarathonProgress(marathon);
+			}
+			PlayerDataManager.PlayerData.PvpVictories = 2;
+			UI.SwitchScreen(ScreenTypes.settings);
+			EngineHost.Run(200);
+			Assert.NotEqual(ScreenTypes.rateUs, UI.CurrentScreen.ScreenType);
+			for (int i = 0; i < 20 && UI.CurrentScreen.ScreenType != ScreenTypes.rateUs; i++)
+			{
+				UI.SwitchScreen(ScreenTypes.province);
+				EngineHost.Run(60);
+			}
+			Assert.Equal(ScreenTypes.rateUs, UI.CurrentScreen.ScreenType);
+			GameObject rateUs = Screen(ScreenTypes.rateUs);
+			Click(Find<Button>(rateUs, "Rate"));
+			Assert.Equal("market://details?id=game", Application.OpenedUrls.Last());
+			Click(Find<Button>(rateUs, "Later"));
+			Assert.True(PlayerDataManager.RateUsWindowCompleted);
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
+			EngineHost.Run(200);
+			Assert.NotEqual(ScreenTypes.rateUs, UI.CurrentScreen.ScreenType);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void PrivacyScreenWithdrawsAndGivesConsentThenGoesBack()
+		{
+			StartUi();
+			UI.SwitchScreen(ScreenTypes.settings);
+			UI.SwitchScreen(ScreenTypes.privacyPolicy);
+			GameObject privacy = Screen(ScreenTypes.privacyPolicy);
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.privacyPolicy), 30);
+			Assert.False(privacy.transform.Find("Accept").gameObject.activeSelf);
+			Click(Find<Button>(privacy, "Discard"));
+			Assert.Equal(0, PlayerPrefs.GetInt("PrivacyPolicy"));
+			Assert.True(privacy.transform.Find("Accept").gameObject.activeSelf);
+			Click(Find<Button>(privacy, "Accept"));
+			Assert.True(PrivacyPolicyScreen.Accepted);
+			Click(Find<Button>(privacy, "Close"));
+			Assert.Equal(ScreenTypes.settings, UI.CurrentScreen.ScreenType);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void OfflineOrLoggedOutShowsTheErrorScreenAndPausesUntilTheNetworkReturns()
+		{
+			StartUi();
+			GameObject error = GameObject.Find("[InternetConnectionChecker]").transform.Find("ConnectionError").gameObject;
+			try
+			{
+				Application.internetReachability = NetworkReachability.NotReachable;
+				EngineHost.Frame();
+				Assert.True(error.activeSelf);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal("No internet connection", Find<Text>(error, "Status").text);
+			}
+			finally
+			{
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+			EngineHost.Frame();
+			Assert.False(error.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+			PlayFab.PlayFabStore.Reload();
+			EngineHost.Frame();
+			Assert.True(error.activeSelf);
+			Assert.Equal("Connecting...", Find<Text>(error, "Status").text);
+			Assert.Equal(0f, Time.timeScale);
+			AssertNoCoreExceptions();
+		}
+	
+
+		[Fact]
+		public void TimedScreenAndDelayedSwitchFireOnTimeAndAssetValuesChangeWhatTheyRead()
+		{
+			StartUi();
+			FloatVariable seconds = Host.Scenes.Variable<FloatVariable, float>(0.5f);
+			UIScreenTimed timed = null;
+			EngineHost.BuildObjects(() => timed = Host.Scenes.AddScreen<UIScreenTimed>(GameObject.Find("[UIRoot]"), ScreenTypes.retentionScreen));
+			Host.Scenes.Set(timed, "screenTime", new FloatReference(seconds));
+			int elapsed = 0;
+			timed.OnTimeElapsed.AddListener(() => elapsed++);
+			UI.SwitchScreen(timed);
+			EngineHost.Run(20);
+			Assert.Equal(0, elapsed);
+			EngineHost.Run(10);
+			Assert.Equal(1, elapsed);
+			LoadScreenOnStart later = null;
+			EngineHost.BuildObjects(() => later = new GameObject("Arena").AddComponent<LoadScreenOnStart>());
+			Host.Scenes.Set(later, "_screenType", ScreenTypes.settings);
+			EngineHost.Run(45);
+			Assert.Same(timed, UI.CurrentScreen);
+			EngineHost.Run(10);
+			Assert.Equal(ScreenTypes.settings, UI.CurrentScreen.ScreenType);
+			Assert.True(later == null);
+
+			IntReference counter = new IntReference(Host.Scenes.Variable<IntVariable, int>(3));
+			counter.ApplyChanges(2);
+			Assert.Equal(5, counter.Value);
+			Vector3Reference offset = new Vector3Reference(Host.Scenes.Variable<Vector3Variable, Vector3>(Vector3.up));
+			offset.ApplyChanges(Vector3.right);
+			Assert.Equal(new Vector3(1, 1, 0), offset.Value);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void SkinsApplyTheirDataAndLookForTheIconOnlyWhenAsked()
+		{
+			UIDataButton data = ScriptableObject.CreateInstance<UIDataButton>();
+			Sprite confirm = new Sprite { name = "Confirm" };
+			Host.Scenes.Set(data, "confirmColor", Color.green);
+			Host.Scenes.Set(data, "confirmIcon", confirm);
+			UIDataText textData = ScriptableObject.CreateInstance<UIDataText>();
+			Host.Scenes.Set(textData, "size", 24);
+			Host.Scenes.Set(textData, "upperCase", BooleanStates.True);
+			GameObject withIcon = null, plain = null, label = null;
+			EngineHost.BuildObjects(() =>
+			{
+				withIcon = Host.Scenes.Ui("Ok", null);
+				Host.Scenes.Ui("Icon", withIcon).AddComponent<Image>();
+				UISkinButton skin = withIcon.AddComponent<UISkinButton>();
+				Host.Scenes.Set(skin, "data", data);
+				Host.Scenes.Set(skin, "type", ButtonType.Confirm);
+				Host.Scenes.Set(skin, "useIcon", BooleanStates.True);
+				plain = Host.Scenes.Ui("Plain", null);
+				Host.Scenes.Set(plain.AddComponent<UISkinButton>(), "data", data);
+				label = Host.Scenes.Ui("Label", null);
+				label.AddComponent<Text>().text = "Arena";
+				Host.Scenes.Set(label.AddComponent<UISkinText>(), "data", textData);
+			});
+			EngineHost.Frame();
+			Assert.Equal(Color.green, withIcon.GetComponent<Image>().color);
+			Assert.Same(confirm, Find<Image>(withIcon, "Icon").sprite);
+			Assert.Equal(Selectable.Transition.SpriteSwap, plain.GetComponent<Button>().transition);
+			Assert.Equal(Color.white, plain.GetComponent<Image>().color);
+			Assert.Equal("ARENA", label.GetComponent<Text>().text);
+			Assert.Equal(24, label.GetComponent<Text>().fontSize);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void FloatingLabelsGoUnderTheUiRootAndAwayAfterThreeSeconds()
+		{
+			StartUi();
+			GameObject root = GameObject.Find("[UIRoot]");
+			int before = root.transform.childCount;
+			FloatingTextController.Instance.Populate(Screen(ScreenTypes.settings).transform, "+5", Color.yellow, 30);
+			Transform label = root.transform.GetChild(before);
+			Assert.Equal("+5", label.GetComponent<Text>().text);
+			Assert.Equal(30, label.GetComponent<Text>().fontSize);
+			EngineHost.Run(140);
+			Assert.True(label != null);
+			EngineHost.Run(20);
+			Assert.True(label == null);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void TooltipCountsTheBattleStartAndTheWaitForTheNextWave()
+		{
+			StartUi();
+			Text text = Find<Text>(GameObject.Find("[Tooltip]"), "Panel/Text");
+			BattleGenerator.GG2BaseBattleController.OnStartAnyBattle();
+			List<string> seen = new List<string>();
+			for (int i = 0; i < 220; i++)
+			{
+				EngineHost.Frame();
+				if (seen.Count == 0 || seen.Last() != text.text) seen.Add(text.text);
+			}
+			Assert.Equal(new[] { "", "Ready@UIText", "Steady@UIText", "Go@UIText", "" }, seen);
+			BattleGenerator.GG2BaseBattleController.OnDelayBeforeNextWaveAnyBattle(2.5f);
+			EngineHost.Frame();
+			Assert.Equal("DelayBeforeNextWave@UIText 2", text.text);
+			EngineHost.Run(50);
+			Assert.Equal("DelayBeforeNextWave@UIText 1", text.text);
+			EngineHost.Run(50);
+			Assert.False(text.transform.parent.gameObject.activeSelf);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void ScrollHelpersSnapToTheNearestItemAndPageWithDotsAndTabsHighlightTheOpenPanel()
+		{
+			ScrollRect scroll = null;
+			ScreenSpecial tabs = null;
+			Sprite on = new Sprite(), off = new Sprite();
+			EngineHost.BuildObjects(() =>
+			{
+				scroll = Host.Scenes.Ui("List", null).AddComponent<ScrollRect>();
+				scroll.horizontal = true;
+				scroll.vertical = false;
+				scroll.gameObject.AddComponent<ScrollSnaping>();
+				tabs = Host.Scenes.Ui("Bank", null).AddComponent<ScreenSpecial>();
+				for (int i = 0; i < 2; i++)
+				{
+					GameObject panel = Host.Scenes.Ui("Panel" + i, tabs.gameObject);
+					panel.SetActive(i == 0);
+					GameObject tab = Host.Scenes.Ui("Tab" + i, tabs.gameObject);
+					tab.AddComponent<Image>();
+					Button button = tab.AddComponent<Button>();
+					button.spriteState = new SpriteState { highlightedSprite = on, disabledSprite = off };
+					((List<GameObject>)typeof(ScreenSpecial).GetField("panels", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tabs)).Add(panel);
+					((List<Button>)typeof(ScreenSpecial).GetField("buttons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tabs)).Add(button);
+				}
+				Host.Scenes.Set(tabs, "selectedPanel", tabs.transform.Find("Panel0").gameObject);
+			});
+			ScrollSnaping snap = scroll.GetComponent<ScrollSnaping>();
+			snap.SetDataCount(4);
+			snap.OnBeginDrag(null);
+			scroll.horizontalNormalizedPosition = 0.2f;
+			snap.OnEndDrag(null);
+			Assert.Equal(1, snap.CurrentIndex);
+			EngineHost.Run(30);
+			Assert.Equal(1f / 3, scroll.horizontalNormalizedPosition, 3);
+
+			GameObject carousel = null;
+			EngineHost.BuildObjects(() =>
+			{
+				carousel = Host.Scenes.Ui("News", null);
+				for (int i = 0; i < 3; i++) Host.Scenes.Ui("Item" + i, carousel);
+				carousel.AddComponent<UnityEngine.UI.Extensions.ScrollSnap>();
+				ScrollRectPaginationHelper pages = carousel.AddComponent<ScrollRectPaginationHelper>();
+				Host.Scenes.Set(pages, "scrollDelay", 1f);
+				Host.Scenes.Set(pages, "dotPrefab", EngineHost.MakePrefab(Host.Scenes.Ui("Dot", null)).AddComponent<Image>());
+				Host.Scenes.Set(pages, "dotsContainer", Host.Scenes.Ui("Dots", null).GetComponent<RectTransform>());
+			});
+			EngineHost.Frame();
+			Transform dots = GameObject.Find("Dots").transform;
+			Assert.Equal(3, dots.childCount);
+			Assert.Equal(new[] { 1f, 0.5f, 0.5f }, Enumerable.Range(0, 3).Select(i => dots.GetChild(i).GetComponent<Image>().color.a));
+			EngineHost.Run(51);
+			Assert.Equal(1, carousel.GetComponent<UnityEngine.UI.Extensions.ScrollSnap>().CurrentPage());
+			Assert.Equal(1f, dots.GetChild(1).GetComponent<Image>().color.a);
+
+			tabs.OpenPanel(tabs.transform.Find("Panel1").gameObject);
+			EngineHost.Frame();
+			Assert.False(tabs.transform.Find("Panel0").gameObject.activeSelf);
+			Assert.Same(on, Find<Image>(tabs.gameObject, "Tab1").sprite);
+			Assert.Same(off, Find<Image>(tabs.gameObject, "Tab0").sprite);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void QualityFollowsTheDevicesMemoryAndCores()
+		{
+			int memory = SystemInfo.systemMemorySize, video = SystemInfo.graphicsMemorySize;
+			try
+			{
+				SystemInfo.systemMemorySize = 2048;
+				SystemInfo.graphicsMemorySize = 512;
+				EngineHost.BuildObjects(() => new GameObject("Q").AddComponent<AutoQualitySettings>());
+				Assert.Equal((int)QualityMode.Medium, QualitySettings.GetQualityLevel());
+				SystemInfo.systemMemorySize = 1024;
+				EngineHost.BuildObjects(() => new GameObject("Q").AddComponent<AutoQualitySettings>());
+				Assert.Equal((int)QualityMode.VeryLow, QualitySettings.GetQualityLevel());
+			}
+			finally
+			{
+				SystemInfo.systemMemorySize = memory;
+				SystemInfo.graphicsMemorySize = video;
+			}
+		}
+	}
+}
