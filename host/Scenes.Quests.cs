@@ -6,6 +6,7 @@ using PrilaVo.Framework.Systems.GameActionsSystem;
 using PrilaVo.Framework.Systems.News;
 using PrilaVo.Framework.Systems.News.Activators;
 using PrilaVo.Framework.Systems.Notifies;
+using PrilaVo.Framework.Systems.Tutorial;
 using RALTEVIK.UI;
 using RALTEVIK.UI.Notifies;
 using UnityEngine;
@@ -95,6 +96,25 @@ namespace Host
 
 			MarathonScreens(root, controller);
 			NewsScreens(root);
+			TutorialOverlay(root);
+		}
+
+		// The tutorial overlay: the dimming mask that passes clicks and drags to the step's target, the hints by side, and the arbiter.
+		static void TutorialOverlay(GameObject root)
+		{
+			GameObject overlay = Ui("[Tutorial]", root);
+			TutorialUIController tutorial = overlay.AddComponent<TutorialUIController>();
+			GameObject mask = Ui("Mask", overlay);
+			mask.AddComponent<CanvasGroup>().alpha = 0;
+			mask.AddComponent<RawImage>();
+			mask.AddComponent<HighLightController>();
+			foreach (string side in new[] { "Left", "Right", "Up", "Down" })
+			{
+				GameObject hint = Ui("Hint" + side, null);
+				Ui("Text", hint).AddComponent<Text>();
+				Set(tutorial, "_hint" + side + "Prefub", EngineHost.MakePrefab(hint).AddComponent<HintController>());
+			}
+			overlay.AddComponent<SystemsPrivilegesManager>();
 		}
 
 		// The rate-us news, added once the player has won enough PvP fights at a high enough level.

@@ -52,6 +52,8 @@ namespace TPC_Controller
              {
                     _currentAttackInteraction = intr;
              }
+            if( intr is DZInteractiveObject.DamageInteraction && intr.SubmessiveObject == _tpcData.HumanInteractiveObject)
+                _currentDamageInteraction = intr;
          }
 
           private void OnRemoveInteraction(DZInteractiveObject.Interaction intr)

@@ -46,7 +46,7 @@ namespace TPC_Controller
 
 			// Damage and dodge interactions switch velocity to animator root motion while any of
 			// them is active.
-			if (intr is DamageInteraction || intr is DodgeInteraction)
+			if (intr is DamageInteraction && intr.SubmessiveObject == _tpcData.HumanInteractiveObject || intr is DodgeInteraction)
 			{
 				_listForRootMove.Add(intr);
 			}

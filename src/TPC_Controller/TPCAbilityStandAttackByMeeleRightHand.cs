@@ -34,10 +34,10 @@ namespace TPC_Controller
                 {
                     if( intr.SubmessiveObject is DZInteractiveObject.MeleeWeapon)
                     {
-                        // Only a weapon with positive attack power can attack. A later weapon with
-                        // power replaces the earlier one, while block choice prefers the highest
-                        // block power.
-                        if( (intr.SubmessiveObject as DZInteractiveObject.MeleeWeapon).AttackPower > 0)
+                        // Only a weapon with positive attack power outside the left hand can attack.
+                        // A later such weapon replaces the earlier one, while block choice prefers
+                        // the highest block power.
+                        if( (intr.SubmessiveObject as DZInteractiveObject.MeleeWeapon).AttackPower > 0 && (intr as DZInteractiveObject.HoldInteraction).TakingType != DZInteractiveObject.TakingTypes.inLeftHand)
                         {
                             _weaponForAttack = intr.SubmessiveObject as DZInteractiveObject.MeleeWeapon;
                         }

@@ -4,6 +4,7 @@ using Host;
 using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Units;
+using PrilaVo.Framework.Systems;
 using RootMotion.FinalIK;
 using TPC_Controller;
 using TPC_Controller.AI;
@@ -11,6 +12,7 @@ using TPC_Controller.DZInteractiveObject;
 using TPC_Controller.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
@@ -376,6 +378,19 @@ namespace Game.Tests
 			RunUntil(() => Interaction<DodgeInteraction>(player) != null, 20);
 			Assert.Equal(pc.AvoidChance, Interaction<DodgeInteraction>(player).ChanceToDodge);
 			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ThePvPAIClosesInAndAttacksWithThePlayersAttackList()
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && PlayerDataManager.PlayerData != null, 2000);
+			PlayerAndMob(8f, 0);
+			int attacks = 0;
+			TPCGlobalEventSystem.OnStartAttack += attack => attacks += attack.MasterObject == mob ? 1 : 0;
+			mob.ObjTransform.GetComponent<AIController>().ActiveJob = new AttackAiPvpJob(0.5f, 2) { Target = player.ObjTransform, AttackDist = 2f };
+			RunUntil(() => attacks > 0, 600);
+			Assert.True(Vector3.Distance(player.ObjTransform.position, mob.ObjTransform.position) < 2.5f);
 		}
 
 		[Fact]

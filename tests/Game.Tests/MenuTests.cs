@@ -80,6 +80,7 @@ namespace Game.Tests
 			UnityEngine.UI.Extensions.UILineConnector[] lines = buttons[0].transform.parent.GetComponentsInChildren<UnityEngine.UI.Extensions.UILineConnector>();
 			Assert.Equal((2, 1), (lines[0].transforms.Length, lines[1].transforms.Length));
 			Assert.True(buttons[0].transform.parent.GetComponentInChildren<ParticleSystem>().isPlaying);
+			Assert.Single(Object.FindObjectOfType<ProvinceMapsController>().transform.Find("dotsContainer").GetComponentsInChildren<UnityEngine.UI.Image>());
 			Assert.Contains("ArenaUnlocked", notices);
 			Assert.Equal(EntityProfilesDb.GetProfiles<ArenaProfileBase>().Where(a => a.InLevelRange(1)).Select(a => a.GetLocalizedName()).OrderBy(t => t),
 				Find<ArenasNamesShower>("[ArenaNames]").GetComponentsInChildren<ArenaInfoController>().Select(c => c.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text).OrderBy(t => t));
@@ -90,7 +91,8 @@ namespace Game.Tests
 			buttons[0].OnPointerClick(null);
 			Assert.Equal(ScreenTypes.arena, UI.CurrentScreen.ScreenType);
 			Assert.Contains(110, PlayerDataManager.PlayerData.NewArenas);
-			EngineHost.Run(5);
+			EngineHost.Run(30);
+			Assert.False(Host.Scenes.Screens[ScreenTypes.province].activeSelf);
 			Transform info = Host.Scenes.Screens[ScreenTypes.arena].transform;
 			Assert.Equal(buttons[0].Arena.GetLocalizedName(), info.Find("ArenaInfo/arenaName").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.Equal(LocalizationUtility.GetText("Mode@UIText") + LocalizationUtility.GetText("Normal@Modes") + " (1 " + LocalizationUtility.GetText("Wave@UIText") + ")", info.Find("ArenaInfo/modeTextField").GetComponent<UnityEngine.UI.Text>().text);
@@ -106,6 +108,7 @@ namespace Game.Tests
 			UI.SwitchScreen(ScreenTypes.province);
 			EngineHost.Run(5);
 			Assert.DoesNotContain("ArenaUnlocked", notices);
+			Assert.Single(Object.FindObjectOfType<ProvinceMapsController>().transform.Find("dotsContainer").GetComponentsInChildren<UnityEngine.UI.Image>());
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	

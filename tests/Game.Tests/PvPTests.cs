@@ -20,6 +20,7 @@ namespace Game.Tests
 		// own extension if asked, then the player logs in again.
 		static string OtherPlayer(string name, int rating, bool publish = true)
 		{
+			System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
 			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = name, CreateAccount = true }, null, null);
 			string id = PlayFabStore.CurrentPlayFabId;
@@ -30,6 +31,7 @@ namespace Game.Tests
 				PlayerDataPvPExtension.Save();
 			}
 			PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier }, null, null);
+			System.Threading.SynchronizationContext.SetSynchronizationContext(context);
 			return id;
 		}
 
@@ -205,6 +207,7 @@ namespace Game.Tests
 		{
 			ShopTests.OpenScreen(ScreenTypes.province);
 			string pal = OtherPlayer("Pal", 1300), rival = OtherPlayer("Rival", 1500);
+			System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
 			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "Rival" }, null, null);
 			PlayFabClientAPI.LinkFacebookAccount(new LinkFacebookAccountRequest { AccessToken = "fb-rival" }, null, null);
@@ -212,6 +215,7 @@ namespace Game.Tests
 			PlayFabClientAPI.LinkFacebookAccount(new LinkFacebookAccountRequest { AccessToken = "fb-me" }, null, null);
 			PlayFabClientAPI.AddFriend(new AddFriendRequest { FriendPlayFabId = pal }, null, null);
 			PlayFabClientAPI.AddFriend(new AddFriendRequest { FriendPlayFabId = rival }, null, null);
+			System.Threading.SynchronizationContext.SetSynchronizationContext(context);
 			Transform socials = Open(ScreenTypes.socials).transform;
 			Assert.False(socials.Find("FacebookFriends/ConnectPanel").gameObject.activeSelf);
 			Assert.Equal(new[] { "Rival" }, socials.Find("FacebookFriends").GetComponentsInChildren<PvPLeadBoardSlot>().Select(r => Text(r.transform, "Name")));

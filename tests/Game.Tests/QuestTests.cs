@@ -123,6 +123,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheLibraryListsTheCardsWithProgressLevelLockNoticeAndTheDetailPanelReplaysTheDialogue()
 		{
+			// The quest details open once the fight tutorial is done.
+			PrilaVo.Framework.Systems.Tutorial.TutorialController.SetTutorialCompleted(TutorialTypes.fighting);
 			StartGame();
 			Win(110, 130, 130, 130);
 			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.libraryScreen);

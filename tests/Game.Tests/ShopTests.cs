@@ -272,5 +272,19 @@ namespace Game.Tests
 			Assert.Equal((hard + 350).ToString(), gems.text);
 			Assert.Empty(EngineHost.Exceptions);
 		}
+	
+		[Fact]
+		public void APurchaseAnsweredDuringBootIsGrantedOnceTheMenuLoads()
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => PlayerDataManager.IsDataLoaded, 500);
+			int hard = PlayerDataManager.GetCurrency(Currency.Hard);
+			Object.FindObjectOfType<IAPListener>().onPurchaseComplete.Invoke(StoreStandIn.GetProduct("com.game.gems_100"));
+			Assert.Equal(hard, PlayerDataManager.GetCurrency(Currency.Hard));
+			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 2000);
+			EngineHost.Run(10);
+			Assert.Equal(hard + 100, PlayerDataManager.GetCurrency(Currency.Hard));
+			Assert.True(Panel("InAppsRewardPanel").activeSelf);
+		}
 	}
 }

@@ -39,8 +39,7 @@ namespace RALTEVIK.UI
 
         protected override void Awake()
         {
-            // A second copy destroys itself, but the line after the branch still subscribes it to
-            // quest completion.
+            // A second copy destroys itself without subscribing to quest completion.
             if (instance == null)
             {
                 instance = this;
@@ -49,6 +48,7 @@ namespace RALTEVIK.UI
             else
             {
                 Destroy(this.gameObject);
+                return;
             }
 
             PlayerDataManager.OnCompleteQuest += PlayerDataManagerOnCompleteQuest;

@@ -56,7 +56,6 @@ namespace RALTEVIK.UI
             foreach (var map in maps)
             {
                 map.Init();
-                dots.Add(Instantiate(dotPrefab, dotsContainer));
             }
 
             var quests = PlayerDataManager.ActiveQuests;

@@ -89,8 +89,8 @@ namespace TPC_Controller.AI
             // reads it.
             _pathFinder.GetNavMoveDirectionToPoint(Target.position);
             CurrentState = new WaitingAttackState(this);
-            // The move block is created only once per job, with a radius of half the attack
-            // distance, so a restart does not add a second block to the list.
+            // The move block has a radius of half the attack distance; Break takes it off the list
+            // again.
             if (_blockMoveForLookTarget == null && Target != null)
             {
                 _blockMoveForLookTarget = new TPCMoveBlock(Target, _attackDist / 2, _aiController.Human);
@@ -171,6 +171,8 @@ namespace TPC_Controller.AI
             if (_pvpState != null)
                 _pvpState.Break();
             _aiController.Human.OnAddActiveInteraction -= OnAddInteraction;
+            _aiController.Human.MoveBlockes.Remove(_blockMoveForLookTarget);
+            _blockMoveForLookTarget = null;
         }
 
 

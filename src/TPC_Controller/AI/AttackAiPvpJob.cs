@@ -234,6 +234,8 @@ namespace TPC_Controller.AI
 			// Unsubscribes after base.Break, so completion handlers still run while this job
 			// listens for interactions.
 			Unsubscribe();
+			_aiController.Human.MoveBlockes.Remove(blockMoveForLookTarget);
+			blockMoveForLookTarget = null;
 		}
 
 		private TPCMoveBlock blockMoveForLookTarget;

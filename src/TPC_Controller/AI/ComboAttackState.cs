@@ -117,6 +117,7 @@ namespace TPC_Controller.AI
             if (_attackJob.StrafeDirForFriendly != 0)
             {
                 NormalExit();
+                return;
             }
             if(!_needInitAction)
             {

@@ -107,8 +107,8 @@ namespace PrilaVo.Framework.Systems.Notifies
             var profile = notificationProfiles.FirstOrDefault( x => x.Model.TriggerKey == message.Type );
             if( profile != null )
             {
-                // A non-repeatable profile is queued only when no notify with the same trigger is
-                // already pending.
+                // A non-repeatable profile keeps one pending notify per trigger; a repeat message
+                // replaces its data.
                 if( !profile.Model.Repeatable )
                 {
                     var notify = notifies.Find( x => x.Profile.Model.TriggerKey == message.Type );

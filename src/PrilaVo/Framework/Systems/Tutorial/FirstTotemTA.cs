@@ -51,7 +51,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
 							{
 								// In the first totem tutorial the activate button is removed so
 								// only buying can be pressed.
-								var totemSellBtn = totemElements.transform.parent.GetChild(1).Find("ActivateButton").gameObject;
+								var totemSellBtn = totemElements.transform.parent.GetChild(1).Find("ActivateButton")?.gameObject;
 								if (totemSellBtn != null)
 								{
 									Destroy(totemSellBtn);

@@ -87,8 +87,8 @@ namespace PrilaVo.Framework.Systems.Tutorial
         }
 
         /// <summary>
-        /// Mutates the passed rects in place: each is moved 20 left and down and grown by 20, e.g.
-        /// (100,100,50,50) becomes (80,80,70,70), so padding lands only on the left and bottom.
+        /// Mutates the passed rects in place: each gets 20 of padding on every side, e.g.
+        /// (100,100,50,50) becomes (80,80,90,90).
         /// </summary>
         public static void HighLight(HighLightArea[] areas)
         {
@@ -96,7 +96,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
             foreach (HighLightArea area in _areas)
             {
                 area.rect.position = new Vector2(area.rect.position.x - pixelMultiplier, area.rect.position.y - pixelMultiplier);
-                area.rect.size = new Vector2(area.rect.size.x + pixelMultiplier, area.rect.size.y + pixelMultiplier);
+                area.rect.size = new Vector2(area.rect.size.x + 2 * pixelMultiplier, area.rect.size.y + 2 * pixelMultiplier);
             }
             DrawTexture();
         }
