@@ -1,5 +1,5 @@
 // The battle area's part of the scenes (issue 9): an arena scene for each scene index the arena profiles name (and PvP's scene 4),
-// holding the battle objects; the battle screens of scene 1 (HUD, pause, victory, fail) and the arena screen's Fight button.
+// holding the battle objects (the combat sounds and the crowd among them); the battle screens of scene 1 (HUD, pause, victory, fail) and the arena screen's Fight button.
 using System.Collections.Generic;
 using System.Linq;
 using AdapterRPGtoTPC;
@@ -56,9 +56,11 @@ namespace Host
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			camera.transform.SetParent(rig.transform, false);
-			camera.transform.localPosition = new Vector3(0f, 3f, -5f);
+			camera.transform.localPosition = new Vector3(0f, 1.5f, -2.4f);
 
 			new GameObject("[Totems]").AddComponent<TotemsController>();
+			Set(new GameObject("[WeaponAudio]").AddComponent<RALTEVIK.Audio.GG2WeaponAudio>(), "parryClip", new AudioClip { name = "Parry", length = 1 });
+			Set(new GameObject("[Fans]", typeof(AudioSource)).AddComponent<FansController>(), "_clips", new[] { new AudioClip { name = "Cheer", length = 3 }, new AudioClip { name = "Roar", length = 3 } });
 			GameObject spawner = new GameObject("[GG2WaveSpawner]");
 			spawner.AddComponent<GG2WaveSpawner>();
 			SpawnPoints(spawner, "Team0", -5f, 0f, 1);
@@ -85,6 +87,7 @@ namespace Host
 			PreperingShower prepering = Ui("PreperingShower", bots).AddComponent<PreperingShower>();
 			Set(prepering, "_text", prepering.gameObject.AddComponent<Text>());
 			Set(bots.AddComponent<BotStatusShowerManager>(), "_prefub", Template(prepering.gameObject).GetComponent<PreperingShower>());
+			BattleQuestMarkers();
 		}
 
 		static void SpawnPoints(GameObject spawner, string team, float z, float yaw, int count)

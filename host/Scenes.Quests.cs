@@ -1,4 +1,5 @@
 // The quests' part of scene 1: the quest runtime root, the dialogue screen and its activator, the library screen (quest list, card, detail panel).
+using PeldaTia.Core;
 using PeldaTia.Features.UI;
 using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Systems;
@@ -204,6 +205,48 @@ namespace Host
 			GameObject dialogs = new GameObject("CheckDialogs");
 			dialogs.transform.SetParent(actions.transform, false);
 			Set(dialogs.AddComponent<GACheckDialogs>(), "dialogControllerActivator", DialogControllerActivator.Instance);
+
+			// The first story quest's banner on the map, raised once the quest is done.
+			QuestFinishedEventHandler handler = new GameObject("[FirstBloodFinished]").AddComponent<QuestFinishedEventHandler>();
+			GameObject banner = new GameObject("Banner");
+			banner.transform.SetParent(handler.transform, false);
+			Set(handler, "questId", 300);
+			UnityEvent complete = new UnityEvent(), incomplete = new UnityEvent();
+			complete.AddPersistentListener((UnityAction)(() => banner.SetActive(true)));
+			incomplete.AddPersistentListener((UnityAction)(() => banner.SetActive(false)));
+			Set(handler, "OnComplete", complete);
+			Set(handler, "OnIncomplete", incomplete);
+		}
+
+		// An arena's quest markers: an icon over each character an open quest targets.
+		static void BattleQuestMarkers()
+		{
+			GameObject marker = EngineHost.NewPrefab("BattleUnitMarker");
+			Ui("Icon", marker).AddComponent<Image>();
+			BattleUnitMarker unitMarker = marker.AddComponent<BattleUnitMarker>();
+			Set(unitMarker, "offset", 0.5f);
+			Set(new GameObject("[BattleQuestMarkers]").AddComponent<BattleQuestMarkersController>(), "markerPrefab", unitMarker);
+		}
+
+		public const int BuySwordQuestId = 3036;
+		public const int FirstFightQuestId = 3038;
+
+		// The scripted tutorials, kept with the UI root, each pointing at the screens' own controls step by step.
+		static partial void TutorialScreens(GameObject root, UIController controller)
+		{
+			GameObject province = Screens[ScreenTypes.province];
+			Transform inventory = Screens[ScreenTypes.profile].transform.Find("Inventory");
+			GameObject hero = Ui("Hero", province);
+			hero.AddComponent<Button>().onClick.AddPersistentListener((UnityAction)(() => controller.SwitchScreen(ScreenTypes.profile)));
+			QuestBuySwordTA buySword = Ui("BuySwordTutorial", root.transform.Find("[Tutorial]").gameObject).AddComponent<QuestBuySwordTA>();
+			Set(buySword, "tutorialType", PeldaTia.TutorialTypes.buySword);
+			Set(buySword, "targetQuestID", BuySwordQuestId);
+			Set(buySword, "stepsGameObjects", new[] { hero, inventory.Find("MainArmSlot").gameObject, inventory.Find("ItemList/_scroll/Item").gameObject, null, root.transform.Find("[TopBar]/BackButton").gameObject });
+
+			Transform controls = Screens[ScreenTypes.fighting].transform.Find("FightControls");
+			FightingTA fighting = Ui("FightingTutorial", root.transform.Find("[Tutorial]").gameObject).AddComponent<FightingTA>();
+			Set(fighting, "targetQuestID", FirstFightQuestId);
+			Set(fighting, "stepsGameObjects", new[] { controls.Find("Moving/Joystick").gameObject, controls.Find("Fighting/Attack").gameObject, controls.Find("Fighting/Block").gameObject, null });
 		}
 
 		// A quest card: icon, name, progress, daily sticker and timer, the info, level-lock and ad-unlock buttons.

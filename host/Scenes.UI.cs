@@ -80,6 +80,7 @@ namespace Host
 			}
 			BattleScreens(root, controller);
 			FightControls(root, controller);
+			TutorialScreens(root, controller);
 			Set(controller, "startingScreen", Screens[ScreenTypes.empty].GetComponent<UIScreen>());
 			root.SetActive(true);
 			gameManager.SetActive(true);
@@ -99,6 +100,7 @@ namespace Host
 
 		static partial void BattleScreens(GameObject root, UIController controller);
 		static partial void FightControls(GameObject root, UIController controller);
+		static partial void TutorialScreens(GameObject root, UIController controller);
 
 		// A screen of the UI root: inactive, with its CanvasGroup and the screen Animator.
 		public static T AddScreen<T>(GameObject root, ScreenTypes type) where T : UIScreen

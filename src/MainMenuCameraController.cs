@@ -257,6 +257,7 @@ public class MainMenuCameraController : MonoBehaviour
     {
         ProvinceTrigger.OnSelectProvince -= OnSelectProvince;
         _needCosumPivotForProvince = false;
+        IsLerpingNow = false;
         if (PeldaTia.SingletonBlueprint<PeldaTia.Core.GameManager>.Instance == null)
             return;
         PeldaTia.SingletonBlueprint<PeldaTia.Core.GameManager>.Instance.UIControl.OnSwitchScreen.RemoveListener(StatusUpdate);

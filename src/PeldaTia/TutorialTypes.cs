@@ -8,6 +8,9 @@ namespace PeldaTia
         startFight,
         fighting,
         totemFirst,
-        totemSecond
+        totemSecond,
+        storyBattle,
+        buySword,
+        training
     }
 }

@@ -133,7 +133,7 @@ namespace Game.Tests
 			Assert.False(container.gameObject.activeSelf);
 			RunUntil(() => container.gameObject.activeSelf, 100);
 			QuestElement[] cards = container.GetComponentsInChildren<QuestElement>();
-			Assert.Equal(new[] { "First blood", "Find the letter", "The veteran's trial", "Daily brawl" }, cards.Take(4).Select(c => c.transform.Find("Name").GetComponent<Text>().text).ToArray());
+			Assert.Equal(new[] { "First blood", "Find the letter", "The veteran's trial" }, cards.Take(3).Select(c => c.transform.Find("Name").GetComponent<Text>().text).ToArray());
 			Assert.Equal("0 / 1", cards[1].transform.Find("Counter").GetComponent<Text>().text);
 
 			// A quest above the player's level shows its lock, whose notice names the level.
@@ -181,7 +181,7 @@ namespace Game.Tests
 			Transform container = Host.Scenes.Screens[ScreenTypes.libraryScreen].transform.Find("QuestList/Container");
 			RunUntil(() => container.gameObject.activeSelf, 100);
 			EngineHost.Run(20);
-			QuestElement daily = container.GetComponentsInChildren<QuestElement>()[3];
+			QuestElement daily = container.GetComponentsInChildren<QuestElement>().First(c => c.transform.Find("Name").GetComponent<Text>().text == "Daily brawl");
 			Assert.Equal("Wednesday", daily.transform.Find("Sticker/StickerText").GetComponent<Text>().text);
 			Click(daily.transform.Find("UnlockForAds").GetComponent<Button>());
 			EngineHost.Run(5);

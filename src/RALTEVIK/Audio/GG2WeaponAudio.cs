@@ -183,8 +183,7 @@ namespace RALTEVIK.Audio
 				case TPCActionAttack.AttackTypes.stopPreperingHeavyAttack:
 					break;
 
-				// A kick plays only the shield hit sound and returns, so the push hit clip picked
-				// just above is never played.
+				// A kick plays the shield hit sound at the attacker and the push hit clip at the target.
 				case TPCActionAttack.AttackTypes.kick:
 					clip = sourceData.GetRandomHitSound(AttackType.Push);
 					ShieldProfileBase shieldProfile = sourceData.GetEquipmentProfile(EquipmentSlots.Shield) as ShieldProfileBase;
@@ -193,6 +192,7 @@ namespace RALTEVIK.Audio
 						AudioClip c = shieldProfile.Weapon.HitSounds[Random.Range(0, shieldProfile.Weapon.HitSounds.Count())].Second;
 						AudioSource.PlayClipAtPoint(c, arg1.Source.ObjTransform.position, GameManager.Instance.Audio.SoundVolume);
 					}
+					if (clip) AudioSource.PlayClipAtPoint(clip, arg2.ObjTransform.position, GameManager.Instance.Audio.SoundVolume);
 					return;
 			}
 			WeaponProfileBase weaponProfile = sourceData.GetEquipmentProfile(EquipmentSlots.MainArm) as WeaponProfileBase;
@@ -200,7 +200,7 @@ namespace RALTEVIK.Audio
 				weaponProfile = sourceData.GetEquipmentProfile(EquipmentSlots.HeavyWeapon) as WeaponProfileBase;
 			if (weaponProfile == null)
 				weaponProfile = sourceData.GetEquipmentProfile(EquipmentSlots.RangeWeapon) as WeaponProfileBase;
-			if (weaponProfile != null)
+			if (weaponProfile != null && weaponProfile.Weapon.HitSounds.Count > 0)
 			{
 				// Clamps the index to the last entry, so a weapon with two hit sounds uses index 1
 				// for a heavy attack.

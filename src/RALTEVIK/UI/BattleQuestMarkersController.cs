@@ -64,6 +64,7 @@ namespace RALTEVIK.UI
                         continue;
                     }
                     var type = questProfile.GetQuestTypeProfile();
+                    if (type == null) continue;
                     var sprite = type.GetSprite(SpriteUsageTypes.CombatUI);
 
                     var status = false;

@@ -9,7 +9,7 @@ using UnityEngine.Serialization;
 namespace RALTEVIK.UI
 {
     /// <summary>
-    /// Fires OnComplete once when the quest leaves the None and Active states; until then
+    /// Fires OnComplete once when the quest is completed or rewarded; until then
     /// OnIncomplete fires every frame.
     /// </summary>
     public class QuestFinishedEventHandler : MonoBehaviour
@@ -32,7 +32,7 @@ namespace RALTEVIK.UI
             if (completed) return;
             QuestStatus status = PlayerDataManager.GetQuestStatus(questId);
 
-            if (status != QuestStatus.Active && status != QuestStatus.None)
+            if (status == QuestStatus.Completed || status == QuestStatus.RewardReceived)
             {
                 OnComplete?.Invoke();
                 completed = true;

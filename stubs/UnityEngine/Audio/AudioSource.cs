@@ -23,6 +23,7 @@ namespace UnityEngine
 
 		public static AudioClip lastClipPlayedAtPoint { get; private set; }
 		public static Vector3 lastPointPlayedAt { get; private set; }
+		public static float lastVolumePlayedAt { get; private set; }
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
@@ -58,6 +59,7 @@ namespace UnityEngine
 		{
 			lastClipPlayedAtPoint = clip;
 			lastPointPlayedAt = position;
+			lastVolumePlayedAt = volume;
 		}
 
 		private void OnEnable()

@@ -153,8 +153,8 @@ namespace PrilaVo.Framework.Systems.Tutorial
 		private void OnSwitchScreen()
 		{
 			List<TutorialStep> tutorialSteps = TutorialController.GetTutorialProfile(tutorialType).Model.TutorialSteps;
-			// Past the last step there is no target screen to guard.
-			if (currentStepNum >= tutorialSteps.Count) return;
+			// Past the last step there is no target screen to guard; a tutorial not running guards none.
+			if (currentStepNum >= tutorialSteps.Count || currentTutorial != this) return;
 			UIController.ScreenTypes targetScreen = tutorialSteps[currentStepNum].TargetScreen;
 
 			// Reacts only when the screen type changes, so repeated switch events on the same

@@ -95,8 +95,6 @@ namespace PrilaVo.Framework.Systems.Tutorial
 
 		protected override void StartNextStep()
 		{
-			base.StartNextStep();
-
 			// На втором этапе игрок сможет контролировать атаки, поэтому
 			// нужно предотвратить атаки компьютера, иначе есть шанс проиграть
 			if (currentStepNum < 3)
@@ -105,6 +103,8 @@ namespace PrilaVo.Framework.Systems.Tutorial
 				// completion, so time runs only between steps.
 				TimeScaleManager.Add(zeroTimeScale);
 			}
+
+			base.StartNextStep();
 		}
 
 		protected override void OnStepComplite()
@@ -157,9 +157,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
 			switch (currentStepNum)
 			{
 				case 0:
-					// This compares the start timestamp, not the elapsed time, so it only blocks
-					// while the app has run under 3 seconds.
-					if (startTutorialTime < 3) return false;
+					if (Time.unscaledTime - startTutorialTime < 3) return false;
 					if (TPCStaticActionListner.TPCHuman == null) return false;
 					MobileJoystick.TutorialMode = true;
 					break;
