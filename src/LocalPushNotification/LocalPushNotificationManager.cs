@@ -1,3 +1,4 @@
+// Stand-in for the local push-notification plugin: it keeps what it is asked to schedule (it stays in src/ beside the game's NotifData records it holds).
 using System;
 using System.Collections.Generic;
 

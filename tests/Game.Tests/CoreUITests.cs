@@ -528,5 +528,222 @@ namespace Game.Tests
 				SystemInfo.graphicsMemorySize = video;
 			}
 		}
+
+		[Fact]
+		public void FakeProgressbarFillsItsFillerOverTime()
+		{
+			PeldaTia.Features.UI.Utility.FakeProgressbar bar = null;
+			EngineHost.BuildObjects(() =>
+			{
+				GameObject root = Host.Scenes.Ui("Loading", null);
+				Host.Scenes.Ui("Filler", Host.Scenes.Ui("LoadingBackground", Host.Scenes.Ui("ContentHolder", root))).AddComponent<Image>().fillAmount = 0.5f;
+				root.AddComponent<Image>();
+				bar = root.AddComponent<PeldaTia.Features.UI.Utility.FakeProgressbar>();
+				Host.Scenes.Set(bar, "duration", new FloatReference(0.1f));
+				Host.Scenes.Set(bar, "increment", new FloatReference(0.25f));
+			});
+			EngineHost.Frame();
+			Image filler = Find<Image>(bar.gameObject, "ContentHolder/LoadingBackground/Filler");
+			Assert.Equal(0f, filler.fillAmount);
+			bar.StartFakeLoading();
+			EngineHost.Run(55);
+			Assert.True(filler.fillAmount > 0f && filler.fillAmount < 1f);
+			EngineHost.Run(60);
+			Assert.Equal(1f, filler.fillAmount);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void CanvasOverriderAnchorsToTheSafeAreaAndAddsItsSortingOrder()
+		{
+			int width = UnityEngine.Screen.width, height = UnityEngine.Screen.height;
+			try
+			{
+				UnityEngine.Screen.width = 1000;
+				UnityEngine.Screen.height = 2000;
+				UnityEngine.Screen.safeArea = new Rect(0f, 100f, 1000f, 1800f);
+				GameObject go = Host.Scenes.Ui("Safe", null);
+				Canvas canvas = go.AddComponent<Canvas>();
+				CanvasPropertyOverrider overrider = go.AddComponent<CanvasPropertyOverrider>();
+				overrider.additionalSortingOrder = 3;
+				overrider.UpdateCanvasProperty(10);
+				RectTransform rect = go.GetComponent<RectTransform>();
+				Assert.Equal(new Vector2(0f, 0.05f), rect.anchorMin);
+				Assert.Equal(new Vector2(1f, 0.95f), rect.anchorMax);
+				Assert.Equal(13, canvas.sortingOrder);
+			}
+			finally
+			{
+				UnityEngine.Screen.width = width;
+				UnityEngine.Screen.height = height;
+				UnityEngine.Screen.safeArea = new Rect(0f, 0f, width, height);
+			}
+		}
+
+		// A scroll view: viewport 100x100, content 300x300, arrows beside it.
+		static ScrollRect ScrollView(GameObject root, bool horizontal)
+		{
+			ScrollRect scroll = root.AddComponent<ScrollRect>();
+			scroll.viewport = Host.Scenes.Ui("Viewport", root).GetComponent<RectTransform>();
+			scroll.content = Host.Scenes.Ui("Content", scroll.viewport.gameObject).GetComponent<RectTransform>();
+			scroll.content.sizeDelta = new Vector2(300f, 300f);
+			scroll.horizontal = horizontal;
+			scroll.vertical = !horizontal;
+			return scroll;
+		}
+
+		[Fact]
+		public void ScrollArrowsShowForLargeContentAndTintTheWayItMoves()
+		{
+			ScrollRect scroll = null;
+			Image up = null, down = null;
+			EngineHost.BuildObjects(() =>
+			{
+				GameObject root = Host.Scenes.Ui("Scroll", null);
+				up = Host.Scenes.Ui("Up", root).AddComponent<Image>();
+				down = Host.Scenes.Ui("Down", root).AddComponent<Image>();
+				up.gameObject.SetActive(false);
+				scroll = ScrollView(root, false);
+				ScrollArrowsHelper arrows = root.AddComponent<ScrollArrowsHelper>();
+				Host.Scenes.Set(arrows, "upArrow", up);
+				Host.Scenes.Set(arrows, "downArrow", down);
+				Host.Scenes.Set(arrows, "normalColor", Color.white);
+				Host.Scenes.Set(arrows, "dragColor", Color.red);
+			});
+			EngineHost.Frame();
+			Assert.True(up.gameObject.activeSelf);
+			Assert.Equal(Color.white, up.color);
+			scroll.content.localPosition -= new Vector3(0f, 5f, 0f);
+			EngineHost.Frame();
+			Assert.Equal(Color.red, up.color);
+			Assert.Equal(Color.white, down.color);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void ScrollButtonMovesItsScrollOneStep()
+		{
+			ScrollRect scroll = null;
+			ScrollButton right = null;
+			EngineHost.BuildObjects(() =>
+			{
+				GameObject root = Host.Scenes.Ui("Scroll", null);
+				scroll = ScrollView(root, true);
+				right = Host.Scenes.Ui("Right", root).AddComponent<ScrollButton>();
+				right.gameObject.AddComponent<Button>();
+				Host.Scenes.Set(right, "currentScroll", scroll);
+				Host.Scenes.Set(right, "type", 1);
+			});
+			EngineHost.Frame();
+			right.OnPointerClick(new PointerEventData(EventSystem.current));
+			EngineHost.Run(2);
+			Assert.Equal(0.2f, scroll.horizontalNormalizedPosition, 3);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void ScrollPivotPinsLargeContentAndCentresSmall()
+		{
+			ScrollRect scroll = null;
+			EngineHost.BuildObjects(() =>
+			{
+				GameObject root = Host.Scenes.Ui("Scroll", null);
+				scroll = ScrollView(root, true);
+				root.AddComponent<raltevik.ui.ScrollViewPivotController>();
+			});
+			EngineHost.Frame();
+			Assert.Equal(0f, scroll.content.pivot.x);
+			scroll.content.sizeDelta = new Vector2(50f, 50f);
+			EngineHost.Frame();
+			Assert.Equal(0.5f, scroll.content.pivot.x);
+			Assert.Equal(0f, scroll.horizontalNormalizedPosition);
+			AssertNoCoreExceptions();
+		}
+
+		static Camera MainCamera(Vector3 position)
+		{
+			GameObject go = new GameObject("Main Camera");
+			go.tag = "MainCamera";
+			go.transform.position = position;
+			return go.AddComponent<Camera>();
+		}
+
+		[Fact]
+		public void TransparentCameraFollowsTheMainCameraWithoutItsLayer()
+		{
+			Camera main = null, overlay = null;
+			EngineHost.BuildObjects(() =>
+			{
+				main = MainCamera(new Vector3(0f, 5f, 0f));
+				main.fieldOfView = 40f;
+				GameObject go = new GameObject("Overlay");
+				go.layer = 5;
+				overlay = go.AddComponent<Camera>();
+				go.AddComponent<CameraTransparentController>();
+			});
+			EngineHost.Frame();
+			Assert.Equal(~32, main.cullingMask);
+			Assert.Same(main.transform, overlay.transform.parent);
+			Assert.Equal(main.transform.position, overlay.transform.position);
+			main.fieldOfView = 50f;
+			EngineHost.Frame();
+			Assert.Equal(50f, overlay.fieldOfView);
+		}
+
+		[Fact]
+		public void CanvasTakesTheMainCameraAndElementFacesIt()
+		{
+			Camera main = null;
+			Canvas canvas = null;
+			Transform element = null;
+			EngineHost.BuildObjects(() =>
+			{
+				main = MainCamera(new Vector3(0f, 0f, 10f));
+				GameObject go = Host.Scenes.Ui("Canvas3d", null);
+				canvas = go.AddComponent<Canvas>();
+				go.AddComponent<SetCameraTo3dCanvas>();
+				element = Host.Scenes.Ui("Label", null).transform;
+				element.gameObject.AddComponent<PeldaTia.Features.UI.Utility.UIElementLooksAtCamera>();
+			});
+			EngineHost.Frame();
+			Assert.Same(main, canvas.worldCamera);
+			Assert.Equal(900f, canvas.planeDistance);
+			Assert.Equal(new Vector3(-1f, 1f, 1f), element.localScale);
+			Assert.True(Vector3.Distance(Vector3.forward, element.forward) < 0.001f);
+		}
+
+		[Fact]
+		public void SceneLoaderFillsThenAddsTheSceneAndClosesItsScreen()
+		{
+			bool built = false;
+			EngineHost.RegisterScene(7, "Extra", () => built = true);
+			SceneLoader loader = null;
+			EngineHost.BuildObjects(() =>
+			{
+				GameObject root = Host.Scenes.Ui("LoadingScreen", null);
+				root.AddComponent<CanvasGroup>();
+				RuntimeAnimatorController c = new RuntimeAnimatorController();
+				c.AddState("Shown");
+				c.AddState("Hiding", "hide", 0.2f, "BaseUIScreenIdle");
+				c.AddState("BaseUIScreenIdle");
+				root.AddComponent<Animator>().runtimeAnimatorController = c;
+				UIScreen screen = root.AddComponent<UIScreen>();
+				Host.Scenes.Set(screen, "defaultEnabledElements", new List<GameObject>());
+				Host.Scenes.Set(screen, "defaultDisabledElements", new List<GameObject>());
+				Host.Scenes.Ui("Loader", Host.Scenes.Ui("Loading", root)).AddComponent<Image>();
+				loader = root.AddComponent<SceneLoader>();
+				Host.Scenes.Set(loader, "progressType", ProgressTypes.Fake);
+				Host.Scenes.Set(loader, "fakeLoadingTime", new FloatReference(0.1f));
+				Host.Scenes.Set(loader, "fakeLoadingIncrement", new FloatReference(0.25f));
+			});
+			EngineHost.Frame();
+			loader.LoadScene(7);
+			EngineHost.Run(120);
+			Assert.Equal(1f, Find<Image>(loader.gameObject, "Loading/Loader").fillAmount);
+			Assert.True(built);
+			Assert.Equal("Extra", SceneManager.GetActiveScene().name);
+			Assert.False(loader.gameObject.activeSelf);
+			AssertNoCoreExceptions();
+		}
 	}
 }

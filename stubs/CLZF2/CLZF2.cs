@@ -1,3 +1,4 @@
+// Stand-in for the CLZF2 LZF compressor the game saves with (written from the LZF format; the byte format is what saves need).
 using System;
 using System.Collections.Generic;
 
