@@ -4,6 +4,7 @@ using PeldaTia.Features.UI;
 using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.GameActionsSystem;
+using PrilaVo.Framework.Systems.LeanTweenComponents;
 using PrilaVo.Framework.Systems.News;
 using PrilaVo.Framework.Systems.News.Activators;
 using PrilaVo.Framework.Systems.Notifies;
@@ -247,6 +248,32 @@ namespace Host
 			FightingTA fighting = Ui("FightingTutorial", root.transform.Find("[Tutorial]").gameObject).AddComponent<FightingTA>();
 			Set(fighting, "targetQuestID", FirstFightQuestId);
 			Set(fighting, "stepsGameObjects", new[] { controls.Find("Moving/Joystick").gameObject, controls.Find("Fighting/Attack").gameObject, controls.Find("Fighting/Block").gameObject, null });
+			MainMenuBadges(province);
+		}
+
+		// The main menu's badges (stat points, training, chests, totems, new equipment), pulsing; the hero button's LeanTweenScale pops it in.
+		static void MainMenuBadges(GameObject province)
+		{
+			if (PlayerDataManager.PlayerData == null)
+			{
+				return;
+			}
+			GameObject badges = Ui("Badges", province);
+			badges.SetActive(false);
+			MainMenuNotificationsController notifications = badges.AddComponent<MainMenuNotificationsController>();
+			foreach (string name in new[] { "freeStatPointsNotif", "trainingNotif", "avalaibleChestsNotif", "activeTotemsNotif" })
+			{
+				Set(notifications, name, Ui(name, badges).AddComponent<Slider>());
+			}
+			Set(notifications, "newEquipNotif", Ui("newEquipNotif", badges).GetComponent<RectTransform>());
+			badges.SetActive(true);
+			GameObject hero = province.transform.Find("Hero").gameObject;
+			hero.SetActive(false);
+			LeanTweenScale pop = hero.AddComponent<LeanTweenScale>();
+			Set(pop, "startScale", Vector3.one * 0.8f);
+			Set(pop, "endScale", Vector3.one);
+			Set(pop, "time", 0.3f);
+			hero.SetActive(true);
 		}
 
 		// A quest card: icon, name, progress, daily sticker and timer, the info, level-lock and ad-unlock buttons.

@@ -159,8 +159,8 @@ namespace BattleGenerator
 
 		void ShowActualUIScreen()
 		{
-			// A running cutscene hides the battle UI, whatever the battle state.
-			if (Cutscene.IsActiveCutScene)
+			// A running cutscene hides the battle UI, except a finish dialog on screen.
+			if (Cutscene.IsActiveCutScene && _currentBattleState != BattleStates.completeDialog)
 			{
 				TargeScreenType = ScreenTypes.empty;
 				return;

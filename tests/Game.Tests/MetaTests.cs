@@ -250,5 +250,34 @@ namespace Game.Tests
 			Assert.True(Time.time - castAt >= human.AbilitiesController.ActiveAbilitys[0].Profile.Ability.CoolDown);
 			Assert.Empty(EngineHost.Exceptions);
 		}
+
+		[Fact]
+		public void TheMainMenuBadgeForStatPointsShowsWhileThereArePointsToSpend()
+		{
+			StartGame();
+			Transform badge = On(ScreenTypes.province, "Badges/freeStatPointsNotif");
+			PlayerDataManager.RemoveCurrency(Currency.Stats, PlayerDataManager.GetCurrency(Currency.Stats));
+			EngineHost.Run(2);
+			Assert.False(badge.gameObject.activeSelf);
+			PlayerDataManager.AddCurrency(Currency.Stats, 1);
+			EngineHost.Run(2);
+			Assert.True(badge.gameObject.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void LeanTweenScaleGrowsItsObjectOnEnableAndCallsItsOnComplete()
+		{
+			StartGame();
+			GameObject hero = On(ScreenTypes.province, "Hero").gameObject;
+			int completed = 0;
+			hero.GetComponent<PrilaVo.Framework.Systems.LeanTweenComponents.LeanTweenScale>().SetOnComplete(() => completed++);
+			hero.SetActive(false);
+			hero.SetActive(true);
+			Assert.Equal(Vector3.one * 0.8f, hero.transform.localScale);
+			EngineHost.Run(30);
+			Assert.Equal(1, completed);
+			Assert.Equal(Vector3.one, hero.transform.localScale);
+		}
 	}
 }

@@ -104,6 +104,8 @@ namespace Game.Tests
 			}
 			Assert.Equal("The crowd cheers your name!", replica.Find("Text").GetComponent<Text>().text);
 			Assert.Equal(QuestStatus.Completed, PlayerDataManager.GetQuestStatus(3100));
+			replica.Find("Next").GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+			RunUntil(() => GameManager.Instance.UIControl.CurrentScreen.ScreenType == ScreenTypes.victory, 2000);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

@@ -14,7 +14,7 @@ namespace PrilaVo.Framework.Systems.LeanTweenComponents
         [SerializeField]
         private bool loopPingPong;
         [SerializeField]
-        private UnityEvent OnComplete;
+        private UnityEvent OnComplete = new UnityEvent();
         
         [SerializeField]
         private LeanTweenType type;
@@ -24,7 +24,7 @@ namespace PrilaVo.Framework.Systems.LeanTweenComponents
         private void OnEnable()
         {
             transform.localScale = startScale;
-            tween = LeanTween.scale(gameObject, endScale, time).setEase(type);
+            tween = LeanTween.scale(gameObject, endScale, time).setEase(type).setOnComplete(OnComplete.Invoke);
             
             if (loopPingPong)
             {
