@@ -81,6 +81,14 @@ namespace Game.Tests
 			Host.Scenes.Register();
 		}
 
+		// Starts the program and runs until the main menu stands with the quest runtime.
+		protected static void StartToMainMenu()
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && PeldaTia.Framework.Tests.QuestController.Instance != null, 2000);
+			EngineHost.Run(5);
+		}
+
 		// Runs frames until the condition holds, failing after the limit.
 		protected static void RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{

@@ -29,9 +29,7 @@ namespace Game.Tests
 	{
 		static void StartGame()
 		{
-			EngineHost.LoadFirstScene();
-			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && QuestController.Instance != null, 2000);
-			EngineHost.Run(5);
+			StartToMainMenu();
 			UI.SwitchScreen(ScreenTypes.province);
 			EngineHost.Run(20);
 		}

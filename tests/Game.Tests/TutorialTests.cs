@@ -22,9 +22,7 @@ namespace Game.Tests
 	{
 		static void StartGame()
 		{
-			EngineHost.LoadFirstScene();
-			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && QuestController.Instance != null, 2000);
-			EngineHost.Run(5);
+			StartToMainMenu();
 		}
 
 		static PeldaTia.Features.UI.UIController UI => GameManager.Instance.UIControl;
