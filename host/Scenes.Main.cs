@@ -332,7 +332,12 @@ namespace Host
 				badge.AddComponent<CanvasGroup>();
 				Set(Wire(badge.AddComponent<GetStatsLastUpgrades>()), "statType", stat);
 			}
-			Wire(training.AddComponent<StatUpgradePanel>());
+			// The fast finish's price sits in a holder of its own, which the training tutorial hides while the finish is free.
+			StatUpgradePanel panel = training.AddComponent<StatUpgradePanel>();
+			GameObject cost = Ui("Cost", training);
+			Set(panel, "fastUpgradesImage", Ui("Currency", cost).AddComponent<Image>());
+			Set(panel, "fastUpgradeCostText", Ui("Price", cost).AddComponent<Text>());
+			Wire(panel);
 
 			StatInfoPanel info = Ui("StatInfo", details).AddComponent<StatInfoPanel>();
 			Set(info, "statInfoElementPrefab", EngineHost.MakePrefab(Wire(Ui("StatRow", null).AddComponent<StatInfoElement>()).gameObject).GetComponent<StatInfoElement>());

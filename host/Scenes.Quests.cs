@@ -249,6 +249,66 @@ namespace Host
 			Set(fighting, "targetQuestID", FirstFightQuestId);
 			Set(fighting, "stepsGameObjects", new[] { controls.Find("Moving/Joystick").gameObject, controls.Find("Fighting/Attack").gameObject, controls.Find("Fighting/Block").gameObject, null });
 			MainMenuBadges(province);
+			TotemAndTrainingTutorials(root, controller, province);
+		}
+
+		public const int BuyTotemQuestId = 3041;
+		public const int UseTotemQuestId = 3043;
+		public const int StoryBattleQuestId = 3100;
+
+		// The province's totems and training buttons with their tutorials, the story battle's tutorial on the map's first arena,
+		// and the tester that highlights a list of controls.
+		static void TotemAndTrainingTutorials(GameObject root, UIController controller, GameObject province)
+		{
+			GameObject tutorials = root.transform.Find("[Tutorial]").gameObject;
+			GameObject back = root.transform.Find("[TopBar]/BackButton").gameObject;
+			Transform bank = Screens[ScreenTypes.bankScreen].transform;
+			Button totemsTab = bank.Find("TotemsTab").GetComponent<Button>();
+			GameObject totems = Ui("Totems", province);
+			totems.AddComponent<Button>().onClick.AddPersistentListener((UnityAction)(() =>
+			{
+				controller.SwitchScreen(ScreenTypes.bankScreen);
+				totemsTab.onClick.Invoke();
+			}));
+			GameObject training = Ui("Training", province);
+			training.AddComponent<Button>().onClick.AddPersistentListener((UnityAction)(() => controller.SwitchScreen(ScreenTypes.statUpgrades)));
+			Transform upgrades = Screens[ScreenTypes.statUpgrades].transform;
+			GameObject details = Ui("Details", upgrades.gameObject);
+			Button detailsButton = details.AddComponent<Button>();
+			detailsButton.onClick.AddPersistentListener((UnityAction)(() => controller.SwitchScreen(ScreenTypes.statDetails)));
+			// The totems wait until the stat training has been learnt; the stat details are shown but not usable until then.
+			TutorialGameObjectActivator totemsGate = province.AddComponent<TutorialGameObjectActivator>();
+			Set(totemsGate, "tutorialType", PeldaTia.TutorialTypes.training);
+			Set(totemsGate, "targetGameObjects", new System.Collections.Generic.List<GameObject> { totems });
+			Set(details.AddComponent<TutorialButtonActivator>(), "tutorialType", PeldaTia.TutorialTypes.training);
+			Set(details.GetComponent<TutorialButtonActivator>(), "targetButtons", new System.Collections.Generic.List<Button> { detailsButton });
+
+			foreach (PeldaTia.TutorialTypes type in new[] { PeldaTia.TutorialTypes.totemFirst, PeldaTia.TutorialTypes.totemSecond })
+			{
+				FirstTotemTA totem = Ui(type + "Tutorial", tutorials).AddComponent<FirstTotemTA>();
+				Set(totem, "tutorialType", type);
+				Set(totem, "targetQuestID", type == PeldaTia.TutorialTypes.totemFirst ? BuyTotemQuestId : UseTotemQuestId);
+				Set(totem, "stepsGameObjects", new[] { totems, null, back });
+			}
+
+			StartStoryBatleTA story = Ui("StoryBattleTutorial", tutorials).AddComponent<StartStoryBatleTA>();
+			Set(story, "tutorialType", PeldaTia.TutorialTypes.storyBattle);
+			Set(story, "targetQuestID", StoryBattleQuestId);
+			Set(story, "stepsGameObjects", new GameObject[1]);
+
+			if (PlayerDataManager.PlayerData != null)
+			{
+				Transform panel = upgrades.Find("Training");
+				GoToTrainingScreenTA trainingTutorial = Ui("TrainingTutorial", tutorials).AddComponent<GoToTrainingScreenTA>();
+				Set(trainingTutorial, "tutorialType", PeldaTia.TutorialTypes.training);
+				Set(trainingTutorial, "maxLevelLimit", 2);
+				Set(trainingTutorial, "stepsGameObjects", new[] { training, panel.Find("StrengthSlot/plusButton").gameObject, panel.Find("DexteritySlot/plusButton").gameObject, panel.Find("VitalitySlot/plusButton").gameObject, panel.Find("upgradeButton").gameObject, panel.Find("fastUpgradeButton").gameObject, back });
+				Set(trainingTutorial, "hidedGameObjects", new[] { province.transform.Find("Hero").gameObject, panel.Find("Cost").gameObject, province.transform.Find("Badges").gameObject, totems, details });
+			}
+
+			GameObject tester = Ui("TutorialTester", tutorials);
+			tester.SetActive(false);
+			Set(tester.AddComponent<TutorialTester>(), "_elementsTohighLight", new[] { training.GetComponent<RectTransform>(), totems.GetComponent<RectTransform>() });
 		}
 
 		// The main menu's badges (stat points, training, chests, totems, new equipment), pulsing; the hero button's LeanTweenScale pops it in.

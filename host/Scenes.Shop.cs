@@ -64,9 +64,10 @@ namespace Host
 			{
 				Set(totem, field, Ui(field, totemRow).AddComponent<Image>());
 			}
+			// The row's buttons by the names the totem tutorial finds them under.
 			foreach (string field in new[] { "buyButton", "activateButton", "showDescriptionButton" })
 			{
-				Set(totem, field, Ui(field, totemRow).AddComponent<Button>());
+				Set(totem, field, Ui(char.ToUpper(field[0]) + field.Substring(1), totemRow).AddComponent<Button>());
 			}
 			foreach (string field in new[] { "activationsAmountText", "costText", "countText", "statGainText", "nameText", "description" })
 			{

@@ -242,13 +242,13 @@ namespace Game.Tests
 			TotemElement totem = bank.GetComponentsInChildren<TotemElement>().Single(t => t.TotemProfile.Id == 204);
 			int bought = 0, hard = PlayerDataManager.GetCurrency(Currency.Hard);
 			PlayerDataManager.OnBuyItem += (item, amount) => bought += amount;
-			totem.transform.Find("buyButton").GetComponent<Button>().onClick.Invoke();
+			totem.transform.Find("BuyButton").GetComponent<Button>().onClick.Invoke();
 			Assert.Equal(hard - 5, PlayerDataManager.GetCurrency(Currency.Hard));
 			Assert.Equal(1, Owned(204));
 			Assert.Equal(1, bought);
 			Assert.Equal("1", totem.transform.Find("countText").GetComponent<Text>().text);
-			Assert.True(totem.transform.Find("activateButton").GetComponent<Button>().interactable);
-			totem.transform.Find("activateButton").GetComponent<Button>().onClick.Invoke();
+			Assert.True(totem.transform.Find("ActivateButton").GetComponent<Button>().interactable);
+			totem.transform.Find("ActivateButton").GetComponent<Button>().onClick.Invoke();
 			Assert.Equal(0, Owned(204));
 			Assert.Equal(60, PlayerDataManager.GetTotemActivationsLeft(totem.TotemProfile));
 			Assert.Equal(60, Saved().TotemStatuses.Single(t => t.First == 204).Second);

@@ -1,4 +1,5 @@
 // The scripted tutorials placed in the program: each runs its steps on the screens' own controls through the tutorial overlay.
+using System.Linq;
 using BattleGenerator;
 using PeldaTia;
 using PeldaTia.Core;
@@ -10,6 +11,7 @@ using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Systems;
 using PrilaVo.Framework.Systems.Tutorial;
 using RALTEVIK.UI;
+using RALTEVIK.UI.Bank;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -39,10 +41,19 @@ namespace Game.Tests
 		// A tap on the dimming mask at the middle of the step's target, once the overlay takes input.
 		static void Tap(GameObject target)
 		{
+			Tap(Middle(target));
+		}
+
+		static void Tap(Vector2 position)
+		{
 			EngineHost.Run(120);
-			ExecuteEvents.Execute(Mask, new PointerEventData(EventSystem.current) { position = Middle(target) }, ExecuteEvents.pointerClickHandler);
+			ExecuteEvents.Execute(Mask, new PointerEventData(EventSystem.current) { position = position }, ExecuteEvents.pointerClickHandler);
 			EngineHost.Run(2);
 		}
+
+		static Transform On(ScreenTypes screen, string path) => Host.Scenes.Screens[screen].transform.Find(path);
+
+		static GameObject BackButton => Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[TopBar]/BackButton").gameObject;
 
 		[Fact]
 		public void TheBuySwordTutorialLeadsFromTheProvinceToEquippingTheQuestsSword()
@@ -101,6 +112,114 @@ namespace Game.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(EntityTutorialActivator.CurrentTutorial);
 			Assert.True(PlayerDataManager.CanGetAdsReward);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	
+		[Fact]
+		public void TheTrainingTutorialLeadsALevelTwoPlayerThroughSpendingEveryPointAndAFreeFastFinish()
+		{
+			StartGame();
+			var avatar = PlayerDataManager.GetPlayerAvatar();
+			avatar.AddXp(avatar.GetXpRequired());
+			PlayerDataManager.RemoveCurrency(Currency.Stats, PlayerDataManager.GetCurrency(Currency.Stats));
+			PlayerDataManager.AddCurrency(Currency.Stats, 3);
+			UI.SwitchScreen(ScreenTypes.province);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial is GoToTrainingScreenTA, 300);
+			Assert.False(On(ScreenTypes.province, "Hero").gameObject.activeSelf);
+			Assert.False(On(ScreenTypes.province, "Totems").gameObject.activeSelf);
+			Transform training = On(ScreenTypes.statUpgrades, "Training");
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft), hard = PlayerDataManager.GetCurrency(Currency.Hard);
+
+			Tap(On(ScreenTypes.province, "Training").gameObject);
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.statUpgrades, 200);
+			Assert.False(training.Find("Cost").gameObject.activeSelf);
+			foreach (string stat in new[] { "Strength", "Dexterity", "Vitality" })
+			{
+				Tap(training.Find(stat + "Slot/plusButton").gameObject);
+			}
+			Assert.Equal(0, PlayerDataManager.GetCurrency(Currency.Stats));
+			// From the third point on, the top bar takes no input until the way back is shown.
+			Assert.False(BackButton.transform.parent.GetComponent<CanvasGroup>().interactable);
+			Tap(training.Find("upgradeButton").gameObject);
+			Assert.True(PlayerDataManager.GetStatTrainigElapsedTime() > 0);
+			Tap(training.Find("fastUpgradeButton").gameObject);
+			Assert.True(PlayerDataManager.GetStatTrainigElapsedTime() <= 0);
+			Assert.True(training.Find("Cost").gameObject.activeSelf);
+			Tap(BackButton);
+			RunUntil(() => TutorialController.IsTutorialCompleted(TutorialTypes.training), 300);
+			EngineHost.Run(2);
+			// The fast finish was free, the hidden controls are back, and what waited for this tutorial is open.
+			Assert.Equal((soft, hard), (PlayerDataManager.GetCurrency(Currency.Soft), PlayerDataManager.GetCurrency(Currency.Hard)));
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
+			Assert.True(On(ScreenTypes.province, "Hero").gameObject.activeSelf);
+			Assert.True(On(ScreenTypes.province, "Totems").gameObject.activeSelf);
+			Assert.True(On(ScreenTypes.statUpgrades, "Details").GetComponent<UnityEngine.UI.Button>().enabled);
+			Assert.False(StatUpgradePanel.tutorialMode);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheFirstTotemTutorialGivesTheGoldForTheTotemAndLeadsToBuyingIt()
+		{
+			StartGame();
+			TutorialController.SetTutorialCompleted(TutorialTypes.training);
+			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.BuyTotemQuestId) as QuestProfileBase, true);
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			UI.SwitchScreen(ScreenTypes.province);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial is FirstTotemTA, 300);
+
+			Tap(On(ScreenTypes.province, "Totems").gameObject);
+			Assert.Equal(soft + 2500, PlayerDataManager.GetCurrency(Currency.Soft));
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.bankScreen, 200);
+			TotemElement totem = On(ScreenTypes.bankScreen, "Totems").GetComponentsInChildren<TotemElement>().Single(t => t.TotemProfile.Id == 3040);
+			EngineHost.Run(30);
+			// Only buying is offered: the row's activate button is taken away.
+			Assert.Null(totem.transform.Find("ActivateButton"));
+			Tap(totem.transform.Find("BuyButton").gameObject);
+			Assert.Equal(soft + 500, PlayerDataManager.GetCurrency(Currency.Soft));
+			Assert.Equal(1, PlayerDataManager.GetPlayerAvatar().GetInventorySlot(totem.TotemProfile).Second);
+			Tap(BackButton);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial == null, 300);
+			Assert.True(TutorialController.IsTutorialCompleted(TutorialTypes.totemFirst));
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheStoryBattleTutorialTurnsTheCameraToItsArenaOpensItAndRunsAgainOnTheNextVisit()
+		{
+			StartGame();
+			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
+			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.StoryBattleQuestId) as QuestProfileBase, true);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial is StartStoryBatleTA, 600);
+			// While a tutorial runs it holds the priority: the arenas, PvP and the special screens wait.
+			Assert.True(ArenaTrigger.globalBlocker && PvPStateChecker.GlobalBlocker && SpecialScreensActivator.GlobalBlocker);
+			Assert.False(TutorialController.blockedByGlobal);
+			ArenaProfileBase arena = EntityProfilesDb.GetProfiles<ArenaProfileBase>()[0];
+			Tap((Vector2)Camera.main.WorldToScreenPoint(ArenaTrigger.ArenaObjects[arena].transform.position));
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.arena, 300);
+			Assert.Equal(arena, StaticBattleGenerator.CurrentArena);
+			Assert.Null(EntityTutorialActivator.CurrentTutorial);
+			Assert.False(TutorialController.IsTutorialCompleted(TutorialTypes.storyBattle));
+			// The camera's move to the arena holds the priority next, then no one does.
+			Assert.True(MainMenuCameraController.IsLerpingNow && TutorialController.blockedByGlobal && PvPStateChecker.GlobalBlocker);
+			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 300);
+			Assert.False(TutorialController.blockedByGlobal || PvPStateChecker.GlobalBlocker || SpecialScreensActivator.GlobalBlocker);
+			UI.SwitchScreen(ScreenTypes.province);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial is StartStoryBatleTA, 600);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheTutorialTesterHighlightsItsControlsWhileEnabled()
+		{
+			StartGame();
+			GameObject tester = Mask.transform.parent.Find("TutorialTester").gameObject;
+			tester.SetActive(true);
+			RunUntil(() => Mask.GetComponent<CanvasGroup>().alpha == 1, 100);
+			Assert.Equal(2, Object.FindObjectsOfType<HintController>().Count(h => h.GetComponentInChildren<UnityEngine.UI.Text>().text == "hint test text"));
+			tester.SetActive(false);
+			RunUntil(() => Mask.GetComponent<CanvasGroup>().alpha == 0, 100);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}
