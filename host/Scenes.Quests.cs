@@ -207,6 +207,9 @@ namespace Host
 			dialogs.transform.SetParent(actions.transform, false);
 			Set(dialogs.AddComponent<GACheckDialogs>(), "dialogControllerActivator", DialogControllerActivator.Instance);
 
+			// Back on the map, the camera turns once to the veterans quest's arena while that quest is open.
+			Set(new GameObject("[QuestLookOnArena]").AddComponent<QuestLookOnArena>(), "questID", VeteransQuestId);
+
 			// The first story quest's banner on the map, raised once the quest is done.
 			QuestFinishedEventHandler handler = new GameObject("[FirstBloodFinished]").AddComponent<QuestFinishedEventHandler>();
 			GameObject banner = new GameObject("Banner");
@@ -229,6 +232,7 @@ namespace Host
 			Set(new GameObject("[BattleQuestMarkers]").AddComponent<BattleQuestMarkersController>(), "markerPrefab", unitMarker);
 		}
 
+		public const int VeteransQuestId = 3005;
 		public const int BuySwordQuestId = 3036;
 		public const int FirstFightQuestId = 3038;
 

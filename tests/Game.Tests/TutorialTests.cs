@@ -178,6 +178,10 @@ namespace Game.Tests
 			Tap(totem.transform.Find("BuyButton").gameObject);
 			Assert.Equal(soft + 500, PlayerDataManager.GetCurrency(Currency.Soft));
 			Assert.Equal(1, PlayerDataManager.GetPlayerAvatar().GetInventorySlot(totem.TotemProfile).Second);
+			// The way back comes with the step's notice.
+			Transform notice = Mask.transform.parent.parent.Find("[Notifies]/Notify");
+			RunUntil(() => notice.gameObject.activeSelf, 200);
+			Assert.Equal("Totem bought", notice.Find("Title").GetComponent<UnityEngine.UI.Text>().text);
 			Tap(BackButton);
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial == null, 300);
 			Assert.True(TutorialController.IsTutorialCompleted(TutorialTypes.totemFirst));
@@ -220,6 +224,23 @@ namespace Game.Tests
 			Assert.Equal(2, Object.FindObjectsOfType<HintController>().Count(h => h.GetComponentInChildren<UnityEngine.UI.Text>().text == "hint test text"));
 			tester.SetActive(false);
 			RunUntil(() => Mask.GetComponent<CanvasGroup>().alpha == 0, 100);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	
+		[Fact]
+		public void BackOnTheMapTheCameraTurnsOnceToTheOpenQuestsArena()
+		{
+			StartGame();
+			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
+			Vector3 start = Camera.main.transform.position;
+			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.VeteransQuestId) as QuestProfileBase, true);
+			SceneManager.LoadScene("Main");
+			RunUntil(() => MainMenuCameraController.IsLerpingNow, 200);
+			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 300);
+			Vector3 arena = Camera.main.transform.position;
+			Assert.NotEqual(start, arena);
+			EngineHost.Run(120);
+			Assert.Equal(arena, Camera.main.transform.position);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

@@ -88,8 +88,20 @@ namespace PrilaVo.Framework.Systems.Notifies
             element.gameObject.SetActive( false );
         }
 
+        private void OnDestroy()
+        {
+            PrilaVo.Framework.Systems.Tutorial.EntityTutorialActivator.OnNotify -= OnTutorialNotify;
+        }
+
+        // A tutorial step's notice joins the queue like any other.
+        private void OnTutorialNotify( NotifyProfile profile )
+        {
+            AddNotify( profile );
+        }
+
         private void Init()
         {
+            PrilaVo.Framework.Systems.Tutorial.EntityTutorialActivator.OnNotify += OnTutorialNotify;
             // Listeners are registered once per profile, at Awake.
             var notificationProfiles = EntityProfilesDb.GetProfiles<NotifyProfile>();
             foreach( var profile in notificationProfiles )

@@ -14,7 +14,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
 
         private void Start()
         {
-
+            InvokeRepeating("TryLook", 1f, 1f);
         }
 
         private void TryLook()
