@@ -284,8 +284,9 @@ namespace Host
 			TutorialGameObjectActivator totemsGate = province.AddComponent<TutorialGameObjectActivator>();
 			Set(totemsGate, "tutorialType", PeldaTia.TutorialTypes.training);
 			Set(totemsGate, "targetGameObjects", new System.Collections.Generic.List<GameObject> { totems });
-			Set(details.AddComponent<TutorialButtonActivator>(), "tutorialType", PeldaTia.TutorialTypes.training);
-			Set(details.GetComponent<TutorialButtonActivator>(), "targetButtons", new System.Collections.Generic.List<Button> { detailsButton });
+			TutorialButtonActivator detailsGate = details.AddComponent<TutorialButtonActivator>();
+			Set(detailsGate, "tutorialType", PeldaTia.TutorialTypes.training);
+			Set(detailsGate, "targetButtons", new System.Collections.Generic.List<Button> { detailsButton });
 
 			foreach (PeldaTia.TutorialTypes type in new[] { PeldaTia.TutorialTypes.totemFirst, PeldaTia.TutorialTypes.totemSecond })
 			{
