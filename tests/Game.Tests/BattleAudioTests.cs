@@ -21,7 +21,6 @@ namespace Game.Tests
 {
 	public class BattleAudioTests : GameTest
 	{
-		static UIController UI => GameManager.Instance.UIControl;
 		static Human Player => TPCStaticActionListner.TPCHuman;
 
 		// The program's start up to the map, then the first arena's fight.

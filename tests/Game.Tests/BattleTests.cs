@@ -28,27 +28,14 @@ namespace Game.Tests
 {
 	public class BattleTests : GameTest
 	{
-		static UIController UI => GameManager.Instance.UIControl;
 		static GG2BaseBattleController Battle => GG2WaveSpawner.CurrentBattleController;
 		static HumanCharacter Player => RPGGOTransformsManager.GetRPGGO(TPCStaticActionListner.TPCTransform) as HumanCharacter;
 		static StoredAccount Account => PlayFabStore.Accounts[CloudSaver.PlayFabId];
 
-		// The program's start up to the map's province screen.
-		static void StartMenu()
+		static void Click(Component control)
 		{
-			EngineHost.LoadFirstScene();
-			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
-			EngineHost.Run(100);
-			UI.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
+			ExecuteEvents.Execute(control.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
 		}
-
-		static void Click(GameObject go)
-		{
-			ExecuteEvents.Execute(go, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-		}
-
-		static GameObject On(ScreenTypes screen, string path) => Host.Scenes.Screens[screen].transform.Find(path).gameObject;
 
 		// Fight on the arena screen until the arena's battle has started and the player stands in it.
 		static void Fight(int arenaId)
@@ -202,7 +189,7 @@ namespace Game.Tests
 			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
 			LetThePlayerDie();
 			Assert.Equal(1, PlayerDataManager.PlayerData.PveFails);
-			Assert.False(On(ScreenTypes.fail, "AdsRevive").activeSelf);
+			Assert.False(On(ScreenTypes.fail, "AdsRevive").gameObject.activeSelf);
 			Assert.Equal("25", On(ScreenTypes.fail, "GoldRevive/Price").GetComponent<Text>().text);
 
 			On(ScreenTypes.fail, "GoldRevive").GetComponent<Button>().onClick.Invoke();

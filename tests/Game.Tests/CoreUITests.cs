@@ -38,8 +38,6 @@ namespace Game.Tests
 			return UI;
 		}
 
-		static UIController UI => GameManager.Instance.UIControl;
-
 		static GameObject Screen(ScreenTypes type) => Host.Scenes.Screens[type];
 
 		static T Find<T>(GameObject root, string path) where T : Component => root.transform.Find(path).GetComponent<T>();

@@ -89,6 +89,21 @@ namespace Game.Tests
 			EngineHost.Run(5);
 		}
 
+		protected static PeldaTia.Features.UI.UIController UI => PeldaTia.Core.GameManager.Instance.UIControl;
+
+		// The program's start: boot, login and player data, scene 1, the main menu's map; back to the province screen past the pop-ups.
+		protected static void StartMenu()
+		{
+			EngineHost.LoadFirstScene();
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && PeldaTia.Core.GameManager.Instance != null && UI.CurrentScreen.ScreenType == PeldaTia.Features.UI.UIController.ScreenTypes.province, 2000);
+			EngineHost.Run(100);
+			UI.SwitchScreen(PeldaTia.Features.UI.UIController.ScreenTypes.province);
+			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
+		}
+
+		// A control on one of scene 1's screens, by its path under the screen.
+		protected static Transform On(PeldaTia.Features.UI.UIController.ScreenTypes screen, string path) => Host.Scenes.Screens[screen].transform.Find(path);
+
 		// Runs frames until the condition holds, failing after the limit.
 		protected static void RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{

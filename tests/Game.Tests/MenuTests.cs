@@ -15,18 +15,6 @@ namespace Game.Tests
 {
 	public class MenuTests : GameTest
 	{
-		static UIController UI => GameManager.Instance.UIControl;
-
-		// The program's start: boot, login and player data, scene 1, the main menu's map; back to the province screen past the pop-ups.
-		static void StartMenu()
-		{
-			EngineHost.LoadFirstScene();
-			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
-			EngineHost.Run(100);
-			UI.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
-		}
-
 		static T Find<T>(string name) where T : Component
 		{
 			return Object.FindObjectsOfType<T>().First(c => c.name == name);

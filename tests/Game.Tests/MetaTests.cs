@@ -34,10 +34,6 @@ namespace Game.Tests
 			EngineHost.Run(20);
 		}
 
-		static PeldaTia.Features.UI.UIController UI => GameManager.Instance.UIControl;
-
-		static Transform On(ScreenTypes screen, string path) => Host.Scenes.Screens[screen].transform.Find(path);
-
 		static void Click(Transform button) => button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
 
 		static T Action<T>(GameObject parent, string name) where T : GameAction

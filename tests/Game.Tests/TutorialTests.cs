@@ -22,13 +22,6 @@ namespace Game.Tests
 {
 	public class TutorialTests : GameTest
 	{
-		static void StartGame()
-		{
-			StartToMainMenu();
-		}
-
-		static PeldaTia.Features.UI.UIController UI => GameManager.Instance.UIControl;
-
 		static GameObject Mask => Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Tutorial]/Mask").gameObject;
 
 		static Vector2 Middle(GameObject target)
@@ -51,14 +44,12 @@ namespace Game.Tests
 			EngineHost.Run(2);
 		}
 
-		static Transform On(ScreenTypes screen, string path) => Host.Scenes.Screens[screen].transform.Find(path);
-
 		static GameObject BackButton => Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[TopBar]/BackButton").gameObject;
 
 		[Fact]
 		public void TheBuySwordTutorialLeadsFromTheProvinceToEquippingTheQuestsSword()
 		{
-			StartGame();
+			StartToMainMenu();
 			PlayerDataManager.AddItem(EntityProfilesDb.GetProfile(2100) as ItemProfileBase, 1);
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.BuySwordQuestId) as QuestProfileBase, true);
 			UI.SwitchScreen(ScreenTypes.province);
@@ -82,7 +73,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheFightTutorialFreezesTheFightForEachLessonOfMovingAttackingAndBlocking()
 		{
-			StartGame();
+			StartToMainMenu();
 			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.FirstFightQuestId) as QuestProfileBase, true);
 			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
@@ -118,7 +109,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTrainingTutorialLeadsALevelTwoPlayerThroughSpendingEveryPointAndAFreeFastFinish()
 		{
-			StartGame();
+			StartToMainMenu();
 			var avatar = PlayerDataManager.GetPlayerAvatar();
 			avatar.AddXp(avatar.GetXpRequired());
 			PlayerDataManager.RemoveCurrency(Currency.Stats, PlayerDataManager.GetCurrency(Currency.Stats));
@@ -161,7 +152,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheFirstTotemTutorialGivesTheGoldForTheTotemAndLeadsToBuyingIt()
 		{
-			StartGame();
+			StartToMainMenu();
 			TutorialController.SetTutorialCompleted(TutorialTypes.training);
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.BuyTotemQuestId) as QuestProfileBase, true);
 			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
@@ -192,7 +183,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheStoryBattleTutorialTurnsTheCameraToItsArenaOpensItAndRunsAgainOnTheNextVisit()
 		{
-			StartGame();
+			StartToMainMenu();
 			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.StoryBattleQuestId) as QuestProfileBase, true);
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial is StartStoryBatleTA, 600);
@@ -217,7 +208,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTutorialTesterHighlightsItsControlsWhileEnabled()
 		{
-			StartGame();
+			StartToMainMenu();
 			GameObject tester = Mask.transform.parent.Find("TutorialTester").gameObject;
 			tester.SetActive(true);
 			RunUntil(() => Mask.GetComponent<CanvasGroup>().alpha == 1, 100);
@@ -230,7 +221,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackOnTheMapTheCameraTurnsOnceToTheOpenQuestsArena()
 		{
-			StartGame();
+			StartToMainMenu();
 			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
 			Vector3 start = Camera.main.transform.position;
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.VeteransQuestId) as QuestProfileBase, true);
