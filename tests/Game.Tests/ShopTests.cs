@@ -153,6 +153,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterARealMoneyPackOneTapOnThePanelsGemOfferBuysOnceAndClosesIt()
+		{
+			GameObject bank = OpenScreen(ScreenTypes.bankScreen);
+			UIController.ShowNotEnoughCurrencyPanel(Currency.Hard, 50);
+			GameObject panel = Panel("NotEnoughCurrencyPanel");
+			IAPElement fit = panel.transform.Find("Fit").GetComponent<IAPElement>();
+			Assert.Equal(2500, fit.Profile.Id);
+			EngineHost.Frame();
+			panel.transform.Find("Cancel").GetComponent<Button>().onClick.Invoke();
+			bank.GetComponent<BankScreen>().OpenPanel(bank.transform.Find("Chests").gameObject);
+			PlayerDataManager.RemoveCurrency(Currency.Soft, PlayerDataManager.GetCurrency(Currency.Soft) - 1000);
+			bank.transform.Find("Chests/WinChest/ForceOpen").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(2503, fit.Profile.Id);
+			EngineHost.Frame();
+			int hard = PlayerDataManager.GetCurrency(Currency.Hard), requests = StoreStandIn.Requests.Count;
+			fit.BuyButton.onClick.Invoke();
+			Assert.Equal((hard - 20, 3000), (PlayerDataManager.GetCurrency(Currency.Hard), PlayerDataManager.GetCurrency(Currency.Soft)));
+			Assert.Equal(requests, StoreStandIn.Requests.Count);
+			Assert.False(panel.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
 		public void TheFittingPackIsTheSmallestThatCoversTheNeed()
 		{
 			OpenScreen(ScreenTypes.bankScreen);

@@ -89,9 +89,11 @@ namespace RALTEVIK.UI.Bank
             {
                 iapButton = GetComponent<IAPButton>();
                 var btn = GetComponent<Button>();
-                // The buy button shares the click event of the Button on this object, so both
-                // trigger the same listeners.
-                buyButton.onClick = btn.onClick;
+                // The buy button passes its click on to the Button on this object, so both
+                // trigger the same listeners; its own listeners (a panel's close) stay.
+                buyButton.onClick.RemoveListener(PurchaseButton_OnClick);
+                buyButton.onClick.RemoveListener(btn.onClick.Invoke);
+                buyButton.onClick.AddListener(btn.onClick.Invoke);
                 // An IAPButton is reused when one exists, otherwise one is added at runtime.
                 if (iapButton == null)
                 {
@@ -129,7 +131,8 @@ namespace RALTEVIK.UI.Bank
                         .CurrencyType == profile.AipModel.Currency).GetSprite(SpriteUsageTypes.CombatUI);
                     currencyIcon.sprite = icon;
                     costText.text = profile.AipModel.AmountCurrency.ToString();
-                    buyButton.onClick.RemoveAllListeners();
+                    buyButton.onClick.RemoveListener(GetComponent<Button>().onClick.Invoke);
+                    buyButton.onClick.RemoveListener(PurchaseButton_OnClick);
                     buyButton.onClick.AddListener(PurchaseButton_OnClick);
                 }
             }
