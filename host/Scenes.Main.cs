@@ -165,7 +165,7 @@ namespace Host
 			cheats.SetActive(true);
 		}
 
-		// The debug panel over the managed objects, hidden on a device unless showOnDevice.
+		// The debug panel over the managed objects and the test money, hidden on a device unless showOnDevice.
 		public static ManagableDataUI DebugPanel(bool showOnDevice)
 		{
 			GameObject canvas = Ui("[DebugCanvas]", null);
@@ -177,6 +177,14 @@ namespace Host
 			panel.transform.Find("_managableObjectWindow").gameObject.SetActive(false);
 			Set(panel, "_objectPrefab", EngineHost.MakePrefab(Wire(Ui("ObjectRow", null).AddComponent<ManagableObjectUIItem>()).gameObject).GetComponent<ManagableObjectUIItem>());
 			Set(panel, "_dataPrefab", EngineHost.MakePrefab(Wire(Ui("DataRow", null).AddComponent<ManagableDataUIItem>()).gameObject).GetComponent<ManagableDataUIItem>());
+			// The game's test-money buttons, shown only with the panel.
+			GameObject money = Ui("Money", canvas);
+			Button admin = Ui("AdminMoney", money).AddComponent<Button>();
+			admin.onClick.AddPersistentListener((UnityEngine.Events.UnityAction)admin.gameObject.AddComponent<RALTEVIK.UI.Bank.AdminMoneyButton>().AddMoney);
+			foreach (PeldaTia.Currency currency in new[] { PeldaTia.Currency.Soft, PeldaTia.Currency.Hard, PeldaTia.Currency.Iron })
+			{
+				Set(Ui("Add100" + currency, money).AddComponent<AddCurrencyButton>(), "currency", currency);
+			}
 			canvas.SetActive(true);
 			return panel;
 		}

@@ -1,4 +1,4 @@
-// The shop's part of scene 1: the bank screen (offers, starter packs, chests, totems, currency counters, test money) and the
+// The shop's part of scene 1: the bank screen (offers, starter packs, chests, totems, currency counters) and the
 // not-enough-currency, starter-pack and in-app reward panels of the UI root.
 using PeldaTia;
 using PeldaTia.Features.UI;
@@ -27,10 +27,7 @@ namespace Host
 				GameObject counter = Ui(currency + "Counter", bank);
 				counter.AddComponent<Text>();
 				Set(counter.AddComponent<GetCurrentCurrency>(), "currency", currency);
-				Set(Ui("Add100", counter).AddComponent<AddCurrencyButton>(), "currency", currency);
 			}
-			Button admin = Ui("AdminMoney", bank).AddComponent<Button>();
-			admin.onClick.AddPersistentListener((UnityAction)admin.gameObject.AddComponent<AdminMoneyButton>().AddMoney);
 
 			IAPElement offer = OfferPrefab("Offer", false);
 			GameObject offers = Ui("Offers", bank);

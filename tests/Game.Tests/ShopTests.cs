@@ -280,16 +280,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCountersFollowTheWalletAndTheTestMoneyButtonsFillIt()
+		public void TheCountersFollowTheWalletAndOnlyTheDebugPanelsTestMoneyButtonsFillIt()
 		{
 			GameObject bank = OpenScreen(ScreenTypes.bankScreen);
 			Text gems = bank.transform.Find("HardCounter").GetComponent<Text>();
 			int hard = PlayerDataManager.GetCurrency(Currency.Hard), soft = PlayerDataManager.GetCurrency(Currency.Soft);
 			Assert.Equal(hard.ToString(), gems.text);
-			bank.transform.Find("AdminMoney").GetComponent<Button>().onClick.Invoke();
+			Assert.Empty(bank.GetComponentsInChildren<AddCurrencyButton>(true));
+			Assert.Empty(bank.GetComponentsInChildren<AdminMoneyButton>(true));
+			Assert.Null(Object.FindObjectOfType<AdminMoneyButton>());
+			Transform money = Host.Scenes.DebugPanel(true).transform.Find("Money");
+			money.Find("AdminMoney").GetComponent<Button>().onClick.Invoke();
 			Assert.Equal(soft + 5000, PlayerDataManager.GetCurrency(Currency.Soft));
 			Assert.Equal(250, PlayerDataManager.GetCurrency(Currency.Iron));
-			bank.transform.Find("HardCounter/Add100").GetComponent<AddCurrencyButton>().OnPointerClick(new PointerEventData(EventSystem.current));
+			money.Find("Add100Hard").GetComponent<AddCurrencyButton>().OnPointerClick(new PointerEventData(EventSystem.current));
 			Assert.Equal(hard + 350, PlayerDataManager.GetCurrency(Currency.Hard));
 			EngineHost.Run(60);
 			Assert.Equal((hard + 350).ToString(), gems.text);
