@@ -19,6 +19,9 @@ namespace Host
 	{
 		public static readonly AudioClip MenuTheme = new AudioClip { name = "MenuTheme", length = 120 };
 
+		// The game's store page, opened by rate-us and by the new-version button.
+		public const string StoreUrlAndroid = "market://details?id=game";
+
 		// The audio hub (its four sources, the mixer snapshots, the music per scene), the localization table and the floating labels.
 		static partial void SystemPrefabs(List<GameObject> prefabs)
 		{
@@ -76,19 +79,28 @@ namespace Host
 			Set(settingsScreen, "musicButton", Ui("MusicButton", settings).AddComponent<Button>());
 			settingsScreen.transform.Find("SoundButton").gameObject.AddComponent<Image>();
 			settingsScreen.transform.Find("MusicButton").gameObject.AddComponent<Image>();
+			// The sliders stand full, as the scene's do, so a stored volume of 0 moves them and dims its button.
+			foreach (Slider slider in settings.GetComponentsInChildren<Slider>(true))
+			{
+				slider.value = 1;
+			}
 
 			GameObject rateUs = AddScreen<UIScreen>(root, ScreenTypes.rateUs).gameObject;
 			GameObject later = Ui("Later", rateUs);
 			RateUsButton rateUsButton = later.AddComponent<RateUsButton>();
-			Set(rateUsButton, "appUrlAndroid", "market://details?id=game");
+			Set(rateUsButton, "appUrlAndroid", StoreUrlAndroid);
 			Set(rateUsButton, "closePanels", new List<Button> { later.GetComponent<Button>() });
 			Set(rateUsButton, "openMarkets", new List<Button> { Ui("Rate", rateUs).AddComponent<Button>() });
+			Skin(rateUs.transform.Find("Rate").gameObject, ButtonType.Confirm);
+			Skin(later, ButtonType.Decline);
 
 			GameObject privacy = AddScreen<UIScreen>(root, ScreenTypes.privacyPolicy).gameObject;
 			PrivacyPolicyScreen privacyScreen = privacy.AddComponent<PrivacyPolicyScreen>();
 			Set(privacyScreen, "acceptButton", Ui("Accept", privacy).AddComponent<Button>());
 			Set(privacyScreen, "discardButton", Ui("Discard", privacy).AddComponent<Button>());
 			Set(privacyScreen, "closeButton", Ui("Close", privacy).AddComponent<Button>());
+			Skin(privacy.transform.Find("Accept").gameObject, ButtonType.Confirm);
+			Skin(privacy.transform.Find("Discard").gameObject, ButtonType.Decline);
 
 			GameObject topBar = Ui("[TopBar]", root);
 			topBar.AddComponent<CanvasGroup>();
@@ -105,8 +117,8 @@ namespace Host
 			Set(bar2, "_backButton", back);
 			Set(bar2, "_mainMenuButton", menuButton);
 			Set(bar2, "_mainMenuPanel", menuPanel);
-			Set(bar2, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy });
-			Set(bar2, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy });
+			Set(bar2, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.pvpLoader, ScreenTypes.news });
+			Set(bar2, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.arena, ScreenTypes.pvpLoader, ScreenTypes.news });
 
 			GameObject loader = Ui("[LoaderScreen]", root);
 			loader.AddComponent<CanvasGroup>().alpha = 0;
@@ -128,6 +140,16 @@ namespace Host
 			Set(tooltipController, "panel", tooltipPanel);
 			Set(tooltipController, "text", Ui("Text", tooltipPanel).AddComponent<Text>());
 			root.AddComponent<AutoQualitySettings>();
+		}
+
+		// A button's skin from the game's button data: its sprites, and its role's colour and icon.
+		static void Skin(GameObject button, ButtonType type)
+		{
+			Ui("Icon", button).AddComponent<Image>();
+			UISkinButton skin = button.AddComponent<UISkinButton>();
+			Set(skin, "data", Resources.Load<UIDataButton>("UI/Button@UIButton"));
+			Set(skin, "type", type);
+			Set(skin, "useIcon", BooleanStates.True);
 		}
 
 		// Scene 2 "Main": the menu scene's entry screen and its automatic pop-ups; other areas add theirs through MainObjects.

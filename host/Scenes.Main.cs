@@ -185,6 +185,7 @@ namespace Host
 		static partial void MenuScreens(GameObject root, UIController controller)
 		{
 			GameObject mapScreen = AddScreen<UIScreen>(root, ScreenTypes.map).gameObject;
+			MenuButton(root, controller, ScreenTypes.map);
 			GameObject provinceButton = Ui("ProvinceButton", null);
 			provinceButton.AddComponent<Button>();
 			Ui("Label", provinceButton).AddComponent<Text>();
@@ -221,6 +222,7 @@ namespace Host
 			GameObject arenaScreen = AddScreen<UIScreen>(root, ScreenTypes.arena).gameObject;
 			ArenaInfoPanel info = Ui("ArenaInfo", arenaScreen).AddComponent<ArenaInfoPanel>();
 			Set(info, "arenaNameSkin", Ui("arenaName", info.gameObject).AddComponent<UISkinText>());
+			Set(info.transform.Find("arenaName").GetComponent<UISkinText>(), "data", Resources.Load<UIDataText>("UI/White_Title_36@UIText"));
 			Set(info, "arenaName", info.transform.Find("arenaName").GetComponent<Text>());
 			Set(info, "rewardElementPrefab", RewardElementPrefab());
 			Set(info, "scullImages", new System.Collections.Generic.List<Image> { Ui("Skull1", info.gameObject).AddComponent<Image>(), Ui("Skull2", info.gameObject).AddComponent<Image>(), Ui("Skull3", info.gameObject).AddComponent<Image>() });
@@ -231,6 +233,19 @@ namespace Host
 			StatScreens(AddScreen<UIScreen>(root, ScreenTypes.statUpgrades).gameObject, AddScreen<UIScreen>(root, ScreenTypes.statDetails).gameObject);
 			Set(Ui("[RewardSlots]", root).AddComponent<ListInfoSlotsWidget>(), "prefabInfoSlotWidget", InfoSlotPrefab());
 			Set(root.transform.Find("[RewardSlots]").GetComponent<ListInfoSlotsWidget>(), "panel", root.transform.Find("[RewardSlots]"));
+		}
+
+		// A scroll view of the given size over its content (sized as the layout would), scrolling on one axis.
+		static ScrollRect ScrollView(GameObject go, Vector2 size, Vector2 contentSize, bool horizontal)
+		{
+			ScrollRect scroll = go.AddComponent<ScrollRect>();
+			scroll.viewport = Ui("Viewport", go).GetComponent<RectTransform>();
+			scroll.viewport.sizeDelta = size;
+			scroll.content = Ui("Content", scroll.viewport.gameObject).GetComponent<RectTransform>();
+			scroll.content.sizeDelta = contentSize;
+			scroll.horizontal = horizontal;
+			scroll.vertical = !horizontal;
+			return scroll;
 		}
 
 		// A component on a child of its own holding the Text it fills.
@@ -273,10 +288,18 @@ namespace Host
 				Set(icon.AddComponent<GetStatIcon>(), "statType", stat);
 			}
 			Ui("Rotator", profile).AddComponent<Image>().gameObject.AddComponent<PlayerUIRotator>();
-			GameObject totems = Ui("Totems", profile);
-			totems.AddComponent<ScrollRect>();
-			Set(totems.AddComponent<RALTEVIK.UI.Bank.TotemList>(), "elementPrefab", EngineHost.MakePrefab(Wire(Ui("Totem", null).AddComponent<RALTEVIK.UI.Bank.TotemElement>()).gameObject).GetComponent<RALTEVIK.UI.Bank.TotemElement>());
-			Set(Wire(Ui("Hero", profile).AddComponent<RALTEVIK.UI.Profile.HeroPanel>()), "totemList", totems.GetComponent<RALTEVIK.UI.Bank.TotemList>());
+			// The totems in a row a card and a half wide, with its left and right buttons; a row that fits stands centred.
+			ScrollRect totems = ScrollView(Ui("Totems", profile), new Vector2(450, 300), new Vector2(EntityProfilesDb.GetProfiles<PeldaTia.Framework.Data.Profiles.Items.TotemProfile>().Length * 300, 300), true);
+			totems.gameObject.AddComponent<raltevik.ui.ScrollViewPivotController>();
+			foreach (int side in new[] { 2, 1 })
+			{
+				ScrollButton button = Ui(side == 1 ? "Right" : "Left", totems.gameObject).AddComponent<ScrollButton>();
+				button.gameObject.AddComponent<Button>();
+				Set(button, "type", side);
+				Set(button, "currentScroll", totems);
+			}
+			Set(totems.content.gameObject.AddComponent<RALTEVIK.UI.Bank.TotemList>(), "elementPrefab", EngineHost.MakePrefab(Wire(Ui("Totem", null).AddComponent<RALTEVIK.UI.Bank.TotemElement>()).gameObject).GetComponent<RALTEVIK.UI.Bank.TotemElement>());
+			Set(Wire(Ui("Hero", profile).AddComponent<RALTEVIK.UI.Profile.HeroPanel>()), "totemList", totems.content.GetComponent<RALTEVIK.UI.Bank.TotemList>());
 			Ui("TotemModifiers", profile).AddComponent<TotemsmenuController>();
 
 			GameObject inventory = Ui("Inventory", profile);
@@ -287,12 +310,17 @@ namespace Host
 				Wire(button.gameObject.AddComponent<NewEquipmentSlotMarker>());
 			}
 			ProfileItemInfoList list = Ui("ItemList", inventory).AddComponent<ProfileItemInfoList>();
-			GameObject scroll = Ui("_scroll", list.gameObject);
-			scroll.AddComponent<ScrollRect>();
-			scroll.AddComponent<ScrollSnaping>();
-			Set(list, "_elementPrefub", Template<ProfileItemElement>("Item", scroll));
-			Set(list, "_scroll", scroll.GetComponent<ScrollRect>());
+			// The items in a column four cards high, its up and down buttons the arrows that show when it overflows.
+			ScrollRect scroll = ScrollView(Ui("_scroll", list.gameObject), new Vector2(300, 400), new Vector2(300, 1200), false);
+			scroll.gameObject.AddComponent<ScrollSnaping>();
+			Set(list, "_elementPrefub", Template<ProfileItemElement>("Item", scroll.gameObject));
+			Set(list, "_scroll", scroll);
 			Wire(list);
+			ScrollArrowsHelper arrows = scroll.gameObject.AddComponent<ScrollArrowsHelper>();
+			Set(arrows, "upArrow", list.transform.Find("upButton").GetComponent<Image>());
+			Set(arrows, "downArrow", list.transform.Find("downButton").GetComponent<Image>());
+			Set(arrows, "normalColor", Color.white);
+			Set(arrows, "dragColor", Color.yellow);
 
 			ProfileItemInfoPanel panel = inventory.AddComponent<ProfileItemInfoPanel>();
 			Set(panel, "_itemList", list);

@@ -127,6 +127,12 @@ namespace Host
 			GameObject news = AddScreen<UIScreen>(root, ScreenTypes.news).gameObject;
 			NewsList list = Ui("NewsList", news).AddComponent<NewsList>();
 			Set(list, "container", Ui("Container", list.gameObject).GetComponent<RectTransform>());
+			// The cards page by page, a dot for each, turning every five seconds.
+			list.gameObject.AddComponent<UnityEngine.UI.Extensions.ScrollSnap>().listContainerTransform = list.transform.Find("Container");
+			ScrollRectPaginationHelper pages = list.gameObject.AddComponent<ScrollRectPaginationHelper>();
+			Set(pages, "scrollDelay", 5f);
+			Set(pages, "dotPrefab", EngineHost.MakePrefab(Ui("Dot", null)).AddComponent<Image>());
+			Set(pages, "dotsContainer", Ui("Dots", news).GetComponent<RectTransform>());
 			GameObject card = Ui("News", null);
 			NewsElement element = card.AddComponent<NewsElement>();
 			Set(element, "icon", Ui("Icon", card).AddComponent<Image>());

@@ -60,6 +60,8 @@ namespace Game.Tests
 			Assert.True(BootUi("ErrorNotify").activeSelf);
 			Assert.True(BootUi("ErrorNotify").transform.Find("NewVersion").gameObject.activeSelf);
 			Assert.False(BootUi("PrivacyPolicy").activeSelf);
+			BootUi("ErrorNotify").transform.Find("NewVersion").GetComponent<Button>().OnPointerClick(new PointerEventData(null));
+			Assert.Equal(Host.Scenes.StoreUrlAndroid, Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
 			PlayFabStore.TitleData["AppVersion"] = "1.0";
 		}
 

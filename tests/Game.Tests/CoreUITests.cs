@@ -114,6 +114,51 @@ namespace Game.Tests
 			AssertNoCoreExceptions();
 		}
 
+
+		// Waits until the top bar stands on the screen with its back button, then presses it.
+		static void Back(ScreenTypes from, ScreenTypes to)
+		{
+			Transform bar = GameObject.Find("[TopBar]").transform;
+			RunUntil(() => UI.CurrentScreen.ScreenType == from && bar.GetComponent<CanvasGroup>().interactable && bar.Find("BackButton").gameObject.activeSelf, 100);
+			Click(Find<Button>(bar.gameObject, "BackButton"));
+			Assert.Equal(to, UI.CurrentScreen.ScreenType);
+		}
+
+		[Fact]
+		public void ArenaInfoAndThePvPLoaderGoBackByTheTopBar()
+		{
+			StartMenu();
+			Object.FindObjectsOfType<ArenaButton>().OrderBy(b => b.name).First().OnPointerClick(null);
+			Back(ScreenTypes.arena, ScreenTypes.province);
+			GameObject bar = GameObject.Find("[TopBar]");
+			RunUntil(() => bar.GetComponent<CanvasGroup>().interactable, 100);
+			Click(Find<Button>(bar, "MainMenuButton"));
+			Click(Find<Button>(bar, "MainMenuPanel/leaderBoard"));
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.leaderBoard), 100);
+			Click(On(ScreenTypes.leaderBoard, "MyRating/Fight").GetComponent<Button>());
+			Back(ScreenTypes.pvpLoader, ScreenTypes.leaderBoard);
+			AssertNoCoreExceptions();
+		}
+
+		[Fact]
+		public void ClosingTheLastNewsCardLeavesTheNews()
+		{
+			StartMenu();
+			NewsSystem.Instance.AddAllNews();
+			NewsSystem.Instance.ShowNewsScreen();
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.news), 100);
+			NewsElement[] cards = On(ScreenTypes.news, "NewsList/Container").GetComponentsInChildren<NewsElement>();
+			Assert.True(cards.Length > 1);
+			foreach (NewsElement card in cards)
+			{
+				Assert.Equal(ScreenTypes.news, UI.CurrentScreen.ScreenType);
+				Click(Find<Button>(card.gameObject, "Close"));
+				EngineHost.Frame();
+			}
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
+			AssertNoCoreExceptions();
+		}
+
 		[Fact]
 		public void SceneLoadShowsTheTransitionScreenAndProgressThenCompletes()
 		{
@@ -404,6 +449,24 @@ namespace Game.Tests
 			AssertNoCoreExceptions();
 		}
 
+
+		[Fact]
+		public void SkinsDressTheArenaTitleAndThePrivacyButtons()
+		{
+			StartMenu();
+			Object.FindObjectsOfType<ArenaButton>().OrderBy(b => b.name).First().OnPointerClick(null);
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.arena), 100);
+			Text title = On(ScreenTypes.arena, "ArenaInfo/arenaName").GetComponent<Text>();
+			Assert.Equal((36, FontStyle.Bold, "Title", Color.white), (title.fontSize, title.fontStyle, title.font.name, title.color));
+			UI.SwitchScreen(ScreenTypes.privacyPolicy);
+			EngineHost.Frame();
+			Button discard = On(ScreenTypes.privacyPolicy, "Discard").GetComponent<Button>();
+			Assert.Equal((Selectable.Transition.SpriteSwap, "button_disabled", "button"), (discard.transition, discard.spriteState.disabledSprite.name, discard.GetComponent<Image>().sprite.name));
+			Assert.Equal(new Color(0.75f, 0.25f, 0.2f, 1), discard.GetComponent<Image>().color);
+			Assert.Equal("icon_decline", Find<Image>(discard.gameObject, "Icon").sprite.name);
+			AssertNoCoreExceptions();
+		}
+
 		[Fact]
 		public void FloatingLabelsGoUnderTheUiRootAndAwayAfterThreeSeconds()
 		{
@@ -664,6 +727,39 @@ namespace Game.Tests
 			go.tag = "MainCamera";
 			go.transform.position = position;
 			return go.AddComponent<Camera>();
+		}
+
+
+		[Fact]
+		public void NewsPagesWithDotsAndTheInventoryAndTotemRowsScrollByTheirButtons()
+		{
+			StartMenu();
+			NewsSystem.Instance.AddAllNews();
+			NewsSystem.Instance.ShowNewsScreen();
+			EngineHost.Run(20);
+			Transform dots = On(ScreenTypes.news, "Dots");
+			Assert.Equal(On(ScreenTypes.news, "NewsList/Container").childCount, dots.childCount);
+			Assert.Equal(new[] { 1f, 0.5f }, Enumerable.Range(0, 2).Select(i => dots.GetChild(i).GetComponent<Image>().color.a));
+			EngineHost.Run(250);
+			Assert.Equal(1f, dots.GetChild(1).GetComponent<Image>().color.a);
+
+			PlayerDataManager.AddItem(EntityProfilesDb.GetProfile(2100) as PeldaTia.Framework.Data.Profiles.Items.ItemProfileBase, 1);
+			UI.SwitchScreen(ScreenTypes.profile);
+			RunUntil(() => UIController.IsScreenAwalible(ScreenTypes.profile), 100);
+			Transform list = On(ScreenTypes.profile, "Inventory/ItemList");
+			list.parent.Find("MainArmSlot").GetComponent<ProfileSlotBtn>().OnPointerClick(null);
+			EngineHost.Run(2);
+			Assert.True(list.Find("upButton").gameObject.activeSelf && list.Find("downButton").gameObject.activeSelf);
+			Click(Find<Button>(list.gameObject, "downButton"));
+			EngineHost.Run(3);
+			Assert.Contains(Color.yellow, new[] { Find<Image>(list.gameObject, "upButton").color, Find<Image>(list.gameObject, "downButton").color });
+
+			ScrollRect totems = On(ScreenTypes.profile, "Totems").GetComponent<ScrollRect>();
+			Assert.Equal(0f, totems.content.pivot.x);
+			totems.transform.Find("Right").GetComponent<ScrollButton>().OnPointerClick(null);
+			EngineHost.Run(2);
+			Assert.Equal(0.2f, totems.horizontalNormalizedPosition, 3);
+			AssertNoCoreExceptions();
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System.Linq;
 using PrilaVo.Framework.Data.Profiles.News;
 using PrilaVo.Framework.Systems;
 using PeldaTia;
+using PeldaTia.Core;
 using PeldaTia.Framework.Data.Profiles;
 using UnityEngine;
 
@@ -96,6 +97,18 @@ namespace RALTEVIK.UI
             var instance = Instantiate(elementPrefab, container);
             instance.gameObject.SetActive(true);
             instance.Init(newsProfile);
+            instance.OnClose += Element_OnClose;
+        }
+
+        /// <summary>
+        /// Closing the last card leaves the news screen; the closing card is still in the container.
+        /// </summary>
+        private void Element_OnClose()
+        {
+            if (container.GetComponentsInChildren<NewsElement>().Length <= 1)
+            {
+                GameManager.Instance.UIControl.ToPreviousScreen();
+            }
         }
     }
 }
