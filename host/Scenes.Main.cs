@@ -291,6 +291,7 @@ namespace Host
 			// The totems in a row a card and a half wide, with its left and right buttons; a row that fits stands centred.
 			ScrollRect totems = ScrollView(Ui("Totems", profile), new Vector2(450, 300), new Vector2(EntityProfilesDb.GetProfiles<PeldaTia.Framework.Data.Profiles.Items.TotemProfile>().Length * 300, 300), true);
 			totems.gameObject.AddComponent<raltevik.ui.ScrollViewPivotController>();
+			// The buttons' sides as the component numbers them: 1 right, 2 left.
 			foreach (int side in new[] { 2, 1 })
 			{
 				ScrollButton button = Ui(side == 1 ? "Right" : "Left", totems.gameObject).AddComponent<ScrollButton>();
@@ -310,7 +311,7 @@ namespace Host
 				Wire(button.gameObject.AddComponent<NewEquipmentSlotMarker>());
 			}
 			ProfileItemInfoList list = Ui("ItemList", inventory).AddComponent<ProfileItemInfoList>();
-			// The items in a column four cards high, its up and down buttons the arrows that show when it overflows.
+			// The items in a column taller than its view, its up and down buttons the arrows that show while it overflows.
 			ScrollRect scroll = ScrollView(Ui("_scroll", list.gameObject), new Vector2(300, 400), new Vector2(300, 1200), false);
 			scroll.gameObject.AddComponent<ScrollSnaping>();
 			Set(list, "_elementPrefub", Template<ProfileItemElement>("Item", scroll.gameObject));
