@@ -114,7 +114,6 @@ namespace Game.Tests
 			AssertNoCoreExceptions();
 		}
 
-
 		// Waits until the top bar stands on the screen with its back button, then presses it.
 		static void Back(ScreenTypes from, ScreenTypes to)
 		{
@@ -449,7 +448,6 @@ namespace Game.Tests
 			AssertNoCoreExceptions();
 		}
 
-
 		[Fact]
 		public void SkinsDressTheArenaTitleAndThePrivacyButtons()
 		{
@@ -728,7 +726,6 @@ namespace Game.Tests
 			go.transform.position = position;
 			return go.AddComponent<Camera>();
 		}
-
 
 		[Fact]
 		public void NewsPagesWithDotsAndTheInventoryAndTotemRowsScrollByTheirButtons()
