@@ -181,7 +181,7 @@ public static class PlayerDataPvPExtension
                     OnJoinToNewGroup?.Invoke(playerGroup);
                 }
                 var interval = new TimeSpan(PlayFabLogin.ServerDateTime.Ticks - PlayerDataManager.PlayerData.PvpLastDailyRewardTime.Ticks);
-                if (interval.Days > 6)
+                if (interval.Days > 6 && OnWeklyReward != null)
                 {
                     OnWeklyReward?.Invoke(playerGroup);
                     PlayerDataManager.PlayerData.PvpLastDailyRewardTime = PlayFabLogin.ServerDateTime;

@@ -22,11 +22,6 @@ public class PvPLeaderBoardController : MonoBehaviour {
   }
 
   private void OnDisable() {
-    // Rows are destroyed on disable so the next open rebuilds them without duplicates.
-    var slots = GetComponentsInChildren<PvPLeadBoardSlot>();
-    foreach (var item in slots) {
-      Destroy(item.gameObject);
-    }
     LoaderScreenController.RemoveJob(_loaderJob);
   }
 
@@ -44,6 +39,11 @@ public class PvPLeaderBoardController : MonoBehaviour {
 
   private void OnLoad(List<PlayerLeaderboardEntry> playersList) {
     _loaderJob.Progress = 1;
+    // The last open's rows are destroyed here, while active (on disable none are found), so the next open rebuilds them without duplicates.
+    var slots = GetComponentsInChildren<PvPLeadBoardSlot>();
+    foreach (var item in slots) {
+      Destroy(item.gameObject);
+    }
     foreach (var item in playersList) {
       bool friendI = false;
       // Linear scan per entry, so the cost grows as entries times friends.

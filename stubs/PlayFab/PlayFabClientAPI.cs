@@ -307,7 +307,11 @@ namespace PlayFab
 			});
 		}
 
-		// Every call is recorded in the player's events; GetRandomPvPPlayer answers with another player who published a "PvPPlayer" fighter.
+		// Every call is recorded in the player's events; GetRandomPvPPlayer answers with another player who published a "PvPPlayer" fighter;
+		// InitPvPStatistic gives the caller the PvP statistics it lacks (rating at the game's floor of 1000, victories and fails at 0);
+		// OnPvPVictory/OnPvPFail count a victory for the winner and a fail for the loser, caller or opponent (enemieId); OnPvPEscape
+		// counts a victory for the opponent the caller ran from, and nothing for the caller, whose escapes the game keeps on its own.
+		// No function changes a rating.
 		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
 			Call(resultCallback, errorCallback, customData, true, () =>
@@ -325,8 +329,34 @@ namespace PlayFab
 						result.FunctionResult = new Json.JsonObject { { "messageValue", JsonConvert.SerializeObject(entry) } };
 					}
 				}
+				else if (request.FunctionName == "InitPvPStatistic")
+				{
+					foreach (var name in new[] { "PvPRaiting", "PvPVictories", "PvPFails" })
+					{
+						if (!Me.Statistics.ContainsKey(name))
+						{
+							Me.Statistics[name] = name == "PvPRaiting" ? 1000 : 0;
+						}
+					}
+					PlayFabStore.Save();
+				}
+				else if (request.FunctionName == "OnPvPVictory" || request.FunctionName == "OnPvPFail" || request.FunctionName == "OnPvPEscape")
+				{
+					var enemy = PlayFabStore.Find(Newtonsoft.Json.Linq.JObject.FromObject(request.FunctionParameter)["enemieId"]?.ToString());
+					AddTo(request.FunctionName == "OnPvPVictory" ? Me : enemy, "PvPVictories");
+					AddTo(request.FunctionName == "OnPvPVictory" ? enemy : request.FunctionName == "OnPvPFail" ? Me : null, "PvPFails");
+					PlayFabStore.Save();
+				}
 				return result;
 			});
+		}
+
+		static void AddTo(StoredAccount account, string statisticName)
+		{
+			if (account != null)
+			{
+				account.Statistics[statisticName] = (account.Statistics.TryGetValue(statisticName, out var value) ? value : 0) + 1;
+			}
 		}
 
 		public static void WritePlayerEvent(WriteClientPlayerEventRequest request, Action<WriteEventResponse> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)

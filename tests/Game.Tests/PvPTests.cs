@@ -35,6 +35,18 @@ namespace Game.Tests
 			return id;
 		}
 
+		// Another player first plays on this data folder under its own device id: its start logs it in and publishes its fighter.
+		static string PlayedBefore(string deviceId)
+		{
+			string mine = SystemInfo.deviceUniqueIdentifier;
+			SystemInfo.deviceUniqueIdentifier = deviceId;
+			StartMenu();
+			string id = PlayFabStore.CurrentPlayFabId;
+			Restart();
+			SystemInfo.deviceUniqueIdentifier = mine;
+			return id;
+		}
+
 		// The rating the title's server keeps for the logged-in player.
 		static void Rate(int rating)
 		{
@@ -85,6 +97,24 @@ namespace Game.Tests
 			Assert.Equal(new[] { true, false, true }, rows.Select(r => r.transform.Find("Duel").gameObject.activeSelf));
 			Assert.EndsWith("1200", Text(board, "MyRating/Text"));
 			Assert.Equal("1200", Text(board, "RatingButton/Value"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ANewPlayerSeesThePlayersBeforeHimAtTheFloorRatingOnceEachOpen()
+		{
+			string[] others = { PlayedBefore("device-of-rival"), PlayedBefore("device-of-target") };
+			StartMenu();
+			Transform board = Open(ScreenTypes.leaderBoard).transform;
+			PvPLeadBoardSlot[] rows = board.GetComponentsInChildren<PvPLeadBoardSlot>();
+			Assert.Equal(new[] { "1000", "1000", "1000" }, rows.Select(r => Text(r.transform, "Rating")));
+			Assert.Equal(new[] { true, true, false }, rows.Select(r => r.transform.Find("Duel").gameObject.activeSelf));
+			Assert.Equal(Me.DisplayName, Text(rows[2].transform, "Name"));
+			Assert.EndsWith(": 1000", Text(board, "MyRating/Text"));
+			UI.SwitchScreen(ScreenTypes.province);
+			RunUntil(() => !board.gameObject.activeInHierarchy, 100);
+			Open(ScreenTypes.leaderBoard);
+			Assert.Equal(3, board.GetComponentsInChildren<PvPLeadBoardSlot>().Length);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
