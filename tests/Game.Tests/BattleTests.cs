@@ -29,7 +29,7 @@ namespace Game.Tests
 	public class BattleTests : GameTest
 	{
 		static GG2BaseBattleController Battle => GG2WaveSpawner.CurrentBattleController;
-		static HumanCharacter Player => RPGGOTransformsManager.GetRPGGO(TPCStaticActionListner.TPCTransform) as HumanCharacter;
+		internal static HumanCharacter Player => RPGGOTransformsManager.GetRPGGO(TPCStaticActionListner.TPCTransform) as HumanCharacter;
 		static StoredAccount Account => PlayFabStore.Accounts[CloudSaver.PlayFabId];
 
 		static void Click(Component control)
@@ -53,7 +53,7 @@ namespace Game.Tests
 		}
 
 		// The player swings every 0.8 s (it turns to an enemy in reach by itself) until the condition holds or time is out.
-		static void Swing(Func<bool> until, int maxFrames = 4000)
+		internal static void Swing(Func<bool> until, int maxFrames = 4000)
 		{
 			for (int i = 0; i < maxFrames && !until(); i++)
 			{

@@ -3,6 +3,9 @@ using System.Linq;
 using BattleGenerator;
 using PeldaTia;
 using PeldaTia.Core;
+using PeldaTia.Framework.Data.Profiles;
+using PeldaTia.Framework.Data.Profiles.Units;
+using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PlayFab;
 using PlayFab.ClientModels;
 using PrilaVo.Framework.Systems;
@@ -10,6 +13,7 @@ using RALTEVIK.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
 
 namespace Game.Tests
@@ -45,6 +49,27 @@ namespace Game.Tests
 			Restart();
 			SystemInfo.deviceUniqueIdentifier = mine;
 			return id;
+		}
+
+		// The duel the loader has found is fought: Fight, then the player swings (or stands) until the result screen, while the
+		// opponent's own AI goes for the player.
+		static ScreenTypes Duel(bool swing, out bool attacked)
+		{
+			Transform loader = Host.Scenes.Screens[ScreenTypes.pvpLoader].transform;
+			RunUntil(() => loader.gameObject.activeInHierarchy && loader.Find("Fight").gameObject.activeSelf, 200);
+			loader.Find("Fight").GetComponent<Button>().onClick.Invoke();
+			RunUntil(() => GG2WaveSpawner.CurrentBattleController != null && Object.FindObjectsOfType<AdapterRPGtoTPC.HumanAdapter>().Length == 2, 600);
+			TPC_Controller.AI.AIController enemy = Object.FindObjectsOfType<TPC_Controller.AI.AIController>().Single();
+			bool seen = false;
+			System.Func<bool> over = () => (seen |= enemy.ActiveJob is TPC_Controller.AI.AbstractAttackAiJob job && job.Target == TPC_Controller.TPCStaticActionListner.TPCTransform)
+				&& (UI.CurrentScreen.ScreenType == ScreenTypes.victory || UI.CurrentScreen.ScreenType == ScreenTypes.fail);
+			if (swing)
+			{
+				BattleTests.Swing(over, 6000);
+			}
+			RunUntil(over, 6000);
+			attacked = seen;
+			return UI.CurrentScreen.ScreenType;
 		}
 
 		// The rating the title's server keeps for the logged-in player.
@@ -115,6 +140,24 @@ namespace Game.Tests
 			RunUntil(() => !board.gameObject.activeInHierarchy, 100);
 			Open(ScreenTypes.leaderBoard);
 			Assert.Equal(3, board.GetComponentsInChildren<PvPLeadBoardSlot>().Length);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ARandomDuelIsFoughtAgainstTheOpponentsAIAndCountedForBothLeavingTheMapAsItWas()
+		{
+			string rival = PlayedBefore("device-of-rival");
+			StartMenu();
+			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
+			PlayerDataManager.EndBattle(new BattleResult(StaticBattleGenerator.CurrentArena, new List<MobProfileBase>(), ArenaType.Content, 0, BattleResultType.Win));
+			var arenas = PlayerDataManager.PlayerData.ArenaStatuses.Select(a => (a.Index, a.First, a.Second)).ToList();
+			Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(ScreenTypes.victory, Duel(true, out bool attacked));
+			Assert.True(attacked);
+			Assert.Equal(1, Me.Statistics["PvPVictories"]);
+			Assert.Equal(1, PlayFabStore.Accounts[rival].Statistics["PvPFails"]);
+			Assert.Equal(1, ShopTests.Saved().PvpVictories);
+			Assert.Equal(arenas, PlayerDataManager.PlayerData.ArenaStatuses.Where(a => EntityProfilesDb.GetProfile(a.Index) is ArenaProfileBase).Select(a => (a.Index, a.First, a.Second)));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

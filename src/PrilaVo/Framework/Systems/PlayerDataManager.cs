@@ -815,15 +815,13 @@ namespace PrilaVo.Framework.Systems
                         if (GetArenaStatus(nextArena.Id) == ArenaStatus.Locked)
                             SetArenaStatus(nextArena.Id, ArenaStatus.Unlocked);
                     }
-                    else
+                    else if (GG2WaveSpawner.ArenaMode != ArenaMode.PvP)
                     {
-                        //unlock next province
+                        //unlock next province (a PvP duel's temporary arena is in no province and unlocks none)
                         List<ProvinceProfileBase> provinceProfiles = EntityProfilesDb.GetProfiles<ProvinceProfileBase>()
                             .OrderBy(x => x.Model.Order).ToList();
                         ProvinceProfileBase province =
                             EntityProfilesDb.GetProfile(result.arenaProfile.Model.Province) as ProvinceProfileBase;
-                        // When the province is not found, IndexOf gives -1 and index becomes 0,
-                        // which unlocks the first province's first arena.
                         int index = provinceProfiles.IndexOf(province) + 1;
                         if (index < provinceProfiles.Count)
                         {
