@@ -50,6 +50,7 @@ namespace Host
 			PvPStateChecker checker = Ui("[PvPStateChecker]", root).AddComponent<PvPStateChecker>();
 			Set(checker, "targetScreensGroupChanged", ScreenTypes.province | ScreenTypes.map | ScreenTypes.leaderBoard | ScreenTypes.socials);
 			Set(checker, "targetScreensWeeklyReward", ScreenTypes.province | ScreenTypes.map);
+			Set(checker, "notifyProfileId", 2003);
 		}
 
 		// A leaderboard row template (inactive, beside its copies): name, place, rating, rank, place marker and the duel button.

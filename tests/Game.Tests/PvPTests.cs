@@ -11,6 +11,7 @@ using PlayFab.ClientModels;
 using PrilaVo.Framework.Systems;
 using RALTEVIK.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -39,13 +40,23 @@ namespace Game.Tests
 			return id;
 		}
 
-		// Another player first plays on this data folder under its own device id: its start logs it in and publishes its fighter.
-		static string PlayedBefore(string deviceId)
+		// Another player first plays on this data folder under its own device id: its start logs it in and publishes its fighter;
+		// if asked, it wins a random duel and goes back to the map.
+		static string PlayedBefore(string deviceId, bool duels = false)
 		{
 			string mine = SystemInfo.deviceUniqueIdentifier;
 			SystemInfo.deviceUniqueIdentifier = deviceId;
 			StartMenu();
 			string id = PlayFabStore.CurrentPlayFabId;
+			if (duels)
+			{
+				Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+				Assert.Equal(ScreenTypes.victory, Duel(true, out _));
+				EngineHost.Run(50);
+				ExecuteEvents.Execute(Host.Scenes.Screens[ScreenTypes.victory].GetComponentInChildren<CheckLevelUpButton>().gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+				RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && UI.CurrentScreen.ScreenType == ScreenTypes.leaderBoard, 1000);
+				EngineHost.Run(150);
+			}
 			Restart();
 			SystemInfo.deviceUniqueIdentifier = mine;
 			return id;
@@ -158,6 +169,31 @@ namespace Game.Tests
 			Assert.Equal(1, PlayFabStore.Accounts[rival].Statistics["PvPFails"]);
 			Assert.Equal(1, ShopTests.Saved().PvpVictories);
 			Assert.Equal(arenas, PlayerDataManager.PlayerData.ArenaStatuses.Where(a => EntityProfilesDb.GetProfile(a.Index) is ArenaProfileBase).Select(a => (a.Index, a.First, a.Second)));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ADuelFromAListedRowIsLostToTheOpponentsAIAndReportedAtItsNextStart()
+		{
+			string mine = SystemInfo.deviceUniqueIdentifier;
+			PlayedBefore("device-of-rival");
+			string target = PlayedBefore("device-of-target", true);
+			StartMenu();
+			Transform row = Open(ScreenTypes.leaderBoard).GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform;
+			Assert.Equal(PlayFabStore.Accounts[target].DisplayName, Text(row, "Name"));
+			row.Find("Duel").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(ScreenTypes.fail, Duel(false, out bool attacked));
+			Assert.True(attacked);
+			Assert.Equal(1, Me.Statistics["PvPFails"]);
+			Assert.Equal(2, PlayFabStore.Accounts[target].Statistics["PvPVictories"]);
+
+			SystemInfo.deviceUniqueIdentifier = "device-of-target";
+			Restart();
+			StartMenu();
+			Text description = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify/Description").GetComponent<Text>();
+			RunUntil(() => description.gameObject.activeInHierarchy && description.text == "Your fighter won 1 and lost 0 duels.", 600);
+			Assert.Equal(2, PlayerDataManager.PlayerData.PvpVictories);
+			SystemInfo.deviceUniqueIdentifier = mine;
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
