@@ -270,21 +270,32 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheGroupRewardComesAfterAFightAndTheWeeklyOneAWeekLater()
+		public void TheGroupRewardComesOnceAfterADuelAndTheWeeklyOneAWeekLaterOnTheServerClock()
 		{
-			ShopTests.OpenScreen(ScreenTypes.leaderBoard);
-			Rate(1200);
-			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			PlayedBefore("device-of-rival");
+			StartMenu();
 			EngineHost.Run(200);
 			Assert.Equal(-1, PlayerDataManager.PlayerData.PvpMaxJointedGroup);
-			PlayerDataManager.PlayerData.PvpVictories = 1;
-			RunUntil(() => PlayerDataManager.PlayerData.PvpMaxJointedGroup == 1, 200);
-			Assert.Equal(soft + 300, PlayerDataManager.GetCurrency(Currency.Soft));
-			PlayerDataManager.PlayerData.PvpLastDailyRewardTime = PlayFabLogin.ServerDateTime.AddDays(-8);
-			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => GameManager.Instance.UIControl.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward, 500);
+			Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(ScreenTypes.victory, Duel(true, out _));
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			ExecuteEvents.Execute(Host.Scenes.Screens[ScreenTypes.victory].GetComponentInChildren<CheckLevelUpButton>().gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+			RunUntil(() => PlayerDataManager.PlayerData.PvpMaxJointedGroup == 1, 1000);
 			Assert.Contains(PlayerDataManager.GetLastArenaRewards(), r => r.EntityId == 50 && r.Amount == 300);
-			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) >= soft + 600);
+			int grouped = PlayerDataManager.GetCurrency(Currency.Soft);
+			Assert.True(grouped >= soft + 300);
+			EngineHost.Run(600);
+			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
+
+			Restart();
+			EngineHost.LoadFirstScene();
+			Host.Scenes.Set(Object.FindObjectOfType<PlayFabLogin>(), "daysOffset", 7);
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
+			EngineHost.Run(250);
+			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward, 1000);
+			Assert.Contains(PlayerDataManager.GetLastArenaRewards(), r => r.EntityId == 50 && r.Amount == 300);
+			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) >= grouped + 300);
 			EngineHost.Run(2);
 			Assert.Equal(PlayerDataManager.GetLastArenaRewards().Count, Host.Scenes.Screens[ScreenTypes.pvpWeklyReward].GetComponentsInChildren<RewardElement>().Length);
 			Assert.Empty(EngineHost.Exceptions);
