@@ -182,7 +182,9 @@ namespace Game.Tests
 			Transform row = Open(ScreenTypes.leaderBoard).GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform;
 			Assert.Equal(PlayFabStore.Accounts[target].DisplayName, Text(row, "Name"));
 			row.Find("Duel").GetComponent<Button>().onClick.Invoke();
+			Assert.False(Host.Scenes.Screens[ScreenTypes.pvpLoader].transform.Find("RerollForGold").gameObject.activeSelf);
 			Assert.Equal(ScreenTypes.fail, Duel(false, out bool attacked));
+			Assert.Equal(target, StaticBattleGenerator.PvpEnemiePlayfub.PlayFabId);
 			Assert.True(attacked);
 			Assert.Equal(1, Me.Statistics["PvPFails"]);
 			Assert.Equal(2, PlayFabStore.Accounts[target].Statistics["PvPVictories"]);
@@ -227,25 +229,6 @@ namespace Game.Tests
 			Assert.Equal(rival, StaticBattleGenerator.PvpEnemiePlayfub.PlayFabId);
 			Assert.Equal(ArenaMode.PvP, PlayerDataManager.GetCurrentArenaMode(StaticBattleGenerator.CurrentArena).Mode);
 			Assert.Equal(string.Empty, PlayerDataManager.LastRandomPvpOpponentId);
-			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		[Fact]
-		public void APlayerFromTheLeaderboardIsChallengedToADuel()
-		{
-			ShopTests.OpenScreen(ScreenTypes.province);
-			OtherPlayer("Rival", 1500);
-			string target = OtherPlayer("Target", 1400);
-			Rate(1200);
-			Transform board = Open(ScreenTypes.leaderBoard).transform;
-			board.GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform.Find("Duel").GetComponent<Button>().onClick.Invoke();
-			RunUntil(() => Host.Scenes.Screens[ScreenTypes.pvpLoader].activeInHierarchy, 100);
-			Transform loader = Host.Scenes.Screens[ScreenTypes.pvpLoader].transform;
-			RunUntil(() => loader.Find("Fight").gameObject.activeSelf, 20);
-			Assert.Equal("Target", Text(loader, "Enemy/Name"));
-			Assert.False(loader.Find("RerollForGold").gameObject.activeSelf);
-			loader.Find("Fight").GetComponent<Button>().onClick.Invoke();
-			Assert.Equal(target, StaticBattleGenerator.PvpEnemiePlayfub.PlayFabId);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
