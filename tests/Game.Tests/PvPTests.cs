@@ -147,6 +147,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { true, true, false }, rows.Select(r => r.transform.Find("Duel").gameObject.activeSelf));
 			Assert.Equal(Me.DisplayName, Text(rows[2].transform, "Name"));
 			Assert.EndsWith(": 1000", Text(board, "MyRating/Text"));
+			Assert.Equal("1000", Text(board, "RatingButton/Value"));
 			UI.SwitchScreen(ScreenTypes.province);
 			RunUntil(() => !board.gameObject.activeInHierarchy, 100);
 			Open(ScreenTypes.leaderBoard);
