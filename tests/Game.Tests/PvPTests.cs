@@ -3,13 +3,18 @@ using System.Linq;
 using BattleGenerator;
 using PeldaTia;
 using PeldaTia.Core;
+using PeldaTia.Framework.Data.Profiles;
+using PeldaTia.Framework.Data.Profiles.Units;
+using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PlayFab;
 using PlayFab.ClientModels;
 using PrilaVo.Framework.Systems;
 using RALTEVIK.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
 
 namespace Game.Tests
@@ -33,6 +38,49 @@ namespace Game.Tests
 			PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier }, null, null);
 			System.Threading.SynchronizationContext.SetSynchronizationContext(context);
 			return id;
+		}
+
+		// Another player first plays on this data folder under its own device id: its start logs it in and publishes its fighter;
+		// if asked, it wins a random duel and goes back to the map.
+		static string PlayedBefore(string deviceId, bool duels = false)
+		{
+			string mine = SystemInfo.deviceUniqueIdentifier;
+			SystemInfo.deviceUniqueIdentifier = deviceId;
+			StartMenu();
+			string id = PlayFabStore.CurrentPlayFabId;
+			if (duels)
+			{
+				Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+				Assert.Equal(ScreenTypes.victory, Duel(true, out _));
+				EngineHost.Run(50);
+				ExecuteEvents.Execute(Host.Scenes.Screens[ScreenTypes.victory].GetComponentInChildren<CheckLevelUpButton>().gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+				RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && UI.CurrentScreen.ScreenType == ScreenTypes.leaderBoard, 1000);
+				EngineHost.Run(150);
+			}
+			Restart();
+			SystemInfo.deviceUniqueIdentifier = mine;
+			return id;
+		}
+
+		// The duel the loader has found is fought: Fight, then the player swings (or stands) until the result screen, while the
+		// opponent's own AI goes for the player.
+		static ScreenTypes Duel(bool swing, out bool attacked)
+		{
+			Transform loader = Host.Scenes.Screens[ScreenTypes.pvpLoader].transform;
+			RunUntil(() => loader.gameObject.activeInHierarchy && loader.Find("Fight").gameObject.activeSelf, 200);
+			loader.Find("Fight").GetComponent<Button>().onClick.Invoke();
+			RunUntil(() => GG2WaveSpawner.CurrentBattleController != null && Object.FindObjectsOfType<AdapterRPGtoTPC.HumanAdapter>().Length == 2, 600);
+			TPC_Controller.AI.AIController enemy = Object.FindObjectsOfType<TPC_Controller.AI.AIController>().Single();
+			bool seen = false;
+			System.Func<bool> over = () => (seen |= enemy.ActiveJob is TPC_Controller.AI.AbstractAttackAiJob job && job.Target == TPC_Controller.TPCStaticActionListner.TPCTransform)
+				&& (UI.CurrentScreen.ScreenType == ScreenTypes.victory || UI.CurrentScreen.ScreenType == ScreenTypes.fail);
+			if (swing)
+			{
+				BattleTests.Swing(over, 6000);
+			}
+			RunUntil(over, 6000);
+			attacked = seen;
+			return UI.CurrentScreen.ScreenType;
 		}
 
 		// The rating the title's server keeps for the logged-in player.
@@ -89,6 +137,70 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewPlayerSeesThePlayersBeforeHimAtTheFloorRatingOnceEachOpen()
+		{
+			string[] others = { PlayedBefore("device-of-rival"), PlayedBefore("device-of-target") };
+			StartMenu();
+			Transform board = Open(ScreenTypes.leaderBoard).transform;
+			PvPLeadBoardSlot[] rows = board.GetComponentsInChildren<PvPLeadBoardSlot>();
+			Assert.Equal(new[] { "1000", "1000", "1000" }, rows.Select(r => Text(r.transform, "Rating")));
+			Assert.Equal(new[] { true, true, false }, rows.Select(r => r.transform.Find("Duel").gameObject.activeSelf));
+			Assert.Equal(Me.DisplayName, Text(rows[2].transform, "Name"));
+			Assert.EndsWith(": 1000", Text(board, "MyRating/Text"));
+			Assert.Equal("1000", Text(board, "RatingButton/Value"));
+			UI.SwitchScreen(ScreenTypes.province);
+			RunUntil(() => !board.gameObject.activeInHierarchy, 100);
+			Open(ScreenTypes.leaderBoard);
+			Assert.Equal(3, board.GetComponentsInChildren<PvPLeadBoardSlot>().Length);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ARandomDuelIsFoughtAgainstTheOpponentsAIAndCountedForBothLeavingTheMapAsItWas()
+		{
+			string rival = PlayedBefore("device-of-rival");
+			StartMenu();
+			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
+			PlayerDataManager.EndBattle(new BattleResult(StaticBattleGenerator.CurrentArena, new List<MobProfileBase>(), ArenaType.Content, 0, BattleResultType.Win));
+			var arenas = PlayerDataManager.PlayerData.ArenaStatuses.Select(a => (a.Index, a.First, a.Second)).ToList();
+			Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(ScreenTypes.victory, Duel(true, out bool attacked));
+			Assert.True(attacked);
+			Assert.Equal(1, Me.Statistics["PvPVictories"]);
+			Assert.Equal(1, PlayFabStore.Accounts[rival].Statistics["PvPFails"]);
+			Assert.Equal(1, ShopTests.Saved().PvpVictories);
+			Assert.Equal(arenas, PlayerDataManager.PlayerData.ArenaStatuses.Where(a => EntityProfilesDb.GetProfile(a.Index) is ArenaProfileBase).Select(a => (a.Index, a.First, a.Second)));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ADuelFromAListedRowIsLostToTheOpponentsAIAndReportedAtItsNextStart()
+		{
+			string mine = SystemInfo.deviceUniqueIdentifier;
+			PlayedBefore("device-of-rival");
+			string target = PlayedBefore("device-of-target", true);
+			StartMenu();
+			Transform row = Open(ScreenTypes.leaderBoard).GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform;
+			Assert.Equal(PlayFabStore.Accounts[target].DisplayName, Text(row, "Name"));
+			row.Find("Duel").GetComponent<Button>().onClick.Invoke();
+			Assert.False(Host.Scenes.Screens[ScreenTypes.pvpLoader].transform.Find("RerollForGold").gameObject.activeSelf);
+			Assert.Equal(ScreenTypes.fail, Duel(false, out bool attacked));
+			Assert.Equal(target, StaticBattleGenerator.PvpEnemiePlayfub.PlayFabId);
+			Assert.True(attacked);
+			Assert.Equal(1, Me.Statistics["PvPFails"]);
+			Assert.Equal(2, PlayFabStore.Accounts[target].Statistics["PvPVictories"]);
+
+			SystemInfo.deviceUniqueIdentifier = "device-of-target";
+			Restart();
+			StartMenu();
+			Text description = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify/Description").GetComponent<Text>();
+			RunUntil(() => description.gameObject.activeInHierarchy && description.text == "Your fighter won 1 and lost 0 duels.", 600);
+			Assert.Equal(2, PlayerDataManager.PlayerData.PvpVictories);
+			SystemInfo.deviceUniqueIdentifier = mine;
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
 		public void ARandomOpponentIsLoadedRerolledForGemsAndFought()
 		{
 			ShopTests.OpenScreen(ScreenTypes.province);
@@ -122,25 +234,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APlayerFromTheLeaderboardIsChallengedToADuel()
-		{
-			ShopTests.OpenScreen(ScreenTypes.province);
-			OtherPlayer("Rival", 1500);
-			string target = OtherPlayer("Target", 1400);
-			Rate(1200);
-			Transform board = Open(ScreenTypes.leaderBoard).transform;
-			board.GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform.Find("Duel").GetComponent<Button>().onClick.Invoke();
-			RunUntil(() => Host.Scenes.Screens[ScreenTypes.pvpLoader].activeInHierarchy, 100);
-			Transform loader = Host.Scenes.Screens[ScreenTypes.pvpLoader].transform;
-			RunUntil(() => loader.Find("Fight").gameObject.activeSelf, 20);
-			Assert.Equal("Target", Text(loader, "Enemy/Name"));
-			Assert.False(loader.Find("RerollForGold").gameObject.activeSelf);
-			loader.Find("Fight").GetComponent<Button>().onClick.Invoke();
-			Assert.Equal(target, StaticBattleGenerator.PvpEnemiePlayfub.PlayFabId);
-			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		[Fact]
 		public void DuelResultsCountVictoriesFailsEscapesAndTheWinSeries()
 		{
 			ShopTests.OpenScreen(ScreenTypes.province);
@@ -161,21 +254,32 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheGroupRewardComesAfterAFightAndTheWeeklyOneAWeekLater()
+		public void TheGroupRewardComesOnceAfterADuelAndTheWeeklyOneAWeekLaterOnTheServerClock()
 		{
-			ShopTests.OpenScreen(ScreenTypes.leaderBoard);
-			Rate(1200);
-			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			PlayedBefore("device-of-rival");
+			StartMenu();
 			EngineHost.Run(200);
 			Assert.Equal(-1, PlayerDataManager.PlayerData.PvpMaxJointedGroup);
-			PlayerDataManager.PlayerData.PvpVictories = 1;
-			RunUntil(() => PlayerDataManager.PlayerData.PvpMaxJointedGroup == 1, 200);
-			Assert.Equal(soft + 300, PlayerDataManager.GetCurrency(Currency.Soft));
-			PlayerDataManager.PlayerData.PvpLastDailyRewardTime = PlayFabLogin.ServerDateTime.AddDays(-8);
-			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => GameManager.Instance.UIControl.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward, 500);
+			Open(ScreenTypes.leaderBoard).transform.Find("MyRating/Fight").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(ScreenTypes.victory, Duel(true, out _));
+			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
+			ExecuteEvents.Execute(Host.Scenes.Screens[ScreenTypes.victory].GetComponentInChildren<CheckLevelUpButton>().gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+			RunUntil(() => PlayerDataManager.PlayerData.PvpMaxJointedGroup == 1, 1000);
 			Assert.Contains(PlayerDataManager.GetLastArenaRewards(), r => r.EntityId == 50 && r.Amount == 300);
-			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) >= soft + 600);
+			int grouped = PlayerDataManager.GetCurrency(Currency.Soft);
+			Assert.True(grouped >= soft + 300);
+			EngineHost.Run(600);
+			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
+
+			Restart();
+			EngineHost.LoadFirstScene();
+			Host.Scenes.Set(Object.FindObjectOfType<PlayFabLogin>(), "daysOffset", 7);
+			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
+			EngineHost.Run(250);
+			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward, 1000);
+			Assert.Contains(PlayerDataManager.GetLastArenaRewards(), r => r.EntityId == 50 && r.Amount == 300);
+			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) >= grouped + 300);
 			EngineHost.Run(2);
 			Assert.Equal(PlayerDataManager.GetLastArenaRewards().Count, Host.Scenes.Screens[ScreenTypes.pvpWeklyReward].GetComponentsInChildren<RewardElement>().Length);
 			Assert.Empty(EngineHost.Exceptions);
