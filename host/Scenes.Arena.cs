@@ -265,6 +265,13 @@ namespace Host
 					case ScreenTypes.fail:
 						Press<CheckStarterPack>(current);
 						break;
+					case ScreenTypes.dialog:
+						// Reads a quest dialogue line by line, then closes the rewards it shows.
+						Transform rewards = current.transform.Find("QuestDialogPanel/QuestRewards");
+						Transform next = rewards.gameObject.activeSelf ? rewards.Find("Close") : current.transform.Find("QuestDialogPanel/Replica/Next");
+						Debug.Log("[Host] the player presses " + next.name + " on dialog");
+						UnityEngine.EventSystems.ExecuteEvents.Execute(next.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+						break;
 				}
 			}
 

@@ -21,6 +21,8 @@ namespace Host
 		{
 			GameObject bank = AddScreen<UIScreen>(root, ScreenTypes.bankScreen).gameObject;
 			MenuButton(root, controller, ScreenTypes.bankScreen);
+			// The quest list (its screen is the quests' part) opens from the same menu.
+			MenuButton(root, controller, ScreenTypes.libraryScreen);
 			BankScreen bankScreen = bank.AddComponent<BankScreen>();
 			foreach (Currency currency in new[] { Currency.Soft, Currency.Hard, Currency.Iron })
 			{

@@ -76,6 +76,9 @@ namespace Game.Tests
 			buttons[1].OnPointerClick(null);
 			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
 			Assert.Contains("ArenaLocked", notices);
+			Transform notice = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify");
+			RunUntil(() => notice.gameObject.activeSelf, 100);
+			Assert.Equal("Win at Ludus first.", notice.Find("Description").GetComponent<UnityEngine.UI.Text>().text);
 			buttons[0].OnPointerClick(null);
 			Assert.Equal(ScreenTypes.arena, UI.CurrentScreen.ScreenType);
 			Assert.Contains(110, PlayerDataManager.PlayerData.NewArenas);

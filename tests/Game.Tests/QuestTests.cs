@@ -57,7 +57,8 @@ namespace Game.Tests
 			int completions = 0;
 			PlayerDataManager.OnCompleteQuest += q => completions++;
 			Win(110, 130, 130, 130);
-			Assert.Equal(QuestStatus.Completed, PlayerDataManager.GetQuestStatus(FirstBlood));
+			// Completed on the map, its finish dialogue closes it at once.
+			Assert.Equal(QuestStatus.RewardReceived, PlayerDataManager.GetQuestStatus(FirstBlood));
 			Assert.Equal(1, completions);
 			Assert.Equal(3, PlayerDataManager.GetQuestTargetsProgress(FirstBlood)[0]);
 			Assert.Empty(EngineHost.Exceptions);
@@ -73,28 +74,37 @@ namespace Game.Tests
 			StartGame();
 			Assert.Equal(2, PlayerDataManager.GetQuestTargetsProgress(FirstBlood)[0]);
 			Win(110, 130);
-			Assert.Equal(QuestStatus.Completed, PlayerDataManager.GetQuestStatus(FirstBlood));
+			Assert.Equal(QuestStatus.RewardReceived, PlayerDataManager.GetQuestStatus(FirstBlood));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
-		public void ALinkedQuestOpensItsDialoguesLineByLineAndItsFinishGrantsTheRewardsAndGoesBack()
+		public void AQuestFinishedInBattleGrantsItsRewardsWithItsFinishDialogueInTheMenuThenALinkedQuestsDialoguesPlayLineByLine()
 		{
 			StartGame();
 			Assert.Equal(QuestStatus.Locked, PlayerDataManager.GetQuestStatus(Letter));
+			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.empty);
 			Win(110, 130, 130, 130);
 			Assert.Equal(QuestStatus.Active, PlayerDataManager.GetQuestStatus(Letter));
 			PlayerDataManager.GainedLevels = 0;
+			int softBefore = PlayerDataManager.GetCurrency(Currency.Soft);
 
-			// Back in the menu, the game actions play the new quest's start dialogue.
+			// Back in the menu, the first quest's finish dialogue stays up, its rewards granted and shown; then the new quest's start dialogue.
 			SceneManager.LoadScene("Main");
 			RunUntil(() => Current == ScreenTypes.dialog, 100);
 			Text name = Find<Text>(ScreenTypes.dialog, "QuestDialogPanel/Replica/Name");
 			Text line = Find<Text>(ScreenTypes.dialog, "QuestDialogPanel/Replica/Text");
+			Button next = Find<Button>(ScreenTypes.dialog, "QuestDialogPanel/Replica/Next");
+			GameObject rewards = Host.Scenes.Screens[ScreenTypes.dialog].transform.Find("QuestDialogPanel/QuestRewards").gameObject;
+			EngineHost.Run(20);
+			Assert.Equal((ScreenTypes.dialog, "Three gladiators down. You fight like a true son of the arena."), (Current, line.text));
+			Assert.Equal((QuestStatus.RewardReceived, softBefore + 200), (PlayerDataManager.GetQuestStatus(FirstBlood), PlayerDataManager.GetCurrency(Currency.Soft)));
+			Click(next);
+			Assert.True(rewards.activeSelf);
+			Click(rewards.transform.Find("Close").GetComponent<Button>());
 			Assert.Equal(("Lanista", "A letter was lost in the arena. Find it."), (name.text, line.text));
 			Assert.Equal("lanista_portrait", Find<Image>(ScreenTypes.dialog, "QuestDialogPanel/Replica/leftAvatar/Portrait").sprite.name);
 			Assert.False(Host.Scenes.Screens[ScreenTypes.dialog].transform.Find("QuestDialogPanel/Replica/rightAvatar").gameObject.activeSelf);
-			Button next = Find<Button>(ScreenTypes.dialog, "QuestDialogPanel/Replica/Next");
 			EngineHost.Run(20);
 			Click(next);
 			Assert.Equal(("Recruit", "I will look for it, master."), (name.text, line.text));
@@ -112,8 +122,8 @@ namespace Game.Tests
 			Assert.Equal("Well done. Take your pay.", line.text);
 			EngineHost.Run(20);
 			Click(next);
-			GameObject rewards = Host.Scenes.Screens[ScreenTypes.dialog].transform.Find("QuestDialogPanel/QuestRewards").gameObject;
 			Assert.True(rewards.activeSelf);
+			EngineHost.Frame();
 			Assert.Equal(2, rewards.GetComponentsInChildren<RewardElement>().Length);
 			Click(rewards.transform.Find("Close").GetComponent<Button>());
 			RunUntil(() => Current == ScreenTypes.province, 100);

@@ -31,6 +31,8 @@ namespace RALTEVIK.UI
         private UIController.ScreenTypes targetScreens;
         QuestDialogProperty currentDialog;
         private bool needCheck;
+        // A dialog is on screen and not yet finished.
+        private bool playing;
         Queue<QuestDialogProperty> dialogs = new Queue<QuestDialogProperty>();
         
         private static List<int> blockedQuestes = new List<int>();
@@ -201,17 +203,21 @@ namespace RALTEVIK.UI
 
         private void OnCompleteDialog(DialogueOrders order)
         {
+            playing = false;
             StartDialogs();
             PlayerDataManager.Save();
         }
 
         /// <summary>
         /// Plays the head of the queue. Entries whose dialog was already completed are dropped
-        /// recursively; an empty queue leaves the dialog screen and fires OnComplete.
+        /// recursively; an empty queue leaves the dialog screen and fires OnComplete. While a dialog
+        /// is still on screen a second start waits for it: its end plays the rest.
         /// </summary>
         public void StartDialogs()
         {
             UIController uiController = FindObjectOfType<UIController>();
+            if (playing && uiController.CurrentScreen.ScreenType == UIController.ScreenTypes.dialog)
+                return;
             if (dialogs.Count > 0)
             {
                 currentDialog = dialogs.Peek();
@@ -222,6 +228,7 @@ namespace RALTEVIK.UI
                     if (uiController.CurrentScreen.ScreenType != UIController.ScreenTypes.dialog)
                         uiController.SwitchScreen(UIController.ScreenTypes.dialog);
                     dialogPanel.Init(quest, currentDialog.Second, OnCompleteDialog);
+                    playing = true;
                     // Marked completed as soon as it is shown, so it will not replay even if the
                     // panel is left before the end.
                     PlayerDataManager.CompleteQuestDialog(quest, currentDialog.Second);
