@@ -228,7 +228,7 @@ namespace Host
 			root.AddComponent<BattlePlayer>();
 		}
 
-		// The program's person at the arenas (tests leave it off): on the province map it taps the first open arena, then Fight;
+		// The program's person at the arenas (tests leave it off): on the province map it taps the newest open arena, then Fight;
 		// in battle it swings every 0.8 s (aiming is the game's own); on the result screens it goes back to the map.
 		public static bool PlayerGoesToBattle;
 
@@ -243,12 +243,20 @@ namespace Host
 				{
 					return;
 				}
+				// It declines the starter-pack offer.
+				Transform offer = current.transform.parent.Find("StarterPackPanel");
+				if (offer != null && offer.gameObject.activeSelf)
+				{
+					offer.Find("Close").GetComponent<Button>().onClick.Invoke();
+					return;
+				}
 				switch (current.ScreenType)
 				{
 					case ScreenTypes.province:
-						ArenaTrigger open = FindObjectsOfType<ArenaTrigger>().FirstOrDefault(t => PlayerDataManager.GetArenaStatus(t.ArenaProfile.Id) != ArenaStatus.Locked);
+						ArenaTrigger open = FindObjectsOfType<ArenaTrigger>().LastOrDefault(t => PlayerDataManager.GetArenaStatus(t.ArenaProfile.Id) != ArenaStatus.Locked);
 						if (open != null && !MainMenuCameraController.IsLerpingNow)
 						{
+							Debug.Log("[Host] the player taps the arena " + open.ArenaProfile.name);
 							open.SendMessage("OnMouseUp");
 						}
 						break;

@@ -187,7 +187,11 @@ namespace Game.Tests
 			QuestController.Instance.CheckQuestsActivation();
 			Assert.Equal(QuestStatus.Locked, PlayerDataManager.GetQuestStatus(DailyBrawl));
 
-			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.libraryScreen);
+			// The quest list opens from the top bar's menu.
+			Transform topBar = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[TopBar]");
+			Click(topBar.Find("MainMenuButton").GetComponent<Button>());
+			Click(topBar.Find("MainMenuPanel/libraryScreen").GetComponent<Button>());
+			Assert.Equal(ScreenTypes.libraryScreen, Current);
 			Transform container = Host.Scenes.Screens[ScreenTypes.libraryScreen].transform.Find("QuestList/Container");
 			RunUntil(() => container.gameObject.activeSelf, 100);
 			EngineHost.Run(20);
