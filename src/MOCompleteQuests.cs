@@ -11,7 +11,8 @@ public class MOCompleteQuests : MonoBehaviour
 {
     public void Complete()
     {
-        var activeQuests = PlayerDataManager.ActiveQuests;
+        // A copy: a finish dialogue started by a completion closes its quest, which leaves the list.
+        var activeQuests = new System.Collections.Generic.List<Quest>(PlayerDataManager.ActiveQuests);
 
         foreach (var quest in activeQuests)
         {

@@ -193,7 +193,8 @@ namespace Game.Tests
 			PrilaVo.Framework.Systems.QuestSystem.Quest quest = PlayerDataManager.ActiveQuests[0];
 			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
 			Object.FindObjectOfType<MOCompleteQuests>().Complete();
-			Assert.Equal(QuestStatus.Completed, PlayerDataManager.GetQuestStatus(quest.QuestProfile.Id));
+			// On the map, the quest's finish dialogue closes it at once.
+			Assert.Equal(QuestStatus.RewardReceived, PlayerDataManager.GetQuestStatus(quest.QuestProfile.Id));
 			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) > soft);
 			Assert.Empty(EngineHost.Exceptions);
 		}
