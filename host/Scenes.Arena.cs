@@ -18,6 +18,7 @@ using RALTEVIK.UI.fighting;
 using TPC_Controller;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.Playables;
 using UnityEngine.UI;
 using ScreenTypes = PeldaTia.Features.UI.UIController.ScreenTypes;
@@ -230,16 +231,20 @@ namespace Host
 
 		// The program's person at the arenas (tests leave it off): on the province map it taps the first open arena, then Fight;
 		// in battle it swings every 0.8 s (aiming is the game's own); on the result screens it goes back to the map.
+		// While a tutorial runs it only does what the tutorial shows: it taps the lit hole in the dimmed screen, drags from it
+		// when the hint says drag, and holds it when the hint says hold.
 		public static bool PlayerGoesToBattle;
 
 		class BattlePlayer : MonoBehaviour
 		{
 			int frame;
+			Vector2? held;
+			PeldaTia.TutorialTypes? followed;
 
 			void Update()
 			{
 				UIScreen current = PlayerGoesToBattle && PeldaTia.Core.GameManager.Instance != null ? PeldaTia.Core.GameManager.Instance.UIControl.CurrentScreen : null;
-				if (current == null || ++frame % 40 != 0)
+				if (current == null || ++frame % 40 != 0 || FollowsTutorial())
 				{
 					return;
 				}
@@ -265,13 +270,94 @@ namespace Host
 					case ScreenTypes.fail:
 						Press<CheckStarterPack>(current);
 						break;
+					case ScreenTypes.dialog:
+						Transform rewards = current.transform.Find("QuestDialogPanel/QuestRewards");
+						Press(rewards.gameObject.activeInHierarchy ? rewards.Find("Close") : current.transform.Find("QuestDialogPanel/Replica/Next"), current);
+						break;
 				}
+			}
+
+			bool FollowsTutorial()
+			{
+				if (PrilaVo.Framework.Systems.Tutorial.EntityTutorialActivator.CurrentTutorial == null)
+				{
+					if (followed != null && PrilaVo.Framework.Systems.Tutorial.TutorialController.IsTutorialCompleted(followed.Value))
+					{
+						Debug.Log("[Host] the player has completed the " + followed + " tutorial");
+					}
+					followed = null;
+					return false;
+				}
+				followed = PrilaVo.Framework.Systems.Tutorial.EntityTutorialActivator.CurrentTutorial.TutorialType;
+				GameObject mask = transform.Find("[Tutorial]/Mask").gameObject;
+				Texture2D shade = mask.GetComponent<RawImage>().texture as Texture2D;
+				Vector2? hole = Hole(shade);
+				if (held != null)
+				{
+					Touch(mask, ExecuteEvents.pointerUpHandler, held.Value);
+					Touch(mask, ExecuteEvents.pointerClickHandler, held.Value);
+					held = null;
+				}
+				else if (hole != null && mask.GetComponent<CanvasGroup>().alpha == 1)
+				{
+					string hint = FindObjectsOfType<PrilaVo.Framework.Systems.Tutorial.HintController>().Select(h => h.GetComponentInChildren<Text>().text).FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? "";
+					Debug.Log("[Host] the player follows the tutorial: " + hint);
+					Touch(mask, ExecuteEvents.pointerDownHandler, hole.Value);
+					if (hint.ToLowerInvariant().Contains("drag"))
+					{
+						Touch(mask, ExecuteEvents.dragHandler, hole.Value + new Vector2(0, Screen.height / 5f));
+						Touch(mask, ExecuteEvents.pointerUpHandler, hole.Value + new Vector2(0, Screen.height / 5f));
+					}
+					else if (hint.ToLowerInvariant().Contains("hold"))
+					{
+						held = hole;
+					}
+					else
+					{
+						Touch(mask, ExecuteEvents.pointerUpHandler, hole.Value);
+						Touch(mask, ExecuteEvents.pointerClickHandler, hole.Value);
+					}
+				}
+				return true;
+			}
+
+			// The middle of the clear part of the dimmed screen, as the person sees it; none while nothing is dimmed.
+			static Vector2? Hole(Texture2D shade)
+			{
+				int minX = int.MaxValue, minY = int.MaxValue, maxX = -1, maxY = -1;
+				bool dimmed = false;
+				for (int x = 0; shade != null && x < shade.width; x++)
+				{
+					for (int y = 0; y < shade.height; y++)
+					{
+						if (shade.GetPixel(x, y).a > 0)
+						{
+							dimmed = true;
+							continue;
+						}
+						minX = Mathf.Min(minX, x);
+						minY = Mathf.Min(minY, y);
+						maxX = Mathf.Max(maxX, x);
+						maxY = Mathf.Max(maxY, y);
+					}
+				}
+				int cell = PrilaVo.Framework.Systems.Tutorial.HighLightController.PixelMultiplier;
+				return dimmed && maxX >= 0 ? new Vector2((minX + maxX + 1) * cell / 2f, (minY + maxY + 1) * cell / 2f) : (Vector2?)null;
+			}
+
+			static void Touch<T>(GameObject mask, ExecuteEvents.EventFunction<T> handler, Vector2 position) where T : IEventSystemHandler
+			{
+				ExecuteEvents.Execute(mask, new PointerEventData(EventSystem.current) { position = position }, handler);
 			}
 
 			static void Press<T>(UIScreen screen) where T : Component
 			{
-				T button = screen.GetComponentInChildren<T>();
-				if (button != null)
+				Press(screen.GetComponentInChildren<T>(), screen);
+			}
+
+			static void Press(Component button, UIScreen screen)
+			{
+				if (button != null && button.gameObject.activeInHierarchy)
 				{
 					Debug.Log("[Host] the player presses " + button.name + " on " + screen.ScreenType);
 					UnityEngine.EventSystems.ExecuteEvents.Execute(button.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);

@@ -44,16 +44,28 @@ namespace Game.Tests
 			EngineHost.Run(2);
 		}
 
+		// The host's person plays from the map (following the tutorials it meets) until the condition holds, then leaves the rest to the test.
+		static void PlaysUntil(System.Func<bool> condition)
+		{
+			Host.Scenes.PlayerGoesToBattle = true;
+			try
+			{
+				RunUntil(condition, 8000);
+			}
+			finally
+			{
+				Host.Scenes.PlayerGoesToBattle = false;
+			}
+		}
+
 		static GameObject BackButton => Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[TopBar]/BackButton").gameObject;
 
 		[Fact]
-		public void TheBuySwordTutorialLeadsFromTheProvinceToEquippingTheQuestsSword()
+		public void AfterTheFirstFightTheBuySwordTutorialLeadsFromTheProvinceToEquippingTheSwordItDropped()
 		{
 			StartToMainMenu();
-			PlayerDataManager.AddItem(EntityProfilesDb.GetProfile(2100) as ItemProfileBase, 1);
-			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.BuySwordQuestId) as QuestProfileBase, true);
-			UI.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => EntityTutorialActivator.CurrentTutorial is QuestBuySwordTA, 300);
+			PlaysUntil(() => EntityTutorialActivator.CurrentTutorial is QuestBuySwordTA);
+			Assert.True(TutorialController.IsTutorialCompleted(TutorialTypes.fighting));
 			Transform inventory = Host.Scenes.Screens[ScreenTypes.profile].transform.Find("Inventory");
 
 			Tap(Host.Scenes.Screens[ScreenTypes.province].transform.Find("Hero").gameObject);
@@ -73,13 +85,14 @@ namespace Game.Tests
 		[Fact]
 		public void TheFightTutorialFreezesTheFightForEachLessonOfMovingAttackingAndBlocking()
 		{
+			// A new player is led to the first arena; its story dialogue opens the fight, then the lessons begin.
 			StartToMainMenu();
-			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
-			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.FirstFightQuestId) as QuestProfileBase, true);
-			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
-			UI.SwitchScreen(ScreenTypes.arena);
-			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
+			RunUntil(() => EntityTutorialActivator.CurrentTutorial is StartStoryBatleTA, 600);
+			Tap((Vector2)Camera.main.WorldToScreenPoint(ArenaTrigger.ArenaObjects[EntityProfilesDb.GetProfiles<ArenaProfileBase>()[0]].transform.position));
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.arena && !MainMenuCameraController.IsLerpingNow, 300);
 			ExecuteEvents.Execute(Host.Scenes.Screens[ScreenTypes.arena].transform.Find("Fight").gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.dialog, 1500);
+			On(ScreenTypes.dialog, "QuestDialogPanel/Replica/Next").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial is FightingTA && Time.timeScale == 0, 1500);
 			Transform controls = Host.Scenes.Screens[ScreenTypes.fighting].transform.Find("FightControls");
 			Assert.False(controls.Find("Fighting/Attack").gameObject.activeSelf);
@@ -107,15 +120,12 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheTrainingTutorialLeadsALevelTwoPlayerThroughSpendingEveryPointAndAFreeFastFinish()
+		public void AfterTheFirstWinTheTrainingTutorialLeadsThroughSpendingTheLevelUpsPointsAndAFreeFastFinish()
 		{
+			// The first win makes the new player level 2 with the level-up's stat points.
 			StartToMainMenu();
-			var avatar = PlayerDataManager.GetPlayerAvatar();
-			avatar.AddXp(avatar.GetXpRequired());
-			PlayerDataManager.RemoveCurrency(Currency.Stats, PlayerDataManager.GetCurrency(Currency.Stats));
-			PlayerDataManager.AddCurrency(Currency.Stats, 3);
-			UI.SwitchScreen(ScreenTypes.province);
-			RunUntil(() => EntityTutorialActivator.CurrentTutorial is GoToTrainingScreenTA, 300);
+			PlaysUntil(() => EntityTutorialActivator.CurrentTutorial is GoToTrainingScreenTA);
+			Assert.Equal((2, 3), (PlayerDataManager.GetPlayerAvatar().GetCurrentLevel(), PlayerDataManager.GetCurrency(Currency.Stats)));
 			Assert.False(On(ScreenTypes.province, "Hero").gameObject.activeSelf);
 			Assert.False(On(ScreenTypes.province, "Totems").gameObject.activeSelf);
 			Transform training = On(ScreenTypes.statUpgrades, "Training");
@@ -150,13 +160,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFirstTotemTutorialGivesTheGoldForTheTotemAndLeadsToBuyingIt()
+		public void AtLevelThreeTheFirstTotemTutorialGivesTheGoldForTheTotemAndLeadsToBuyingIt()
 		{
+			// Past the first tutorials, reaching level 3 opens the totem quest.
 			StartToMainMenu();
-			TutorialController.SetTutorialCompleted(TutorialTypes.training);
-			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.BuyTotemQuestId) as QuestProfileBase, true);
+			PlaysUntil(() => TutorialController.IsTutorialCompleted(TutorialTypes.training));
+			var avatar = PlayerDataManager.GetPlayerAvatar();
+			avatar.AddXp(avatar.GetXpRequired() - avatar.GetXpCurrent());
+			Assert.Equal(3, avatar.GetCurrentLevel());
 			int soft = PlayerDataManager.GetCurrency(Currency.Soft);
-			UI.SwitchScreen(ScreenTypes.province);
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial is FirstTotemTA, 300);
 
 			Tap(On(ScreenTypes.province, "Totems").gameObject);
@@ -181,11 +193,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStoryBattleTutorialTurnsTheCameraToItsArenaOpensItAndRunsAgainOnTheNextVisit()
+		public void ANewPlayersStoryBattleTutorialTurnsTheCameraToItsArenaOpensItAndRunsAgainOnTheNextVisit()
 		{
 			StartToMainMenu();
-			RunUntil(() => !MainMenuCameraController.IsLerpingNow, 200);
-			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(Host.Scenes.StoryBattleQuestId) as QuestProfileBase, true);
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial is StartStoryBatleTA, 600);
 			// While a tutorial runs it holds the priority: the arenas, PvP and the special screens wait.
 			Assert.True(ArenaTrigger.globalBlocker && PvPStateChecker.GlobalBlocker && SpecialScreensActivator.GlobalBlocker);
