@@ -251,6 +251,12 @@ namespace Host
 				switch (current.ScreenType)
 				{
 					case ScreenTypes.province:
+						Transform pack = transform.Find("StarterPackPanel");
+						if (pack != null && pack.gameObject.activeInHierarchy)
+						{
+							Press(pack.Find("Close"), current);
+							break;
+						}
 						ArenaTrigger open = FindObjectsOfType<ArenaTrigger>().FirstOrDefault(t => PlayerDataManager.GetArenaStatus(t.ArenaProfile.Id) != ArenaStatus.Locked);
 						if (open != null && !MainMenuCameraController.IsLerpingNow)
 						{
@@ -269,6 +275,14 @@ namespace Host
 						break;
 					case ScreenTypes.fail:
 						Press<CheckStarterPack>(current);
+						break;
+					case ScreenTypes.marathon:
+					case ScreenTypes.marathonRewards:
+					case ScreenTypes.news:
+					case ScreenTypes.rateUs:
+						// The pop-ups: the person closes them, or first collects what they give, else goes back.
+						Button[] buttons = current.GetComponentsInChildren<Button>();
+						Press(buttons.FirstOrDefault(b => b.name == "Close" || b.name == "Later") ?? buttons.FirstOrDefault(b => b.name == "Collect") ?? (Component)transform.Find("[TopBar]/BackButton"), current);
 						break;
 					case ScreenTypes.dialog:
 						Transform rewards = current.transform.Find("QuestDialogPanel/QuestRewards");

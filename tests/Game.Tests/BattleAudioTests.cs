@@ -26,6 +26,7 @@ namespace Game.Tests
 		// The program's start up to the map, then the first arena's fight.
 		static void StartFight()
 		{
+			PastTheFirstTutorials();
 			EngineHost.LoadFirstScene();
 			RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
 			EngineHost.Run(100);

@@ -75,6 +75,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMapsArenaAndFightStartAWaveThePlayerWinsAndTheVictoryIsSaved()
 		{
+			PastTheFirstTutorials();
 			List<string> notices = new List<string>();
 			com.ootii.Messages.MessageDispatcher.AddListener("ArenaLocked", m => notices.Add(m.Type));
 			com.ootii.Messages.MessageDispatcher.AddListener("ArenaLevel", m => notices.Add(m.Type));
@@ -131,6 +132,7 @@ namespace Game.Tests
 		[Fact]
 		public void FullRageOffersTheSwordsLotOfCritsWhichCritsWhileItDrainsTheRage()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(110);
 			HumanAdapter adapter = RPGGOTransformsManager.GetTransform(Player).GetComponent<HumanAdapter>();
@@ -154,6 +156,7 @@ namespace Game.Tests
 		[InlineData(1002, ArenaMode.Survivor)]
 		public void TimedModesAreWonBySurvivingTheClock(int arena, ArenaMode mode)
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(arena);
 			Assert.Equal(mode, GG2WaveSpawner.ArenaMode);
@@ -168,6 +171,7 @@ namespace Game.Tests
 		[Fact]
 		public void MasterModeComparesTheHitsOfBothSidesOnUndeadFighters()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(1000);
 			Assert.IsType<MasterModeController>(Battle);
@@ -183,6 +187,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResistanceFailsBeforeThreeWavesAndTheGoldReviveFightsOn()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(1001);
 			Assert.IsType<ResistenceModeController>(Battle);
@@ -205,6 +210,7 @@ namespace Game.Tests
 		[Fact]
 		public void SurrenderRecordsOneEscapeAndLeavesForTheMap()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			ArenaProfileBase arena = Object.Instantiate(EntityProfilesDb.GetProfile(110) as ArenaProfileBase);
 			arena.Model.Modes.Clear();
@@ -224,6 +230,7 @@ namespace Game.Tests
 		[Fact]
 		public void APvPDuelEndsOnceAtTheFirstDeath()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			StaticBattleGenerator.CurrentArena = null;
 			PlayerLeaderboardEntry me = new PlayerLeaderboardEntry { PlayFabId = CloudSaver.PlayFabId, StatValue = 100 };

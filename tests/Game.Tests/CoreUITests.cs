@@ -257,6 +257,7 @@ namespace Game.Tests
 		[Fact]
 		public void RateUsShowsOnlyOnTargetScreensOnceAndItsCloseIsSaved()
 		{
+			PastTheFirstTutorials();
 			StartUi();
 			if (NewsSystem.Instance == null)
 			{

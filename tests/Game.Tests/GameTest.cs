@@ -89,6 +89,25 @@ namespace Game.Tests
 			EngineHost.Run(5);
 		}
 
+		// Before the start: the player is one past the new player's first tutorials, as a saved game holds one (the fight,
+		// story-battle and sword quests done, today's marathon days taken), for the tests of other parts.
+		protected static void PastTheFirstTutorials()
+		{
+			PrilaVo.Framework.Systems.PlayerDataManager.OnDataLoaded += () =>
+			{
+				foreach (int id in new[] { Host.Scenes.FirstFightQuestId, Host.Scenes.StoryBattleQuestId, Host.Scenes.BuySwordQuestId })
+				{
+					PeldaTia.Framework.Data.Properties.Player.QuestProperty done = new PeldaTia.Framework.Data.Properties.Player.QuestProperty(id);
+					done.SetStatus(PeldaTia.QuestStatus.RewardReceived);
+					PrilaVo.Framework.Systems.PlayerDataManager.PlayerData.Quests.Add(done);
+				}
+				foreach (PrilaVo.Framework.Data.Profiles.Marathons.MarathonProfile marathon in PeldaTia.Framework.Data.Profiles.EntityProfilesDb.GetProfiles<PrilaVo.Framework.Data.Profiles.Marathons.MarathonProfile>())
+				{
+					PrilaVo.Framework.Systems.PlayerDataManager.PlayerData.MarathonStatusProperties.Add(new PeldaTia.Framework.Data.Properties.Marathons.MarathonStatusProperty(marathon.Id, System.DateTime.Now.ToString("G"), 1));
+				}
+			};
+		}
+
 		protected static PeldaTia.Features.UI.UIController UI => PeldaTia.Core.GameManager.Instance.UIControl;
 
 		// The program's start: boot, login and player data, scene 1, the main menu's map; back to the province screen past the pop-ups.

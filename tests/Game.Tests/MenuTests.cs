@@ -23,6 +23,7 @@ namespace Game.Tests
 		[Fact]
 		public void MapCameraGlidesToTheProvincePansAndZooms()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Transform cam = Camera.main.transform;
 			Assert.Equal(new Vector3(0, 40, -30), cam.position);

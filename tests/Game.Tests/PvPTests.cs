@@ -163,6 +163,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGroupRewardComesAfterAFightAndTheWeeklyOneAWeekLater()
 		{
+			PastTheFirstTutorials();
 			ShopTests.OpenScreen(ScreenTypes.leaderBoard);
 			Rate(1200);
 			int soft = PlayerDataManager.GetCurrency(Currency.Soft);

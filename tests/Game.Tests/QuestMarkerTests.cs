@@ -43,6 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void InBattleTheMobsAnOpenQuestTargetsWearAMarker()
 		{
+			PastTheFirstTutorials();
 			StartGame();
 			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
 			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.arena);
@@ -73,6 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void AQuestsInBattleDialoguesComeBeforeTheFightAndBeforeItsVictoryScreen()
 		{
+			PastTheFirstTutorials();
 			StartGame();
 			// A quest of high level, given to this player and found again at the next start.
 			PlayerDataManager.ActivateQuest(EntityProfilesDb.GetProfile(3100) as QuestProfileBase, true);

@@ -123,6 +123,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLibraryListsTheCardsWithProgressLevelLockNoticeAndTheDetailPanelReplaysTheDialogue()
 		{
+			PastTheFirstTutorials();
 			// The quest details open once the fight tutorial is done.
 			PrilaVo.Framework.Systems.Tutorial.TutorialController.SetTutorialCompleted(TutorialTypes.fighting);
 			StartGame();
@@ -133,11 +134,11 @@ namespace Game.Tests
 			Assert.False(container.gameObject.activeSelf);
 			RunUntil(() => container.gameObject.activeSelf, 100);
 			QuestElement[] cards = container.GetComponentsInChildren<QuestElement>();
-			Assert.Equal(new[] { "First blood", "Find the letter", "The veteran's trial" }, cards.Take(3).Select(c => c.transform.Find("Name").GetComponent<Text>().text).ToArray());
+			Assert.Equal(new[] { "First blood", "Find the letter", "The arena's call", "The veteran's trial" }, cards.Take(4).Select(c => c.transform.Find("Name").GetComponent<Text>().text).ToArray());
 			Assert.Equal("0 / 1", cards[1].transform.Find("Counter").GetComponent<Text>().text);
 
 			// A quest above the player's level shows its lock, whose notice names the level.
-			Button levelLock = cards[2].transform.Find("LockByLevel").GetComponent<Button>();
+			Button levelLock = cards[3].transform.Find("LockByLevel").GetComponent<Button>();
 			Assert.True(levelLock.gameObject.activeSelf);
 			Assert.Equal("Requires level 5", levelLock.GetComponentInChildren<Text>().text);
 			EngineHost.Run(20);

@@ -188,6 +188,7 @@ namespace Game.Tests
 		[Fact]
 		public void CompleteQuestsCheatGrantsTheRewardsAndCompletesEveryActiveQuest()
 		{
+			PastTheFirstTutorials();
 			StartGame();
 			RunUntil(() => PlayerDataManager.ActiveQuests.Count > 0, 100);
 			PrilaVo.Framework.Systems.QuestSystem.Quest quest = PlayerDataManager.ActiveQuests[0];
