@@ -244,7 +244,7 @@ namespace Host
 			void Update()
 			{
 				UIScreen current = PlayerGoesToBattle && PeldaTia.Core.GameManager.Instance != null ? PeldaTia.Core.GameManager.Instance.UIControl.CurrentScreen : null;
-				if (current == null || ++frame % 40 != 0 || FollowsTutorial())
+				if (current == null || ++frame % 40 != 0 || FollowsTutorial(current))
 				{
 					return;
 				}
@@ -291,7 +291,8 @@ namespace Host
 				}
 			}
 
-			bool FollowsTutorial()
+			// True while the tutorial has the person's hands: a lit hole to press, or a fight lesson to wait for.
+			bool FollowsTutorial(UIScreen current)
 			{
 				if (PrilaVo.Framework.Systems.Tutorial.EntityTutorialActivator.CurrentTutorial == null)
 				{
@@ -332,7 +333,7 @@ namespace Host
 						Touch(mask, ExecuteEvents.pointerClickHandler, hole.Value);
 					}
 				}
-				return true;
+				return hole != null || current.ScreenType == ScreenTypes.fighting;
 			}
 
 			// The middle of the clear part of the dimmed screen, as the person sees it; none while nothing is dimmed.
