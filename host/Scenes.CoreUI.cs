@@ -105,8 +105,8 @@ namespace Host
 			Set(bar2, "_backButton", back);
 			Set(bar2, "_mainMenuButton", menuButton);
 			Set(bar2, "_mainMenuPanel", menuPanel);
-			Set(bar2, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy });
-			Set(bar2, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy });
+			Set(bar2, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.news });
+			Set(bar2, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.news });
 
 			GameObject loader = Ui("[LoaderScreen]", root);
 			loader.AddComponent<CanvasGroup>().alpha = 0;
