@@ -257,6 +257,7 @@ namespace Game.Tests
 		public void TheGroupRewardComesOnceAfterADuelAndTheWeeklyOneAWeekLaterOnTheServerClock()
 		{
 			PlayedBefore("device-of-rival");
+			PastTheFirstTutorials();
 			StartMenu();
 			EngineHost.Run(200);
 			Assert.Equal(-1, PlayerDataManager.PlayerData.PvpMaxJointedGroup);
