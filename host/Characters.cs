@@ -37,7 +37,7 @@ namespace Host
 
 		// A character prefab (an asset) as SpawnerRPGObjects.SpawnHuman instantiates it: a root holding a PuppetMaster, and a "TPC"
 		// child with TPCController, Animator (plain controller), HitBox, InteractionSystem, FullBodyBipedIK, the "Abilities" tree,
-		// the hand and body pivots and the Spine/Head bones. DataTPC adds the Rigidbody and CapsuleCollider at Init.
+		// the hand and body pivots, the Spine/Head bones and the ragdoll. DataTPC adds the Rigidbody and CapsuleCollider at Init.
 		public static GameObject HumanPrefab(string name = "Human")
 		{
 			GameObject root = EngineHost.NewPrefab(name);
@@ -58,11 +58,26 @@ namespace Host
 			Pivot("LeftHand", tpc, TakingTypes.inLeftHand, new Vector3(-0.3f, 1f, 0.2f));
 			Pivot("BothHands", tpc, TakingTypes.inBothHands, new Vector3(0f, 1f, 0.3f));
 			Pivot("Body", tpc, TakingTypes.onBody, Vector3.zero);
+			Ragdoll(Child("Ragdoll", tpc));
 			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
 			{
 				t.gameObject.layer = Layer;
 			}
 			return root;
+		}
+
+		// The ragdoll's bodies (PuppetMaster's muscles: pelvis, chest, head), under AddGlobalGravityOnRagdoll as the game's
+		// prefab holds them, so GlobalGravity pulls them; a stand-in PuppetMaster pins none, so they lie at the character's feet.
+		static void Ragdoll(GameObject ragdoll)
+		{
+			ragdoll.AddComponent<AddGlobalGravityOnRagdoll>();
+			foreach ((string name, float height) in new[] { ("RagdollPelvis", 0.9f), ("RagdollChest", 1.2f), ("RagdollHead", 1.45f) })
+			{
+				GameObject muscle = Child(name, ragdoll);
+				muscle.transform.localPosition = new Vector3(0f, height, 0f);
+				muscle.AddComponent<Rigidbody>().mass = 10f;
+				muscle.AddComponent<SphereCollider>().radius = 0.12f;
+			}
 		}
 
 		// The plain controller: idle, then one state per trigger the game fires; motion is the root motion in m/s.
@@ -146,7 +161,8 @@ namespace Host
 		}
 
 		// The fight controls under parent: the joystick (with its kick hint and sprite switch), the attack, simple, power,
-		// power-and-simple, kick and block buttons, the ability button, the use-object panel and the panels that follow the lock-on.
+		// power-and-simple and kick buttons (the block is the fighting screen's GG2BlockBtn), the ability button, the use-object
+		// panel and the panels that follow the lock-on.
 		public static GameObject FightControls(GameObject parent)
 		{
 			GameObject controls = Scenes.Ui("FightControls", parent);
@@ -167,7 +183,6 @@ namespace Host
 			Button<SimpleAttackButton>("SimpleAttack", fighting);
 			Button<PowerAttackButton>("PowerAttack", fighting);
 			Button<PowerAndSimpleAttackButton>("PowerAndSimpleAttack", fighting).gameObject.AddComponent<Button>();
-			Button<ButtonBlock>("Block", fighting);
 			Scenes.Ui("Kick", fighting).AddComponent<BtnKickOnDown>();
 			GameObject ability = Scenes.Ui("Ability", fighting);
 			ability.AddComponent<Button>();

@@ -45,7 +45,7 @@ namespace Host
 			}
 		}
 
-		// An arena: ground, camera rig, totems, the spawner with its points (child i = team i), the finishing cutscenes and the unit HUD.
+		// An arena: ground, camera rig (with the player's kill prediction for the camera), totems, the spawner with its points (child i = team i), the finishing cutscenes and the unit HUD.
 		static void Arena()
 		{
 			Characters.FillComponentsAsset();
@@ -57,6 +57,7 @@ namespace Host
 			camera.AddComponent<Camera>();
 			camera.transform.SetParent(rig.transform, false);
 			camera.transform.localPosition = new Vector3(0f, 1.5f, -2.4f);
+			rig.AddComponent<PredictorHumanKillingByPlayer>();
 
 			new GameObject("[Totems]").AddComponent<TotemsController>();
 			Set(new GameObject("[WeaponAudio]").AddComponent<RALTEVIK.Audio.GG2WeaponAudio>(), "parryClip", new AudioClip { name = "Parry", length = 1 });

@@ -251,7 +251,7 @@ namespace Host
 			Transform controls = Screens[ScreenTypes.fighting].transform.Find("FightControls");
 			FightingTA fighting = Ui("FightingTutorial", root.transform.Find("[Tutorial]").gameObject).AddComponent<FightingTA>();
 			Set(fighting, "targetQuestID", FirstFightQuestId);
-			Set(fighting, "stepsGameObjects", new[] { controls.Find("Moving/Joystick").gameObject, controls.Find("Fighting/Attack").gameObject, controls.Find("Fighting/Block").gameObject, null });
+			Set(fighting, "stepsGameObjects", new[] { controls.Find("Moving/Joystick").gameObject, controls.Find("Fighting/Attack").gameObject, controls.parent.Find("Block").gameObject, null });
 			MainMenuBadges(province);
 			TotemAndTrainingTutorials(root, controller, province);
 		}

@@ -44,7 +44,8 @@ namespace BattleGenerator
 		bool _ended;
 
 		public float Duration { get { return _duration; } }
-		public float Timer { get { return _timer; } }
+		// A timed battle's clock stands at its duration from time-up on, while the delayed result runs on _timer.
+		public float Timer { get { return _duration > 0 ? Mathf.Min(_timer, _duration) : _timer; } }
 		public int Score { get { return _score; } }
 		public int EnemiesScore { get { return enemiesScore; } }
 

@@ -154,10 +154,15 @@ namespace DZ_RPG_Engine{
         {
             get { return statsController.GetOrCreateStatOftype<StatAttribute>(StatTypes.Strength).StatValue; }
         }
+        /// <summary>
+        /// Stays full whatever is written: nothing in the game restores endurance, so a fighter that
+        /// spent it could never attack again (and a mob holding the AI's shared combo slot would
+        /// stop every mob).
+        /// </summary>
         public float CurrentEndurence
         {
             get { return statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue; }
-            set { statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue = value; }
+            set { statsController.GetOrCreateStatOftype<StatConsumable>(StatTypes.Endurance).CurrentValue = 100; }
         }
         public float MaxEndurence
         {

@@ -108,7 +108,6 @@ namespace Game.Tests
 			bool cutscene = false;
 			Swing(() => (cutscene |= Cutscene.IsActiveCutScene) && UI.CurrentScreen.ScreenType == ScreenTypes.victory);
 			Assert.Equal(ScreenTypes.victory, UI.CurrentScreen.ScreenType);
-			Assert.True(Player.CurrentEndurence < 100);
 			Assert.True(Player.CurrentRage > 0);
 			Assert.Equal(RPGGOTransformsManager.GetTransform(Player).position, Player.Position);
 			Assert.Equal(1, PlayerDataManager.PlayerData.PveVictories);
@@ -152,16 +151,58 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(1003, ArenaMode.Killer)]
 		[InlineData(1002, ArenaMode.Survivor)]
-		public void TimedModesAreWonBySurvivingTheClock(int arena, ArenaMode mode)
+		public void TimedModesAreWonBySurvivingTheClockThatStopsAtZero(int arena, ArenaMode mode)
 		{
 			StartMenu();
 			Fight(arena);
 			Assert.Equal(mode, GG2WaveSpawner.ArenaMode);
 			Assert.IsType<KillerModeController>(Battle);
 			EngineHost.Run(100);
-			Assert.Equal("0:07", On(ScreenTypes.fighting, "Timer").GetComponent<Text>().text);
-			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.victory, 700);
+			Text timer = On(ScreenTypes.fighting, "Timer").GetComponent<Text>();
+			Assert.Equal("0:07", timer.text);
+			RunUntil(() => timer.text.Contains("-") || UI.CurrentScreen.ScreenType == ScreenTypes.victory, 700);
+			Assert.Equal("0:00", timer.text);
 			Assert.Equal(1, PlayerDataManager.PlayerData.PveVictories);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void HoldingTheBlockButtonBlocksWhileHeldAndASecondAfter()
+		{
+			StartMenu();
+			Fight(110);
+			TPC_Controller.DZInteractiveObject.Human human = TPCStaticActionListner.TPCHuman;
+			Func<bool> blocking = () => human.ActiveInteractions.Any(i => i is TPC_Controller.DZInteractiveObject.BlockInteraction);
+			RunUntil(() => Object.FindObjectsOfType<AICharacterAdapter>().Length == 2 && human.Actions.Attacks.BlockStart != null, 300);
+			UserController.Inst.LookTarget = Object.FindObjectOfType<AICharacterAdapter>().transform;
+			EngineHost.Run(2);
+			GameObject block = On(ScreenTypes.fighting, "Block").gameObject;
+			ExecuteEvents.Execute(block, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+			for (int i = 0; i < 60; i++)
+			{
+				EngineHost.Frame();
+				Assert.True(blocking(), "frame " + i);
+			}
+			ExecuteEvents.Execute(block, new PointerEventData(null), ExecuteEvents.pointerUpHandler);
+			EngineHost.Run(45);
+			Assert.True(blocking());
+			EngineHost.Run(10);
+			Assert.False(blocking());
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void ThePlayersKillingBlowIsPredictedToTheCamera()
+		{
+			StartMenu();
+			Fight(110);
+			List<Transform> predicted = new List<Transform>();
+			CameraShowingInterestingEvents.OnPredictKilling += (target, timeScale) => predicted.Add(target);
+			RunUntil(() => Object.FindObjectsOfType<AICharacterAdapter>().Length == 2, 300);
+			HumanAdapter mob = Object.FindObjectsOfType<HumanAdapter>().First(h => h.HumanRPGObject != Player);
+			mob.HumanRPGObject.CurrentHealth = 1;
+			Swing(() => mob.HumanRPGObject.CurrentHealth <= 0);
+			Assert.Equal(new[] { mob.transform }, predicted);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -311,7 +311,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFightButtonsAttackKickBlockAndChargeForThePlayer()
+		public void TheFightButtonsAttackKickAndChargeForThePlayer()
 		{
 			PlayerAndMob(30f, 0);
 			UserController.Inst.LookTarget = mob.ObjTransform;
@@ -326,12 +326,6 @@ namespace Game.Tests
 			Press("Kick", true);
 			Assert.Equal(TPCActionAttack.AttackTypes.kick, Interaction<AttackInteraction>(player).AttackType);
 			RunUntil(() => Interaction<AttackInteraction>(player) == null && player.Actions.Attacks.BlockStart != null, 200);
-			Press("Block", true);
-			EngineHost.Run(2);
-			Assert.NotNull(Interaction<BlockInteraction>(player));
-			Press("Block", false);
-			EngineHost.Run(2);
-			Assert.Null(Interaction<BlockInteraction>(player));
 			Press("PowerAttack", true);
 			Assert.NotNull(Interaction<AttackPreperingInteraction>(player));
 			EngineHost.Run(20);

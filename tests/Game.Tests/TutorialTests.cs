@@ -98,7 +98,7 @@ namespace Game.Tests
 			Tap(controls.Find("Fighting/Attack").gameObject);
 			Assert.Equal(new[] { 1 }, done);
 			RunUntil(() => Time.timeScale == 0, 3000);
-			Tap(controls.Find("Fighting/Block").gameObject);
+			Tap(controls.parent.Find("Block").gameObject);
 			RunUntil(() => TutorialController.IsTutorialCompleted(TutorialTypes.fighting), 300);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(EntityTutorialActivator.CurrentTutorial);
