@@ -172,6 +172,7 @@ namespace Game.Tests
 		[Fact]
 		public void HoldingTheBlockButtonBlocksWhileHeldAndASecondAfter()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(110);
 			TPC_Controller.DZInteractiveObject.Human human = TPCStaticActionListner.TPCHuman;
@@ -197,6 +198,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePlayersKillingBlowIsPredictedToTheCamera()
 		{
+			PastTheFirstTutorials();
 			StartMenu();
 			Fight(110);
 			List<Transform> predicted = new List<Transform>();

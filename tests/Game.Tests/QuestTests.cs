@@ -48,6 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void AStoryQuestActivatesCountsOnlyItsMobsFromWinsAndCompletesOnce()
 		{
+			PastTheFirstTutorials();
 			StartGame();
 			Assert.Equal(QuestStatus.Active, PlayerDataManager.GetQuestStatus(FirstBlood));
 			Win(110, 130, 131, 130);
@@ -81,6 +82,7 @@ namespace Game.Tests
 		[Fact]
 		public void AQuestFinishedInBattleGrantsItsRewardsWithItsFinishDialogueInTheMenuThenALinkedQuestsDialoguesPlayLineByLine()
 		{
+			PastTheFirstTutorials();
 			StartGame();
 			Assert.Equal(QuestStatus.Locked, PlayerDataManager.GetQuestStatus(Letter));
 			GameManager.Instance.UIControl.SwitchScreen(ScreenTypes.empty);
@@ -176,6 +178,7 @@ namespace Game.Tests
 		public void ADailyQuestOpensOnItsWeekdayIsCancelledTheNextDayAndItsAdUnlockStaysOff()
 		{
 			int toWednesday = ((int)DayOfWeek.Wednesday - (int)DateTime.UtcNow.DayOfWeek + 7) % 7;
+			PastTheFirstTutorials();
 			StartGame(toWednesday);
 			Assert.Equal(DayOfWeek.Wednesday, PlayFabLogin.ServerDateTime.DayOfWeek);
 			Assert.Equal(QuestStatus.Active, PlayerDataManager.GetQuestStatus(DailyBrawl));
