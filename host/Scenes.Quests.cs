@@ -56,6 +56,15 @@ namespace Host
 			close.onClick.AddPersistentListener((UnityAction)questRewards.CloseButton_OnClick);
 			Set(questRewards, "closeButton", close);
 			Set(dialogPanel, "rewardsPanel", questRewards);
+			// The menu's level-up screen, where the quest rewards lead after a level gained: its rewards, and Close, which goes back
+			// to the dialogue and closes the rewards a second time, so the dialogues go on.
+			GameObject levelUp = AddScreen<UIScreen>(root, ScreenTypes.levelUpRewardsMainMenu).gameObject;
+			LoadLevelUpRewards levelUpRewards = Ui("Rewards", levelUp).AddComponent<LoadLevelUpRewards>();
+			Set(levelUpRewards, "_prefubRewardElement", RewardElementPrefab());
+			levelUp.GetComponent<UIScreen>().OnScreenStarts.AddPersistentListener((UnityAction)levelUpRewards.Load);
+			Button levelUpClose = Ui("Close", levelUp).AddComponent<Button>();
+			levelUpClose.onClick.AddPersistentListener((UnityAction)controller.ToPreviousScreen);
+			levelUpClose.onClick.AddPersistentListener((UnityAction)questRewards.CloseButton_OnClick);
 
 			DialogControllerActivator activator = new GameObject("[DialogControllerActivator]").AddComponent<DialogControllerActivator>();
 			Set(activator, "dialogPanel", dialogPanel);
