@@ -46,6 +46,10 @@ namespace Game.Tests
 		{
 			string mine = SystemInfo.deviceUniqueIdentifier;
 			SystemInfo.deviceUniqueIdentifier = deviceId;
+			if (duels)
+			{
+				PastTheFirstTutorials();
+			}
 			StartMenu();
 			string id = PlayFabStore.CurrentPlayFabId;
 			if (duels)
@@ -82,6 +86,10 @@ namespace Game.Tests
 			attacked = seen;
 			return UI.CurrentScreen.ScreenType;
 		}
+
+		// At the next start the player is past the training tutorial, which the duel's level-up opens and which holds the PvP
+		// state checks while it runs.
+		static void PastTheTraining() => PlayerDataManager.OnDataLoaded += () => PrilaVo.Framework.Systems.Tutorial.TutorialController.SetTutorialCompleted(TutorialTypes.training);
 
 		// The rating the title's server keeps for the logged-in player.
 		static void Rate(int rating)
@@ -159,6 +167,7 @@ namespace Game.Tests
 		public void ARandomDuelIsFoughtAgainstTheOpponentsAIAndCountedForBothLeavingTheMapAsItWas()
 		{
 			string rival = PlayedBefore("device-of-rival");
+			PastTheFirstTutorials();
 			StartMenu();
 			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
 			PlayerDataManager.EndBattle(new BattleResult(StaticBattleGenerator.CurrentArena, new List<MobProfileBase>(), ArenaType.Content, 0, BattleResultType.Win));
@@ -179,6 +188,7 @@ namespace Game.Tests
 			string mine = SystemInfo.deviceUniqueIdentifier;
 			PlayedBefore("device-of-rival");
 			string target = PlayedBefore("device-of-target", true);
+			PastTheFirstTutorials();
 			StartMenu();
 			Transform row = Open(ScreenTypes.leaderBoard).GetComponentsInChildren<PvPLeadBoardSlot>()[1].transform;
 			Assert.Equal(PlayFabStore.Accounts[target].DisplayName, Text(row, "Name"));
@@ -192,6 +202,7 @@ namespace Game.Tests
 
 			SystemInfo.deviceUniqueIdentifier = "device-of-target";
 			Restart();
+			PastTheTraining();
 			StartMenu();
 			Text description = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify/Description").GetComponent<Text>();
 			RunUntil(() => description.gameObject.activeInHierarchy && description.text == "Your fighter won 1 and lost 0 duels.", 600);
@@ -273,12 +284,22 @@ namespace Game.Tests
 			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
 
 			Restart();
+			PastTheTraining();
 			EngineHost.LoadFirstScene();
 			Host.Scenes.Set(Object.FindObjectOfType<PlayFabLogin>(), "daysOffset", 7);
 			RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Main" && GameManager.Instance != null && UI.CurrentScreen.ScreenType == ScreenTypes.province, 2000);
 			EngineHost.Run(250);
 			Assert.Equal(grouped, PlayerDataManager.GetCurrency(Currency.Soft));
-			RunUntil(() => UI.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward, 1000);
+			// A week later the marathon's day and the news come up too: the player takes and closes them, as the host's person does.
+			RunUntil(() =>
+			{
+				if (UI.CurrentScreen.ScreenType == ScreenTypes.marathon || UI.CurrentScreen.ScreenType == ScreenTypes.marathonRewards || UI.CurrentScreen.ScreenType == ScreenTypes.news)
+				{
+					Button[] buttons = UI.CurrentScreen.GetComponentsInChildren<Button>();
+					(buttons.FirstOrDefault(b => b.name == "Close") ?? buttons.First(b => b.name == "Collect")).onClick.Invoke();
+				}
+				return UI.CurrentScreen.ScreenType == ScreenTypes.pvpWeklyReward;
+			}, 1500);
 			Assert.Contains(PlayerDataManager.GetLastArenaRewards(), r => r.EntityId == 50 && r.Amount == 300);
 			Assert.True(PlayerDataManager.GetCurrency(Currency.Soft) >= grouped + 300);
 			EngineHost.Run(2);
