@@ -283,6 +283,7 @@ namespace Host
 					case ScreenTypes.marathonRewards:
 					case ScreenTypes.news:
 					case ScreenTypes.rateUs:
+					case ScreenTypes.levelUpRewardsMainMenu:
 						// The pop-ups: the person closes them, or first collects what they give, else goes back.
 						Button[] buttons = current.GetComponentsInChildren<Button>();
 						Press(buttons.FirstOrDefault(b => b.name == "Close" || b.name == "Later") ?? buttons.FirstOrDefault(b => b.name == "Collect") ?? (Component)transform.Find("[TopBar]/BackButton"), current);

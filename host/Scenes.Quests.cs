@@ -56,6 +56,12 @@ namespace Host
 			close.onClick.AddPersistentListener((UnityAction)questRewards.CloseButton_OnClick);
 			Set(questRewards, "closeButton", close);
 			Set(dialogPanel, "rewardsPanel", questRewards);
+			// The levels a quest's reward gained, shown at the rewards' first close; Close goes back to the rewards, whose next close really closes.
+			GameObject levelUp = AddScreen<UIScreen>(root, ScreenTypes.levelUpRewardsMainMenu).gameObject;
+			LoadLevelUpRewards levelUpRewards = Ui("Rewards", levelUp).AddComponent<LoadLevelUpRewards>();
+			Set(levelUpRewards, "_prefubRewardElement", RewardElementPrefab());
+			levelUp.GetComponent<UIScreen>().OnScreenStarts.AddPersistentListener((UnityAction)levelUpRewards.Load);
+			Ui("Close", levelUp).AddComponent<Button>().onClick.AddPersistentListener((UnityAction)controller.ToPreviousScreen);
 
 			DialogControllerActivator activator = new GameObject("[DialogControllerActivator]").AddComponent<DialogControllerActivator>();
 			Set(activator, "dialogPanel", dialogPanel);
@@ -313,6 +319,8 @@ namespace Host
 				GoToTrainingScreenTA trainingTutorial = Ui("TrainingTutorial", tutorials).AddComponent<GoToTrainingScreenTA>();
 				Set(trainingTutorial, "tutorialType", PeldaTia.TutorialTypes.training);
 				Set(trainingTutorial, "maxLevelLimit", 2);
+				// The buy-sword quest's finish dialogue (and the experience of its reward, which would take the player past level 2) waits for the training.
+				Set(trainingTutorial, "blockedQuest", BuySwordQuestId);
 				Set(trainingTutorial, "stepsGameObjects", new[] { training, panel.Find("StrengthSlot/plusButton").gameObject, panel.Find("DexteritySlot/plusButton").gameObject, panel.Find("VitalitySlot/plusButton").gameObject, panel.Find("upgradeButton").gameObject, panel.Find("fastUpgradeButton").gameObject, back });
 				Set(trainingTutorial, "hidedGameObjects", new[] { province.transform.Find("Hero").gameObject, panel.Find("Cost").gameObject, province.transform.Find("Badges").gameObject, totems, details });
 			}
