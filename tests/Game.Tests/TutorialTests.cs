@@ -188,15 +188,9 @@ namespace Game.Tests
 			Tap(BackButton);
 			RunUntil(() => EntityTutorialActivator.CurrentTutorial == null, 300);
 			Assert.True(TutorialController.IsTutorialCompleted(TutorialTypes.totemFirst));
-			// The bought totem finishes its quest: the person reads the finish dialogue through with its own buttons (and the level this test's
+			// The bought totem finishes its quest: the person reads the finish dialogue through (and closes the level this test's
 			// experience gained, shown from the rewards), back to the map.
-			for (int i = 0; i < 10 && (ScreenTypes.dialog | ScreenTypes.levelUpRewardsMainMenu).HasFlag(UI.CurrentScreen.ScreenType); i++)
-			{
-				Transform rewards = On(ScreenTypes.dialog, "QuestDialogPanel/QuestRewards");
-				Transform button = UI.CurrentScreen.ScreenType == ScreenTypes.levelUpRewardsMainMenu ? On(ScreenTypes.levelUpRewardsMainMenu, "Close") : rewards.gameObject.activeInHierarchy ? rewards.Find("Close") : On(ScreenTypes.dialog, "QuestDialogPanel/Replica/Next");
-				button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-				EngineHost.Run(60);
-			}
+			PlaysUntil(() => !(ScreenTypes.dialog | ScreenTypes.levelUpRewardsMainMenu).HasFlag(UI.CurrentScreen.ScreenType));
 			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
 			Assert.Empty(EngineHost.Exceptions);
 		}
