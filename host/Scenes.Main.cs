@@ -215,7 +215,8 @@ namespace Host
 			Set(page, "pathDrawer", path);
 			Ui("Particles", page.gameObject).AddComponent<ParticleSystem>();
 			Set(page.transform.Find("Particles").gameObject.AddComponent<UiParticleController>(), "particleSystem", page.transform.Find("Particles").GetComponent<ParticleSystem>());
-			for (int i = 0; i < 2; i++)
+			// a button for each of the province's six cities (Resources/Databases/Profiles/World/100_Province1.json)
+			for (int i = 0; i < 6; i++)
 			{
 				GameObject button = Ui("Arena" + i, page.gameObject);
 				button.AddComponent<Image>();

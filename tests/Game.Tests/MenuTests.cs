@@ -65,9 +65,10 @@ namespace Game.Tests
 			Assert.Equal(ArenaStatus.Locked, PlayerDataManager.GetArenaStatus(111));
 			Assert.Equal(new[] { "Unlocked", "Locked" }, new[] { "Arena0", "Arena1" }.Select(a => Find<ArenaTrigger>(a).GetComponentInChildren<MeshRenderer>().material.name));
 			ArenaButton[] buttons = Object.FindObjectsOfType<ArenaButton>().OrderBy(b => b.name).ToArray();
-			Assert.Equal(new[] { Color.white, Color.gray }, buttons.Select(b => b.transform.Find("Art").GetComponent<UnityEngine.UI.Image>().color));
+			Assert.Equal(new[] { 110, 111, 1000, 1001, 1002, 1003 }, buttons.Select(b => b.Arena.Id));
+			Assert.Equal(new[] { Color.white, Color.gray, Color.gray, Color.gray, Color.gray, Color.gray }, buttons.Select(b => b.transform.Find("Art").GetComponent<UnityEngine.UI.Image>().color));
 			UnityEngine.UI.Extensions.UILineConnector[] lines = buttons[0].transform.parent.GetComponentsInChildren<UnityEngine.UI.Extensions.UILineConnector>();
-			Assert.Equal((2, 1), (lines[0].transforms.Length, lines[1].transforms.Length));
+			Assert.Equal((6, 1), (lines[0].transforms.Length, lines[1].transforms.Length));
 			Assert.True(buttons[0].transform.parent.GetComponentInChildren<ParticleSystem>().isPlaying);
 			Assert.Single(Object.FindObjectOfType<ProvinceMapsController>().transform.Find("dotsContainer").GetComponentsInChildren<UnityEngine.UI.Image>());
 			Assert.Contains("ArenaUnlocked", notices);
@@ -101,6 +102,9 @@ namespace Game.Tests
 			EngineHost.Run(5);
 			Assert.DoesNotContain("ArenaUnlocked", notices);
 			Assert.Single(Object.FindObjectOfType<ProvinceMapsController>().transform.Find("dotsContainer").GetComponentsInChildren<UnityEngine.UI.Image>());
+			PlayerDataManager.SetArenaStatus(1003, ArenaStatus.Unlocked);
+			buttons[5].OnPointerClick(null);
+			Assert.Equal((ScreenTypes.arena, 1003), (UI.CurrentScreen.ScreenType, BattleGenerator.StaticBattleGenerator.CurrentArena.Id));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	
