@@ -176,6 +176,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARealMoneyPackAfterAnUnaffordableGemOfferOnThePanelSendsItsPurchase()
+		{
+			OpenScreen(ScreenTypes.bankScreen);
+			PlayerDataManager.RemoveCurrency(Currency.Hard, PlayerDataManager.GetCurrency(Currency.Hard));
+			UIController.ShowNotEnoughCurrencyPanel(Currency.Soft, 5000);
+			IAPElement fit = Panel("NotEnoughCurrencyPanel").transform.Find("Fit").GetComponent<IAPElement>();
+			Assert.Equal(2503, fit.Profile.Id);
+			EngineHost.Frame();
+			Assert.False(fit.BuyButton.interactable);
+			UIController.ShowNotEnoughCurrencyPanel(Currency.Hard, 50);
+			Assert.Equal(2500, fit.Profile.Id);
+			EngineHost.Frame();
+			int requests = StoreStandIn.Requests.Count;
+			fit.BuyButton.OnPointerClick(null);
+			Assert.Equal(requests + 1, StoreStandIn.Requests.Count);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
 		public void TheFittingPackIsTheSmallestThatCoversTheNeed()
 		{
 			OpenScreen(ScreenTypes.bankScreen);

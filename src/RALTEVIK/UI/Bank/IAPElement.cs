@@ -94,6 +94,8 @@ namespace RALTEVIK.UI.Bank
                 buyButton.onClick.RemoveListener(PurchaseButton_OnClick);
                 buyButton.onClick.RemoveListener(btn.onClick.Invoke);
                 buyButton.onClick.AddListener(btn.onClick.Invoke);
+                // A store offer can always be tapped, whatever an earlier gem offer left greyed.
+                buyButton.interactable = true;
                 // An IAPButton is reused when one exists, otherwise one is added at runtime.
                 if (iapButton == null)
                 {
