@@ -138,7 +138,8 @@ namespace Host
 			Set(new GameObject("[AvatarSpawner]").AddComponent<AwatarSpawner>(), "_prefub", EngineHost.MakePrefab(hero).transform);
 
 			Cheats();
-			DebugPanel(false);
+			// a tester's build shows it: GAME_DEBUG_PANEL=1 (README)
+			DebugPanel(System.Environment.GetEnvironmentVariable("GAME_DEBUG_PANEL") == "1");
 		}
 
 		// The debug manager and the cheat objects it lists, each property and method of the cheats as editable data.

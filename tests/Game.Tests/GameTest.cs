@@ -20,6 +20,7 @@ namespace Game.Tests
 			Directory.CreateDirectory(DataPath);
 			Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
 			EngineHost.Reset();
+			UnityEngine.Random.InitState(0);
 			ResetStatics();
 			Debug.Silent = true;
 			Host.Scenes.Register();
@@ -77,6 +78,7 @@ namespace Game.Tests
 		protected static void Restart()
 		{
 			EngineHost.Reset();
+			UnityEngine.Random.InitState(0);
 			ResetStatics();
 			Host.Scenes.Register();
 		}

@@ -163,7 +163,6 @@ namespace UnityEngine
 			Exceptions.Clear();
 			context.queue.Clear();
 			Input.ResetInputAxes();
-			Random.InitState(0);
 			quitRequested = false;
 			deferDepth = 0;
 			phase = Phase.Idle;

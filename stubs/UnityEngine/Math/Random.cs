@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Random: a seedable xorshift128 generator, so runs repeat exactly.
+// Stand-in for UnityEngine's Random: a xorshift128 generator, seeded anew at each launch as the engine does; InitState sets a fixed sequence.
 namespace UnityEngine
 {
 	public static class Random
@@ -7,7 +7,7 @@ namespace UnityEngine
 
 		static Random()
 		{
-			InitState(0);
+			InitState(System.Guid.NewGuid().GetHashCode());
 		}
 
 		public static void InitState(int seed)

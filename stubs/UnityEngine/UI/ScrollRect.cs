@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's ScrollRect: holds its normalized position and moves the content by the part hidden beyond the viewport.
+// Stand-in for UnityEngine.UI's ScrollRect: holds its normalized position, kept within 0..1 as the engine keeps the content within its bounds, and moves the content by the part hidden beyond the viewport.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -58,6 +58,7 @@ namespace UnityEngine.UI
 			get { return m_NormalizedPosition.x; }
 			set
 			{
+				value = Mathf.Clamp01(value);
 				var shift = MoveContent(value - m_NormalizedPosition.x, true);
 				m_NormalizedPosition.x = value;
 				if (shift != 0f)
@@ -72,6 +73,7 @@ namespace UnityEngine.UI
 			get { return m_NormalizedPosition.y; }
 			set
 			{
+				value = Mathf.Clamp01(value);
 				var shift = MoveContent(value - m_NormalizedPosition.y, false);
 				m_NormalizedPosition.y = value;
 				if (shift != 0f)
