@@ -495,12 +495,12 @@ namespace Game.Tests
 				EngineHost.Frame();
 				if (seen.Count == 0 || seen.Last() != text.text) seen.Add(text.text);
 			}
-			Assert.Equal(new[] { "", "Ready@UIText", "Steady@UIText", "Go@UIText", "" }, seen);
+			Assert.Equal(new[] { "", "Ready", "Steady", "Go!", "" }, seen);
 			BattleGenerator.GG2BaseBattleController.OnDelayBeforeNextWaveAnyBattle(2.5f);
 			EngineHost.Frame();
-			Assert.Equal("DelayBeforeNextWave@UIText 2", text.text);
+			Assert.Equal("Next wave in 2", text.text);
 			EngineHost.Run(50);
-			Assert.Equal("DelayBeforeNextWave@UIText 1", text.text);
+			Assert.Equal("Next wave in 1", text.text);
 			EngineHost.Run(50);
 			Assert.False(text.transform.parent.gameObject.activeSelf);
 			AssertNoCoreExceptions();

@@ -153,7 +153,7 @@ namespace Game.Tests
 		public void QuestDropIsForcedAfterItsAttempts()
 		{
 			Boot();
-			QuestProfileBase quest = Profile<QuestProfileBase>(300);
+			QuestProfileBase quest = Profile<QuestProfileBase>(3002);
 			quest.Model.QuestDrop[0].Chance = 0;
 			ArenaProfileBase arena = Profile<ArenaProfileBase>(110);
 			int[] drops = Enumerable.Range(0, 6).Select(i => quest.GenerateDrop(1, arena, new List<MobProfileBase>()).Count).ToArray();

@@ -163,7 +163,7 @@ namespace Game.Tests
 			Click(cards[1].transform.Find("InfoButton").GetComponent<Button>());
 			Transform info = Host.Scenes.Screens[ScreenTypes.libraryScreen].transform.Find("QuestInfoPanel");
 			Assert.True(info.gameObject.activeSelf);
-			Assert.Equal(("Bring the letter back to the lanista.", "0 / 1"), (info.Find("Description").GetComponent<Text>().text, info.Find("Progress").GetComponent<Text>().text));
+			Assert.Equal(("Bring the letter back to the lanista.\nDrops by chance", "0 / 1"), (info.Find("Description").GetComponent<Text>().text, info.Find("Progress").GetComponent<Text>().text));
 			RunUntil(() => info.Find("PossibleRewards").GetComponentsInChildren<RewardElement>().Length == 2, 5);
 			Click(info.Find("Dialogue").GetComponent<Button>());
 			Assert.Equal(ScreenTypes.dialog, Current);

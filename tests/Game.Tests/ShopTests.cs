@@ -116,12 +116,14 @@ namespace Game.Tests
 			bank.GetComponent<BankScreen>().OpenPanel(bank.transform.Find("StarterPacks").gameObject);
 			EngineHost.Frame();
 			Assert.Equal(new[] { 2504, 2505 }, bank.transform.Find("StarterPacks").GetComponentsInChildren<IAPElement>().Select(e => e.Profile.Id));
-			int hard = PlayerDataManager.GetCurrency(Currency.Hard), jobs = LoaderJobs;
+			// The player owns the totem, as every player does after the totem tutorial.
+			PlayerDataManager.AddItem(EntityProfilesDb.GetProfile(204) as ItemProfileBase, 1);
+			int hard = PlayerDataManager.GetCurrency(Currency.Hard), jobs = LoaderJobs, swords = Owned(2100);
 			StoreStandIn.CompleteNextPurchase("com.game.starter_1");
 			Offer(bank, 2504).BuyButton.onClick.Invoke();
 			EngineHost.Run(3);
 			Assert.Equal(hard + 200, PlayerDataManager.GetCurrency(Currency.Hard));
-			Assert.Equal(1, Owned(204));
+			Assert.Equal(swords + 1, Owned(2100));
 			Assert.Contains(2504, Saved().PurchasedStarterPack);
 			Assert.Equal(jobs, LoaderJobs);
 			Assert.Equal(3, Panel("InAppsRewardPanel").GetComponentsInChildren<InfoSlotWidget>().Length);
