@@ -19,11 +19,8 @@ namespace Game.Tests
 			DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataPath);
 			Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
-			EngineHost.Reset();
-			UnityEngine.Random.InitState(0);
-			ResetStatics();
 			Debug.Silent = true;
-			Host.Scenes.Register();
+			Restart();
 		}
 
 		// The game keeps singletons and events in statics; a new start has them at their first values (empty collections emptied anew).
