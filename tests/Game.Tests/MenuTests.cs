@@ -88,7 +88,7 @@ namespace Game.Tests
 			Assert.False(Host.Scenes.Screens[ScreenTypes.province].activeSelf);
 			Transform info = Host.Scenes.Screens[ScreenTypes.arena].transform;
 			Assert.Equal(buttons[0].Arena.GetLocalizedName(), info.Find("ArenaInfo/arenaName").GetComponent<UnityEngine.UI.Text>().text);
-			Assert.Equal(LocalizationUtility.GetText("Mode@UIText") + LocalizationUtility.GetText("Normal@Modes") + " (1 " + LocalizationUtility.GetText("Wave@UIText") + ")", info.Find("ArenaInfo/modeTextField").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("Mode: Normal (1 Wave)", info.Find("ArenaInfo/modeTextField").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.Equal(PlayerDataManager.GetPossibleArenaRewards(BattleGenerator.StaticBattleGenerator.CurrentArena).Count, info.GetComponentsInChildren<RewardElement>().Length);
 
 			int hard = PlayerDataManager.GetCurrency(Currency.Hard);

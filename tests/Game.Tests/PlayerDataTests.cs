@@ -150,9 +150,10 @@ namespace Game.Tests
 			var sent = LocalPushNotificationManager.Scheduled;
 			Assert.Equal(3 + 2, sent.Count);
 			Assert.Equal(sent[0].showTime.AddMinutes(240), sent[1].showTime);
-			Assert.Contains(sent, n => n.title == "TrainingDone@Notify" && Math.Abs((n.showTime - DateTime.Now.AddHours(1)).TotalMinutes) < 1);
+			Assert.Equal("The arena awaits", sent[0].title);
+			Assert.Contains(sent, n => n.title == "Training done" && n.message == "Your gladiator has finished training." && Math.Abs((n.showTime - DateTime.Now.AddHours(1)).TotalMinutes) < 1);
 			double cooldown = Profile<ChestProfile>(203).Chest.OpeningCooldown;
-			Assert.Contains(sent, n => n.title == "ChestReady@Notify" && Math.Abs((n.showTime - DateTime.Now.AddSeconds(cooldown)).TotalMinutes) < 1);
+			Assert.Contains(sent, n => n.title == "Chest ready" && n.message == "Your chest can be opened now." && Math.Abs((n.showTime - DateTime.Now.AddSeconds(cooldown)).TotalMinutes) < 1);
 
 			EngineHost.SendApplicationPause(false);
 			Assert.Empty(LocalPushNotificationManager.Scheduled);

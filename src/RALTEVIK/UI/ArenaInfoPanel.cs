@@ -52,7 +52,7 @@ namespace RALTEVIK.UI
             // The wave count depends on the level of the first player avatar.
             int wavesCount = BattleGenerator.StaticBattleGenerator.CurrentArena.GetWaves(PlayerDataManager.GetPlayerAvatar(0).GetCurrentLevel()).Count;
 
-            // Mode names are appended directly after the "Mode" label with no separator. An
+            // Mode names are appended directly after the "Mode" label, whose term ends with its separator. An
             // unlisted mode adds no name and leaves the description unchanged.
             string modeText = string.Format("{0}", LocalizationUtility.GetText("Mode@UIText"));
             switch (battleMode)
