@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine's Collider: a solid on its object's world transform that Physics casts and overlaps test.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public abstract class Collider : Component
@@ -6,6 +8,14 @@ namespace UnityEngine
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] bool m_IsTrigger;
 		[SerializeField] PhysicMaterial m_Material;
+
+		// Every collider made and not yet found destroyed; Physics.Live filters it.
+		internal static readonly List<Collider> made = new List<Collider>();
+
+		protected Collider()
+		{
+			made.Add(this);
+		}
 
 		public bool enabled
 		{

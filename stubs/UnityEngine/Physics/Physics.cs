@@ -76,13 +76,15 @@ namespace UnityEngine
 			return x < y ? (x, y) : (y, x);
 		}
 
-		// Enabled colliders on active objects whose layer is in the mask.
+		// Enabled colliders on live objects whose layer is in the mask, in the objects' order of making, as FindObjectsOfType gives them.
 		internal static List<Collider> Live(int layerMask)
 		{
+			Collider.made.RemoveAll(c => c.destroyed);
 			var result = new List<Collider>();
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
-				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0)
+			foreach (Collider c in Collider.made)
+				if (c.go != null && c.go.IsLive && c.enabled && (layerMask & (1 << c.go.layer)) != 0)
 					result.Add(c);
+			result.Sort((a, b) => a.go != b.go ? a.go.instanceId.CompareTo(b.go.instanceId) : a.go.components.IndexOf(a).CompareTo(b.go.components.IndexOf(b)));
 			return result;
 		}
 
