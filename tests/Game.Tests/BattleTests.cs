@@ -73,7 +73,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMapsArenaAndFightStartAWaveThePlayerWinsAndTheVictoryIsSaved()
+		public void TheMapsArenaAndFightStartAWaveThePlayerWinsTheVictoryIsSavedAndTheOpenedArenaIsAnnouncedOnce()
 		{
 			PastTheFirstTutorials();
 			List<string> notices = new List<string>();
@@ -125,6 +125,19 @@ namespace Game.Tests
 			Assert.Equal(0, PlayerDataManager.GainedLevels);
 			Click(On(ScreenTypes.levelUpScreen, "Continue"));
 			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 600);
+
+			// Back on the province, the arena the win opened is announced once.
+			Transform notice = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify");
+			RunUntil(() => notice.gameObject.activeSelf, 600);
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
+			Assert.Equal(("Arena opened", EntityProfilesDb.GetProfile(111).GetLocalizedName() + " is now open to you."), (notice.Find("Title").GetComponent<Text>().text, notice.Find("Description").GetComponent<Text>().text));
+			Click(notice.Find("Action"));
+			for (int i = 0; i < 400; i++)
+			{
+				EngineHost.Frame();
+				Assert.False(notice.gameObject.activeSelf && notice.Find("Title").GetComponent<Text>().text == "Arena opened");
+			}
+			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

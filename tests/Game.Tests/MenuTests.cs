@@ -79,8 +79,7 @@ namespace Game.Tests
 			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
 			Assert.Contains("ArenaLocked", notices);
 			Transform notice = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify");
-			RunUntil(() => notice.gameObject.activeSelf, 100);
-			Assert.Equal("Win at Ludus first.", notice.Find("Description").GetComponent<UnityEngine.UI.Text>().text);
+			RunUntil(() => notice.gameObject.activeSelf && notice.Find("Description").GetComponent<UnityEngine.UI.Text>().text == "Win at Ludus first.", 400);
 			buttons[0].OnPointerClick(null);
 			Assert.Equal(ScreenTypes.arena, UI.CurrentScreen.ScreenType);
 			Assert.Contains(110, PlayerDataManager.PlayerData.NewArenas);

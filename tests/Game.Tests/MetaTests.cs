@@ -148,9 +148,9 @@ namespace Game.Tests
 			GameObject notice = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify").gameObject;
 			Text description = notice.transform.Find("Description").GetComponent<Text>();
 			EngineHost.Run(100);
-			Assert.False(notice.activeSelf);
+			Assert.DoesNotContain("quest", description.text);
 			UI.SwitchScreen(ScreenTypes.libraryScreen);
-			RunUntil(() => notice.activeSelf, 10);
+			RunUntil(() => notice.activeSelf && description.text.Contains("quest"), 10);
 			Assert.Equal("This quest opens on Friday.", description.text);
 			RunUntil(() => !notice.activeSelf || description.text != "This quest opens on Friday.", 300);
 			RunUntil(() => notice.activeSelf, 10);
