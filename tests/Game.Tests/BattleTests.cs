@@ -126,11 +126,20 @@ namespace Game.Tests
 			Click(On(ScreenTypes.levelUpScreen, "Continue"));
 			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 600);
 
-			// Back on the province, the arena the win opened is announced once.
+			// Back on the province, the notices met before the battle are closed, then the arena the win opened is announced once.
 			Transform notice = Host.Scenes.Screens[ScreenTypes.empty].transform.parent.Find("[Notifies]/Notify");
+			foreach (string before in new[] { "Win at Ludus first.", "Reach level 2 to fight here." })
+			{
+				RunUntil(() => notice.gameObject.activeSelf, 600);
+				Assert.Equal(before, notice.Find("Description").GetComponent<Text>().text);
+				Click(notice.Find("Action"));
+			}
 			RunUntil(() => notice.gameObject.activeSelf, 600);
 			Assert.Equal(ScreenTypes.province, UI.CurrentScreen.ScreenType);
 			Assert.Equal(("Arena opened", EntityProfilesDb.GetProfile(111).GetLocalizedName() + " is now open to you."), (notice.Find("Title").GetComponent<Text>().text, notice.Find("Description").GetComponent<Text>().text));
+			// The camera's look at the arena sends the notice again while it shows; tapped, it does not come back.
+			MainMenuCameraController.LookOnArena(EntityProfilesDb.GetProfile(111) as ArenaProfileBase);
+			EngineHost.Frame();
 			Click(notice.Find("Action"));
 			for (int i = 0; i < 400; i++)
 			{

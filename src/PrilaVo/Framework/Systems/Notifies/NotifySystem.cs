@@ -120,7 +120,7 @@ namespace PrilaVo.Framework.Systems.Notifies
             if( profile != null )
             {
                 // A non-repeatable profile keeps one pending notify per trigger; a repeat message
-                // replaces its data.
+                // replaces its data, also in the notify that is showing.
                 if( !profile.Model.Repeatable )
                 {
                     var notify = notifies.Find( x => x.Profile.Model.TriggerKey == message.Type );
@@ -128,7 +128,13 @@ namespace PrilaVo.Framework.Systems.Notifies
                     if( !(notify is null) )
                     {
                         var customData = message.Data as NotifyCustomData;
-                        notifies[notifies.IndexOf( notify )] = new Notify( profile, customData );
+                        var replacement = new Notify( profile, customData );
+                        notifies[notifies.IndexOf( notify )] = replacement;
+                        if( currentNotify == notify )
+                        {
+                            currentNotify = replacement;
+                            element.Init( replacement );
+                        }
                     }
                     else
                     {
