@@ -169,7 +169,6 @@ namespace AdapterRPGtoTPC
                         tempI++;
                         continue;
                     }
-                    var trans = ((Animator)_playDir.GetGenericBinding(i.sourceObject)).transform;
                     _playDir.SetGenericBinding(i.sourceObject, animator);
                     break;
                 }
