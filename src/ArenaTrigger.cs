@@ -79,6 +79,8 @@ public class ArenaTrigger : MonoBehaviour
 
 	private void OnEnable()
 	{
+		_arenasObjects[_arenaProfile] = gameObject;
+
 		Init();
 
 		PlayerDataManager.OnLevelChanged += PlayerDataManagerOnLevelChanged;
@@ -139,9 +141,9 @@ public class ArenaTrigger : MonoBehaviour
 		
 		gameObject.SetActive(true);
 		
-		// The effect plays when either condition holds, unlike Init, which needs both; a marker
-		// can get the effect while still showing the lock material.
-		if (PlayerDataManager.GetArenaStatus(ArenaProfile.Id) == ArenaStatus.Unlocked || inLevelRange)
+		// The effect plays only when both conditions hold, as in Init, so a marker never gets the
+		// effect while still showing the lock material.
+		if (PlayerDataManager.GetArenaStatus(ArenaProfile.Id) == ArenaStatus.Unlocked && inLevelRange)
 		{
 			// NewArenas records arenas already announced, so the effect and notice play at most
 			// once per arena across sessions, as the list is saved.
