@@ -36,6 +36,8 @@ public class CloudSaver
 
 	private ConnectingState connectionState;
 
+	private CloudSaveType lastCloudSaveType = CloudSaveType.AndroidDeviceId;
+
 	public static event Action OnConnectedToPlayFab;
 	public static event Action<PlayFabError> OnFailedToConnectToPlayfab;
 
@@ -133,9 +135,14 @@ public class CloudSaver
 	/// </summary>
 	public void ConnectToPlayfab(CloudSaveType cloudSaveType, Action onSuccess, Action<Exception> onFail)
     {
+        lastCloudSaveType = cloudSaveType;
+
         Action<LoginResult> OnSuccess = loginResult =>
         {
-            PlayFabId = loginResult.PlayFabId;
+            if (loginResult != null)
+            {
+                PlayFabId = loginResult.PlayFabId;
+            }
             if (onSuccess != null)
             {
                 onSuccess();
@@ -186,7 +193,7 @@ public class CloudSaver
 	}
 
     /// <summary>
-    /// Reconnects always use the Android device ID login, whatever type was used at first.
+    /// Reconnects use the login type of the last ConnectToPlayfab call.
     /// </summary>
     private void TryToConnectAgain()
     {
@@ -202,7 +209,7 @@ public class CloudSaver
             // succeeds.
             nextConnectionTime = Time.unscaledTime + connectionTimeOut;
 
-            ConnectToPlayfab(CloudSaveType.AndroidDeviceId, null, null);
+            ConnectToPlayfab(lastCloudSaveType, null, null);
         }
     }
 
