@@ -24,10 +24,6 @@ namespace DZ_RPG_Engine
 				if (_instance==null)
 				{
 					_instance = Resources.Load<RPGObjectsAsset>("RPGObjectsAsset");
-					// Subscribes once, when the instance is first built, then applies any remote
-					// values already fetched before returning.
-					RemoteSettings.Updated += HandleRemoteUpdate;
-					HandleRemoteUpdate ();
 					if (_instance==null)
 					{
 						// An empty asset stands in when nothing could be loaded, so the Weapons,
@@ -35,6 +31,10 @@ namespace DZ_RPG_Engine
 						_instance  = CreateInstance<RPGObjectsAsset>();
 
 					}
+					// Subscribes once, when the instance is first built, then applies any remote
+					// values already fetched before returning.
+					RemoteSettings.Updated += HandleRemoteUpdate;
+					HandleRemoteUpdate ();
 				}
 				return _instance;
 			}
@@ -177,7 +177,7 @@ namespace DZ_RPG_Engine
 				// Only exact level and fraction matches are built, each call creating new
 				// characters; no match gives an empty array.
 				if ((npc.Level == level) && (npc.Fraction == fraction))
-					res.Add (npc.GetHuman ());
+					res.Add (npc.GetHuman (fraction));
 			}
 			return res.ToArray ();
 		}
