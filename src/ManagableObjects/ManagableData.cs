@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -32,15 +33,15 @@ namespace ManagableObjects
             if (PropertyInfo != null)
             {
                 // Only int, float, string and bool are handled, and other types are ignored. Parse
-                // throws on bad text, and float.Parse takes the decimal separator from the current
-                // culture.
+                // throws on bad text, and float.Parse expects a dot as the decimal separator
+                // whatever the current culture.
                 switch (PropertyInfo.PropertyType.FullName)
                 {
                     case "System.Int32":
                         PropertyInfo.SetValue(TargetComponent, int.Parse(value), null);
                         break;
                     case "System.Single":
-                        PropertyInfo.SetValue(TargetComponent, float.Parse(value), null);
+                        PropertyInfo.SetValue(TargetComponent, float.Parse(value, CultureInfo.InvariantCulture), null);
                         break;
                     case "System.String":
                         PropertyInfo.SetValue(TargetComponent, value, null);
