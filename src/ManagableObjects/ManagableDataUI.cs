@@ -43,7 +43,8 @@ namespace ManagableObjects
             // Rows are destroyed and the list cleared so the next window starts empty.
             foreach (var dataItem in _dataItems)
             {
-                Destroy(dataItem.gameObject);
+                if (dataItem)
+                    Destroy(dataItem.gameObject);
             }
             _dataItems.Clear();
             
