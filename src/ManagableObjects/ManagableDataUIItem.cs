@@ -119,7 +119,7 @@ namespace ManagableObjects
             {
                 case ManagableData.ManagableDataMode.Property:
                     // The value is read again every frame, so changes made elsewhere show up.
-                    _currentValueText.text = _managableData.GetValue().ToString();
+                    _currentValueText.text = Convert.ToString(_managableData.GetValue());
                     break;
                 case ManagableData.ManagableDataMode.Method:
                     break;
