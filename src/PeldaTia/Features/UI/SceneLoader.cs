@@ -36,10 +36,11 @@ namespace PeldaTia.Features.UI
 
         public void LoadScene()
         {
-            // The parameterless overload always loads build index 1 and does nothing in Fake mode.
+            // The parameterless overload always loads build index 1.
             switch (progressType)
             {
                 case ProgressTypes.Fake:
+                    StartCoroutine(LoadSceneWithFakeProgress(1));
                     break;
                 case ProgressTypes.Real:
                     StartCoroutine(LoadSceneWithRealProgress(1));
