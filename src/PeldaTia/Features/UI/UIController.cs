@@ -131,12 +131,19 @@ namespace PeldaTia.Features.UI
             if (!fader)
             {
                 // Falls back to a scene object named exactly "[Fader]".
-                fader = GameObject.Find("[Fader]").GetComponent<Image>();
+                var faderObject = GameObject.Find("[Fader]");
+                if (faderObject)
+                {
+                    fader = faderObject.GetComponent<Image>();
+                }
             }
 
             // The fader never takes clicks, so the UI under it stays usable even while it is
             // opaque.
-            fader.raycastTarget = false;
+            if (fader)
+            {
+                fader.raycastTarget = false;
+            }
         }
 
         protected override void SetupParams()
@@ -237,7 +244,7 @@ namespace PeldaTia.Features.UI
 
         public bool ShowNextScreen()
         {
-            if (nextScreen == ScreenTypes.none)
+            if (nextScreen == ScreenTypes.none || nextScreen == 0)
             {
                 return false;
             }
