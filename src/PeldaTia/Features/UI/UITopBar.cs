@@ -145,6 +145,7 @@ namespace PeldaTia.Features.UI
             // immediately.
             if (_canvasGroup.alpha <= 0.0f)
             {
+                _canvasGroup.blocksRaycasts = false;
                 _updateHandler = null;
                 return;
             }
