@@ -24,7 +24,7 @@ namespace PeldaTia.Framework.Data.Profiles.Units
         
         /// <summary>
         /// Created lazily so a deserialized profile gets a controller; its callbacks are forwarded
-        /// to the public events. The controller built in InitProfile is not wired to them.
+        /// to the public events, as are those of the controller built in InitProfile.
         /// </summary>
         public LevelBase LevelController
         {
@@ -54,6 +54,8 @@ namespace PeldaTia.Framework.Data.Profiles.Units
             levelController = new LevelBase();
             
             levelController.Init(GetLevelProfile());
+            levelController.OnLevelChangedCallback += OnLevelChangedCallback;
+            levelController.OnExperienceChangedCallback += OnExperienceChangedCallback;
         }
 
         private void OnLevelChangedCallback(int prev, int next)
