@@ -50,12 +50,15 @@ namespace PeldaTia.Framework.Data.Properties
 
         #region Public functions
         /// <summary>
-        /// The new list has capacity 6 but a count of zero, so indexing it throws
-        /// ArgumentOutOfRangeException.
+        /// Resets the list to six entries, one per culture, with placeholder texts.
         /// </summary>
         public void InitComponent()
         {
             localizations = new List<LocalizationProperty>(6);
+            for (int i = 0; i < 6; i++)
+            {
+                localizations.Add(new LocalizationProperty());
+            }
 
             localizations[0].First = Cultures.Ru;
             localizations[0].Second = "Empty Ru text";
