@@ -28,12 +28,7 @@ namespace PeldaTia.Project.Features.Stats.Data.Leveling
 
         public void IncreaseCurrentLevel()
         {
-            var prevLevel = LevelCurrentValue;
             IncreaseCurrentLevelInternal();
-            if (prevLevel != LevelCurrentValue)
-            {
-                OnLevelChangedCallback?.Invoke(prevLevel, LevelCurrentValue);
-            }
         }
         
         private void IncreaseCurrentLevelInternal()
