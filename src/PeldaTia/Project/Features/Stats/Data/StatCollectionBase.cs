@@ -109,8 +109,8 @@ namespace PeldaTia.Project.Features.Stats.Data
 
         public bool HasStatInCollection(StatTypes type)
         {
-            // Every stat in the list must derive from StatModifiable, or this cast throws.
-            foreach (StatModifiable mod in stats)
+            // Any stat type is matched here; modifiability is checked by the callers.
+            foreach (StatBase mod in stats)
             {
                 if (mod.Type == type)
                 {
