@@ -312,7 +312,8 @@ public static class PlayerDataPvPExtension
                     break;
                 }
             }
-        }, null);
+        },
+        (error) => {Debug.LogError("RequestPvPUnitProfile Error -> " + error.Error); OnUnitLoaded?.Invoke(null);});
     }
 
     public static int GetPvPGroupIndex(int pvpRaitingPosition)
