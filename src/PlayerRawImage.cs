@@ -66,6 +66,11 @@ public class PlayerRawImage : MonoBehaviour
         _targetAlpha = 0;
         // The copy is made at the same size and format as the live texture, because
         // Graphics.CopyTexture needs them to match. A new texture is allocated on every call.
+        if (_copyTexture != null)
+        {
+            _copyTexture.Release();
+            Destroy(_copyTexture);
+        }
         _copyTexture = new RenderTexture(_mainTexture.width, _mainTexture.height, _mainTexture.depth, _mainTexture.format);
         Graphics.CopyTexture(_mainTexture, _copyTexture);
         _rawImage.texture = _copyTexture;
@@ -73,6 +78,11 @@ public class PlayerRawImage : MonoBehaviour
 
     private void BeforeHide()
     {
+        if (_copyTexture != null)
+        {
+            _copyTexture.Release();
+            Destroy(_copyTexture);
+        }
         _copyTexture = new RenderTexture(_mainTexture.width, _mainTexture.height, _mainTexture.depth, _mainTexture.format);
         Graphics.CopyTexture(_mainTexture, _copyTexture);
         _rawImage.texture = _copyTexture;

@@ -106,6 +106,11 @@ namespace UnityEngine
 
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
+
+		// Frees the GPU copy in Unity; the pixels here go with the object.
+		public void Release()
+		{
+		}
 	}
 
 	public static class Graphics
