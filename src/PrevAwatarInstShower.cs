@@ -42,6 +42,14 @@ public class PrevAwatarInstShower : MonoBehaviour
     {
         PlayerVisualizator.OnBeforeDestroyPlayer -= OnBeforeDestroy;
 
+        if (_rendText != null)
+        {
+            _rawImage.texture = null;
+            _rendText.Release();
+            Destroy(_rendText);
+            _rendText = null;
+        }
+
         // The manager may already be gone during scene teardown.
         if (GameManager.Instance == null)
         {
