@@ -80,12 +80,13 @@ namespace PrilaVo.Framework.Systems.Abilities
         }
         
         /// <summary>
-        /// This does not remove the ability from activeAbilitys, so it can stay usable until the
-        /// list is rebuilt.
+        /// This also removes the ability from activeAbilitys, so it is no longer usable.
         /// </summary>
         public void RemoveAbility(Ability ability)
         {
             abilitys.Remove(ability);
+            if (activeAbilitys.Contains(ability))
+                DeactivateAbility(ability);
             OnRemoveAbility?.Invoke(ability);
         }
 
