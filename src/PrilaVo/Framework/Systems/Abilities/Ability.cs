@@ -19,15 +19,6 @@ namespace PrilaVo.Framework.Systems.Abilities
         public Ability(AbilityProfile profile)
         {
             _profile = profile;
-
-            // Subscribes to a static event, which keeps this object reachable, so the finalizer
-            // cannot run while the subscription holds.
-            TPCGlobalEventSystem.OnDamage += OnDamage;
-        }
-
-        ~Ability()
-        {
-            TPCGlobalEventSystem.OnDamage -= OnDamage;
         }
 
         /// <summary>
@@ -83,6 +74,8 @@ namespace PrilaVo.Framework.Systems.Abilities
         /// </summary>
         public void Activate()
         {
+            TPCGlobalEventSystem.OnDamage -= OnDamage;
+            TPCGlobalEventSystem.OnDamage += OnDamage;
             foreach (var statEffectProperty in _profile.Ability.StatEffects)
             {
                 if (statEffectProperty.ActivationBy == AbilityEffectActivationType.OnPassive)
@@ -97,6 +90,7 @@ namespace PrilaVo.Framework.Systems.Abilities
 
         public void Deactivate()
         {
+            TPCGlobalEventSystem.OnDamage -= OnDamage;
         }
 
         private AbilityProfile _profile;
