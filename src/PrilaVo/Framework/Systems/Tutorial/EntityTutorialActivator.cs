@@ -292,7 +292,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
 		{
 			// Closes any open step first so its Stop event and PlayFab report go out before state
 			// is reset.
-			OnStepComplite();
+			if (currentTutorialStep != null) OnStepComplite();
 			currentTutorialStep = null;
 			currentTutorial = null;
 			TutorialController.OnStateChanged?.Invoke();
