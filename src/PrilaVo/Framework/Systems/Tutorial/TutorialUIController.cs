@@ -234,7 +234,7 @@ namespace PrilaVo.Framework.Systems.Tutorial
 
         private void OnFadeUp(PointerEventData eventData)
         {
-            foreach (var objectData in _dragebleObjects)
+            foreach (var objectData in _dragebleObjects.ToArray())
             {
                 if (objectData.onUp == null)
                 {
