@@ -48,6 +48,10 @@ public class ProvinceTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         if (baseImage != null)
         {
             provinceColor = baseImage.color;
+            if (!IsProvinceEvalible())
+            {
+                baseImage.color = blockedColor;
+            }
         }
 
         var images = GetComponentsInChildren<Image>();
@@ -58,6 +62,7 @@ public class ProvinceTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                 _raycastedImages.Add(image);
             }
         }
+        OnZoom(MainMenuCameraController.CurrentZoomLevel);
     }
     private List<Image> _raycastedImages = new List<Image>();
 
