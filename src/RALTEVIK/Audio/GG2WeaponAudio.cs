@@ -141,7 +141,9 @@ namespace RALTEVIK.Audio
 				weaponProfile = sourceData.GetEquipmentProfile(EquipmentSlots.HeavyWeapon) as WeaponProfileBase;
 			if (weaponProfile == null)
 				weaponProfile = sourceData.GetEquipmentProfile(EquipmentSlots.RangeWeapon) as WeaponProfileBase;
-			// Unlike the miss handler, this path has no null check on the weapon profile.
+			// A unit without a weapon profile plays no blocked hit sound.
+			if (weaponProfile == null)
+				return;
 			AudioClip clip = weaponProfile.Weapon.HitBlockedSounds[Random.Range(0, weaponProfile.Weapon.HitBlockedSounds.Count())].Second;
 			AudioSource.PlayClipAtPoint(clip, arg1.Source.ObjTransform.position, GameManager.Instance.Audio.SoundVolume);
 		}
