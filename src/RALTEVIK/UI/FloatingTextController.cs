@@ -33,9 +33,10 @@ namespace RALTEVIK.UI
         public void Populate(Transform parent, string label, Color color, int size)
         {
             GameObject instance = Instantiate(prefab, parent.position, parent.rotation);
-            // worldPositionStays false makes the spawn position count as a local offset under the
-            // canvas.
+            // The label keeps the prefab's scale under the canvas and is then moved onto the
+            // object's world position.
             instance.transform.SetParent(canvas.transform, false);
+            instance.transform.position = parent.position;
 
             Text text = instance.GetComponent<Text>();
 
