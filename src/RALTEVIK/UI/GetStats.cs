@@ -24,8 +24,8 @@ namespace RALTEVIK.UI
 			var list = RPGGOTransformsManager.GetAllRPG<HumanCharacter>();
 			if (list.Length > 0)
 			{
-				// First throws when characters exist but none is controlled by the player.
-				humanCharacter = list.First(x => x.ControlledByPlayer);
+				// Stays null when characters exist but none is controlled by the player.
+				humanCharacter = list.FirstOrDefault(x => x.ControlledByPlayer);
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace RALTEVIK.UI
 				var list = RPGGOTransformsManager.GetAllRPG<HumanCharacter>();
 				if (list.Length > 0)
 				{
-					humanCharacter = list.First(x => x.ControlledByPlayer);
+					humanCharacter = list.FirstOrDefault(x => x.ControlledByPlayer);
 				}
 
 				return;
