@@ -129,9 +129,10 @@ namespace RALTEVIK.UI
                 
                 case SlotContentTypes.Item:
                     itemLayer.SwitchCanvasGroup();
-                    // SwitchInfoLayersOff does not reset itemLevel, so it is re-enabled here after
-                    // Init may have hidden it.
+                    // SwitchInfoLayersOff does not reset itemLevel or itemExp, so they are re-enabled
+                    // here after Init may have hidden them.
                     itemLevel.gameObject.SetActive(true);
+                    itemExp.gameObject.SetActive(true);
                     break;
                 
                 case SlotContentTypes.Totem:
@@ -268,6 +269,7 @@ namespace RALTEVIK.UI
                     else
                     {
                         itemLevel.gameObject.SetActive(false);
+                        currencyLayer.SwitchCanvasGroup();
                     }
                 }
                 else
@@ -276,6 +278,7 @@ namespace RALTEVIK.UI
                     itemExp.gameObject.SetActive(false);
                     itemLevel.gameObject.SetActive(false);
                     
+                    currencyLayer.SwitchCanvasGroup();
                     currencyAmount.gameObject.SetActive(true);
                 }
             }
