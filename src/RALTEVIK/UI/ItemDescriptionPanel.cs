@@ -41,6 +41,7 @@ namespace RALTEVIK.UI
         private bool showCompareValues;
 
         private float enableTime;
+        private ItemProfileBase shownEntity;
 
         /// <summary>
         /// The timer starts on every enable, so each reopening gets the full autoCloseTime.
@@ -79,9 +80,10 @@ namespace RALTEVIK.UI
             if (!entity)
                 return;
 
-            // This toggles rather than shows, so calling it twice with the same item closes the
-            // card again.
-            gameObject.SetActive(!gameObject.activeSelf);
+            // This toggles for the same item, so calling it twice with the same item closes the
+            // card again; a different item is shown.
+            gameObject.SetActive(!(gameObject.activeSelf && entity == shownEntity));
+            shownEntity = entity;
 
             var gradeProfiles = EntityProfilesDb.GetProfiles<GradeProfile>();
 
@@ -111,6 +113,7 @@ namespace RALTEVIK.UI
             gameObject.SetActive(true);
 
             ItemProfileBase entity = EntityProfilesDb.GetProfile(slot.First.First) as ItemProfileBase;
+            shownEntity = entity;
 
             itemName.text = entity.GetLocalizedName();
             // Every matching check overwrites the name, so the last matching keyword in this order
