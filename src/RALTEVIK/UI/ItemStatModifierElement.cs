@@ -48,7 +48,7 @@ namespace RALTEVIK.UI
             }
 
             // This flag is true only for the None and AbsoluteTotal types and is passed on to
-            // GetStatCurrentValue.
+            // GetStatCurrentValue; the compared value below takes it from its own modifier's type.
             var isPercent = statModifier.First == StatModifierType.None ||
                             statModifier.First == StatModifierType.AbsoluteTotal;
             var value = slot.First.GetStatCurrentValue(statModifier.Second, slot.First.Second.Index, isPercent);
@@ -106,8 +106,8 @@ namespace RALTEVIK.UI
                     return;
                 }
 
-                isPercent = statModifier.First == StatModifierType.None ||
-                            statModifier.First == StatModifierType.AbsoluteTotal;
+                isPercent = comparedStatModifier.First == StatModifierType.None ||
+                            comparedStatModifier.First == StatModifierType.AbsoluteTotal;
                 var compareValue = comparedSlot.First.GetStatCurrentValue(comparedStatModifier.Second,
                     comparedSlot.First.Second.Index, isPercent);
 
