@@ -62,13 +62,16 @@ namespace RALTEVIK.UI
 
         /// <summary>
         /// Matches on the item's category against the slot's first type only; ids that are not
-        /// equipment give false.
+        /// equipment, or a slot with no types, give false.
         /// </summary>
         private bool CheckSlot(int id)
         {
             var profileBase = EntityProfilesDb.GetProfile(id) as EquipmentProfileBase;
 
             if (!profileBase)
+                return false;
+
+            if (this.slot.SlotTypes.Length == 0)
                 return false;
 
             if (profileBase.Item.ItemCategories.Second == this.slot.SlotTypes[0])
