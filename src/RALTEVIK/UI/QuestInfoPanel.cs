@@ -78,6 +78,7 @@ namespace RALTEVIK.UI
             nameText.text = profileBase.GetLocalizedName();
 
             var questStatus = PlayerDataManager.GetQuestStatus(profileBase.Id);
+            dialogueButton.gameObject.SetActive(true);
             // Each status picks a different description slot: Index for Locked, First for Active,
             // Second for Completed and RewardReceived. A status outside these throws.
             switch (questStatus)
