@@ -34,6 +34,7 @@ namespace RALTEVIK.UI
             hum.CurrentHealth = hum.MaxHealth;
             TPCStaticActionListner.TPCHuman.Actions.Moving.RagdollToStand.StartAction();
             BattleGenerator.GG2WaveSpawner.OnRevive();
+            OnResurrect?.Invoke(this);
         }
 
         private void Revive()
@@ -51,9 +52,7 @@ namespace RALTEVIK.UI
                     if (AdvertisingManager.Instance.IsReadyRewardedVideo(PrilaVo.AdvertisingManager.UnityPlacementIDs.rewardedVideo))
                     {
                         AdvertisingManager.Instance.ShowRewardedVideo(OnCompleteAds, PrilaVo.AdvertisingManager.UnityPlacementIDs.recoveryAfterDeath);
-                        // OnResurrect fires when the video starts, before OnCompleteAds, so
-                        // listeners count the revive even if the ad is not finished.
-                        OnResurrect?.Invoke(this);
+                        // OnResurrect fires from OnCompleteAds, once the ad is finished.
                     }
                     break;
                 case Types.forGold:
