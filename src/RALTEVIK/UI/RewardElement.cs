@@ -114,11 +114,13 @@ namespace RALTEVIK.UI
                 {
                     if (itemLevelText)
                     {
+                        itemLevelText.gameObject.SetActive(true);
                         itemLevelText.text = inventorySlotProperty.First.Second.Index.ToString();
                     }
 
                     if (progressSlider)
                     {
+                        progressSlider.gameObject.SetActive(true);
                         // Cast to float before dividing, otherwise integer division gives 0 until
                         // the level is full, e.g. 30/120 gives 0.25 rather than 0.
                         progressSlider.value = (float) inventorySlotProperty.First.Second.First /
