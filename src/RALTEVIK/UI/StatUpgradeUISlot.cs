@@ -70,8 +70,9 @@ namespace RALTEVIK.UI
       var players = AdapterRPGtoTPC.RPGGOTransformsManager.GetAllRPG<DZ_RPG_Engine.HumanCharacter>();
       if (players.Length > 0)
       {
-        var player = players.First(x => x.ControlledByPlayer);
-        currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
+        var player = players.FirstOrDefault(x => x.ControlledByPlayer);
+        if (player != null)
+          currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
       }
 
       var trainingElapsedTime = PlayerDataManager.GetStatTrainigElapsedTime();
@@ -91,8 +92,9 @@ namespace RALTEVIK.UI
       var players = AdapterRPGtoTPC.RPGGOTransformsManager.GetAllRPG<DZ_RPG_Engine.HumanCharacter>();
       if (players.Length > 0)
       {
-        var player = players.First(x => x.ControlledByPlayer);
-        currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
+        var player = players.FirstOrDefault(x => x.ControlledByPlayer);
+        if (player != null)
+          currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
       }
 
       var upgradeProperty = PlayerDataManager.GetStatsUpgrade();
@@ -113,8 +115,9 @@ namespace RALTEVIK.UI
       var players = AdapterRPGtoTPC.RPGGOTransformsManager.GetAllRPG<DZ_RPG_Engine.HumanCharacter>();
       if (players.Length > 0)
       {
-        var player = players.First(x => x.ControlledByPlayer);
-        currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
+        var player = players.FirstOrDefault(x => x.ControlledByPlayer);
+        if (player != null)
+          currentStatValue = player.StatsController.Stats.Find(x => x.Type == statProfile.Stat.StatModelProperty.First).StatValue;
       }
 
       // "0" rounds the stat for display, so 12.6 shows as 13 and with 2 queued points reads "13 +
@@ -173,7 +176,7 @@ namespace RALTEVIK.UI
       var players = AdapterRPGtoTPC.RPGGOTransformsManager.GetAllRPG<DZ_RPG_Engine.HumanCharacter>();
       if (players.Length > 0)
       {
-        var player = players.First(x => x.ControlledByPlayer);
+        var player = players.FirstOrDefault(x => x.ControlledByPlayer);
         if (player == null)
           return;
 
