@@ -41,7 +41,7 @@ namespace RALTEVIK.UI
 
         private void PlayerDataManagerOnSetTotem(TotemProfile profile)
         {
-            if (PlayerDataManager.IsTotemActive(profile))
+            if (humanCharacter != null && PlayerDataManager.IsTotemActive(profile))
             {
                 SetModifier(profile);
             }
@@ -55,7 +55,12 @@ namespace RALTEVIK.UI
 
         private void RpgObjectByDataBaseGeneratorOnGenerateHuman(HumanCharacter obj)
         {
+            if (!obj.ControlledByPlayer)
+            {
+                return;
+            }
             humanCharacter = obj;
+            statModifiers.Clear();
             SetModifiers();
         }
 
@@ -63,12 +68,12 @@ namespace RALTEVIK.UI
         {
             if (humanCharacter == null)
             {
-                // Searches each frame until a player-controlled character exists. First throws if
+                // Searches each frame until a player-controlled character exists. Stays null if
                 // the array is not empty but none is player-controlled.
                 var arr = RPGGOTransformsManager.GetAllRPG<HumanCharacter>();
                 if (arr.Length > 0)
                 {
-                    humanCharacter = arr.First(x =>
+                    humanCharacter = arr.FirstOrDefault(x =>
                     {
                         return x.ControlledByPlayer;
                     });
