@@ -55,7 +55,10 @@ namespace RALTEVIK.UI.fighting
             // otherwise.
             _target = attack.AiController.transform.GetComponentInChildren<Animator>().GetBoneTransform(HumanBodyBones.Head);
             // Placed at once so the first frame does not show the text at its prefab position.
-            transform.position = Camera.main.WorldToScreenPoint(_target.position + Vector3.up * 0.5f);
+            if (_target != null)
+            {
+                transform.position = Camera.main.WorldToScreenPoint(_target.position + Vector3.up * 0.5f);
+            }
         }
     }
 }
