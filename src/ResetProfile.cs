@@ -7,6 +7,7 @@ public class ResetProfile : MonoBehaviour
 {
 	public void Reset()
 	{
+		if (!Application.isPlaying) return;
 		    PlayerDataManager.Reset(OnComplete);		
 			
 			
