@@ -15,7 +15,7 @@ public class SplatMapImporter : MonoBehaviour {
         if (splatMap == null || terrain == null)
             return;
 
-        // The alphamap array is indexed [x, y, layer]. It is read whole and then written back in
+        // The alphamap array is indexed [y, x, layer]. It is read whole and then written back in
         // one call.
         float[,,] splatMapData = terrain.terrainData.GetAlphamaps(0, 0, terrain.terrainData.alphamapWidth, terrain.terrainData.alphamapHeight);
         int totalLayerAmount = terrain.terrainData.alphamapLayers;
@@ -28,7 +28,7 @@ public class SplatMapImporter : MonoBehaviour {
                 {
                     // Each layer takes one colour channel of the texture. More than four layers
                     // throws, and the texture must be readable.
-                    splatMapData[x, y, i] = splatMap.GetPixel(x, y)[i];
+                    splatMapData[y, x, i] = splatMap.GetPixel(x, y)[i];
                 }
             }
         }

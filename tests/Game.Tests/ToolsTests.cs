@@ -39,8 +39,8 @@ namespace Game.Tests
 			ContextMenu(importer, "Import Splat Map");
 
 			float[,,] alpha = data.GetAlphamaps(0, 0, 4, 4);
-			Assert.Equal(new[] { 0.1f, 0.2f, 0.3f }, new[] { alpha[1, 2, 0], alpha[1, 2, 1], alpha[1, 2, 2] });
-			Assert.Equal(0f, alpha[2, 1, 0]);
+			Assert.Equal(new[] { 0.1f, 0.2f, 0.3f }, new[] { alpha[2, 1, 0], alpha[2, 1, 1], alpha[2, 1, 2] });
+			Assert.Equal(0f, alpha[1, 2, 0]);
 		}
 
 		[Fact]

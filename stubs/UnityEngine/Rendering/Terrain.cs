@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Terrain and TerrainData: the alphamaps are a real [x, y, layer] array the host sizes.
+// Stand-in for UnityEngine's Terrain and TerrainData: the alphamaps are a real [y, x, layer] array the host sizes.
 namespace UnityEngine
 {
 	public sealed class Terrain : Behaviour
@@ -17,8 +17,8 @@ namespace UnityEngine
 	{
 		private float[,,] alphamaps = new float[0, 0, 0];
 
-		public int alphamapWidth { get { return alphamaps.GetLength(0); } }
-		public int alphamapHeight { get { return alphamaps.GetLength(1); } }
+		public int alphamapWidth { get { return alphamaps.GetLength(1); } }
+		public int alphamapHeight { get { return alphamaps.GetLength(0); } }
 		public int alphamapLayers { get { return alphamaps.GetLength(2); } }
 
 		// Host set-up: a square alphamap of resolution texels with this many layers, all zero.
@@ -29,14 +29,14 @@ namespace UnityEngine
 
 		public float[,,] GetAlphamaps(int x, int y, int width, int height)
 		{
-			var result = new float[width, height, alphamapLayers];
-			for (var i = 0; i < width; i++)
+			var result = new float[height, width, alphamapLayers];
+			for (var i = 0; i < height; i++)
 			{
-				for (var j = 0; j < height; j++)
+				for (var j = 0; j < width; j++)
 				{
 					for (var l = 0; l < alphamapLayers; l++)
 					{
-						result[i, j, l] = alphamaps[x + i, y + j, l];
+						result[i, j, l] = alphamaps[y + i, x + j, l];
 					}
 				}
 			}
@@ -52,7 +52,7 @@ namespace UnityEngine
 				{
 					for (var l = 0; l < map.GetLength(2) && l < alphamapLayers; l++)
 					{
-						alphamaps[x + i, y + j, l] = map[i, j, l];
+						alphamaps[y + i, x + j, l] = map[i, j, l];
 					}
 				}
 			}
