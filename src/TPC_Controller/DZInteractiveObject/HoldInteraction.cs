@@ -99,7 +99,7 @@ namespace TPC_Controller.DZInteractiveObject
 				// Worn items snap to the master's origin with identity rotation.
 				this.SubmessiveObject.ObjTransform.parent = this.MasterObject.ObjTransform;
 				this.SubmessiveObject.ObjTransform.localPosition = Vector3.zero;
-				this.SubmessiveObject.ObjTransform.localRotation = default(Quaternion);
+				this.SubmessiveObject.ObjTransform.localRotation = Quaternion.identity;
 			}
 			this.CalculateTargetHoldType();
 		}
