@@ -92,10 +92,10 @@ namespace TPC_Controller.DZInteractiveObject
             {
                 defaultGradient = _trailRender.colorGradient;
                 critGradient = new Gradient();
-                // Gradient.alphaKeys and colorKeys return copies, so these CopyTo calls and the
-                // alpha loop below do not change critGradient. Only the colorKeys assignment does.
-                defaultGradient.alphaKeys.CopyTo(critGradient.alphaKeys, 0);
-                defaultGradient.colorKeys.CopyTo(critGradient.colorKeys, 0);
+                // Gradient.alphaKeys and colorKeys return copies, so the alpha loop below does not
+                // change critGradient. Only the key assignments do.
+                critGradient.alphaKeys = defaultGradient.alphaKeys;
+                critGradient.colorKeys = defaultGradient.colorKeys;
                 for (int i = 0; i < critGradient.alphaKeys.Length; i++)
                 {
                     critGradient.alphaKeys[i].alpha = 1;
