@@ -84,7 +84,7 @@ namespace TPC_Controller {
             characterLoockVector = Vector3.ProjectOnPlane(-wallNormal, -gravitation).normalized;
             // Lifts the wall hit point along gravity by the height gap between the ledge hit and
             // the wall hit, putting the corner at the wall face on the ledge's height.
-            cornerPoint = Vector3.Distance(Vector3.Project(testPointOnLedge, gravitation), Vector3.Project(testPointAtWall, gravitation)) * gravitation + testPointAtWall;
+            cornerPoint = Vector3.Distance(Vector3.Project(testPointOnLedge, gravitation), Vector3.Project(testPointAtWall, gravitation)) * -gravitation + testPointAtWall;
             return true;
         }
     }
