@@ -30,6 +30,9 @@ namespace TPC_Controller
 			_tpcData.HumanInteractiveObject.OnAddActiveInteraction -= OnAddActiveInteraction;
 			_tpcData.HumanInteractiveObject.OnRemoveActiveInteraction -= OnRemoveActiveInteraction;
 			RemoveActions();
+			_attackInteractions.Clear();
+			_listForRootMove.Clear();
+			_dodgeInter = null;
 		}
 
 		private void OnAddActiveInteraction(Interaction intr)
@@ -205,9 +208,9 @@ namespace TPC_Controller
 				num2 = num3;
 			}
 
-			// When nothing is hit, hit.point stays at its default, yet the snap still runs while
-			// the feet are grounded. The step scales with speed, clamped to at least 1.
-			if (_tpcData.isFootsOnGround && num2 != 0f)
+			// The snap runs only when the ray hits ground and the feet are grounded. The step
+			// scales with speed, clamped to at least 1.
+			if (_tpcData.isFootsOnGround && num2 != 0f && hit.collider != null)
 			{
 				_tpcData.TransformTPC.position = Vector3.MoveTowards(_tpcData.TransformTPC.position, hit.point, alignSpeed * Mathf.Clamp(_tpcData.TargetVelocity.magnitude, 1f, 1000f));
 			}
