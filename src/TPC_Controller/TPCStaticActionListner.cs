@@ -32,10 +32,9 @@ namespace TPC_Controller
                 if(OnAddInteraction != null)
                     OnAddInteraction(rmInter);
             }
-            // The delegates as they are at this moment are attached; subscribers added to the
-            // static fields later are not reached through the Human.
-            _human.OnAddActiveInteraction += OnAddInteraction;
-            _human.OnRemoveActiveInteraction += OnRemoveInterection;
+            // Forwarders are attached so subscribers added to the static fields later are also reached.
+            _human.OnAddActiveInteraction += ForwardAddInteraction;
+            _human.OnRemoveActiveInteraction += ForwardRemoveInteraction;
         }
         private void OnDestroy()
         {
@@ -48,9 +47,19 @@ namespace TPC_Controller
                 if (OnRemoveInterection != null)
                     OnRemoveInterection(rmInter);
             }
-            _human.OnAddActiveInteraction -= OnAddInteraction;
-            _human.OnRemoveActiveInteraction -= OnRemoveInterection;
+            _human.OnAddActiveInteraction -= ForwardAddInteraction;
+            _human.OnRemoveActiveInteraction -= ForwardRemoveInteraction;
             _human = null;
+        }
+        private void ForwardAddInteraction(Interaction inter)
+        {
+            if (OnAddInteraction != null)
+                OnAddInteraction(inter);
+        }
+        private void ForwardRemoveInteraction(Interaction inter)
+        {
+            if (OnRemoveInterection != null)
+                OnRemoveInterection(inter);
         }
         void Update()
         {
