@@ -128,11 +128,13 @@ namespace TPC_Controller
                 return;
             }
 
+            TPCStaticActionListner.TPCHuman.OnAddActiveInteraction -= OnAddInteraction;
             TPCStaticActionListner.TPCHuman.OnAddActiveInteraction += OnAddInteraction;
         }
 
         private void OnEnable()
         {
+            InitInteractions();
             GetComponent<TPCController>().AddHandler(this);
         }
 
