@@ -20,14 +20,14 @@ public class TotemsController : MonoBehaviour
 
 	void OnEnable()
 	{
+		// Cleared first, since Add throws on a key left from an earlier enable.
+		totemsDict.Clear();
 		var totems = EntityProfilesDb.GetProfiles<TotemProfile>();
 		foreach (var totem in totems)
 		{
 			if (PlayerDataManager.IsTotemActive(totem))
 			{
 				var sm = CreateStatModifier(totem);
-				// Add throws on a duplicate key. Enabling twice without clearing the dictionary
-				// would fail.
 				totemsDict.Add(totem, sm);
 			}
 			else
