@@ -67,6 +67,10 @@ namespace Game.Tests
 			RunUntil(() => GameManager.Instance != null && GameManager.Instance.UIControl != null, 1000);
 			Assert.Equal(ScreenTypes.empty, UI.CurrentScreen.ScreenType);
 			Assert.False(FirstLoadingManager.UIHolder.activeSelf);
+			// The top bar, hidden on the first screen, lets the taps through.
+			EngineHost.Run(3);
+			CanvasGroup topBar = GameObject.Find("[TopBar]").GetComponent<CanvasGroup>();
+			Assert.Equal((0f, false), (topBar.alpha, topBar.blocksRaycasts));
 			UI.OnSwitchScreen.AddListener(() => shown.Add(UI.CurrentScreen.ScreenType));
 			RunUntil(() => SceneManager.GetActiveScene().name == "Main", 200);
 			RunUntil(() => shown.Count > 0, 10);

@@ -181,6 +181,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAttackEndingInTheAirLeavesTheCharacterFreeToWalkAfterLanding()
+		{
+			Pair(20f);
+			a.Data.RootMotionMode = false;
+			a.Actions.Attacks.SimpleAttack.StartAction();
+			a.Actions.Moving.Jump.StartAction();
+			RunUntil(() => !a.Data.isFootsOnGround, 50);
+			RunUntil(() => a.Data.isFootsOnGround, 300);
+			RunUntil(() => Interaction<AttackInteraction>(a) == null, 300);
+			EngineHost.Run(10);
+			Vector3 from = a.ObjTransform.position;
+			a.Actions.Moving.Move.ForwardAxis = 1f;
+			EngineHost.Run(50);
+			Assert.True(Vector3.Distance(from, a.ObjTransform.position) > 2f);
+		}
+
+		[Fact]
 		public void TakesAWeaponFromTheGroundThroughTheHoldPath()
 		{
 			Pair();
@@ -204,6 +221,8 @@ namespace Game.Tests
 			ledge.transform.position = new Vector3(0f, 0.55f, 3f);
 			a.Actions.Moving.Move.ForwardAxis = 0.5f;
 			RunUntil(() => a.Data.ConnectedToOtherBody != null, 200);
+			// The stand point lies on the ledge's top (1.1), above the wall's hit.
+			Assert.True(Mathf.Abs(a.Data.ConnectedToOtherBody.TransformPoint(a.Data.LocalConnectedPosition).y - 0.3f) < 0.01f);
 			RunUntil(() => a.Data.ConnectedToOtherBody == null, 300);
 			RunUntil(() => a.ObjTransform.position.y > 1f, 50);
 			Assert.True(a.ObjTransform.position.z > 1f);

@@ -301,11 +301,14 @@ namespace Game.Tests
 			Assert.Equal(soft, PlayerDataManager.GetCurrency(Currency.Soft));
 
 			PlayerDataManager.AddItem(EntityProfilesDb.GetProfile(200) as PeldaTia.Framework.Data.Profiles.Items.ItemProfileBase, 1);
-			ListInfoSlotsWidget.ShowReward(new System.Collections.Generic.List<Reward> { new CurrencyReward(50, 100), new PeldaTia.Project.Features.Rewards.Data.ItemReward(200, 1) }, ListInfoTypes.ShowRewardFusion);
+			ListInfoSlotsWidget.ShowReward(new System.Collections.Generic.List<Reward> { new CurrencyReward(50, 100), new PeldaTia.Project.Features.Rewards.Data.ItemReward(200, 1), new PeldaTia.Project.Features.Rewards.Data.ItemReward(204, 3) }, ListInfoTypes.ShowRewardFusion);
 			EngineHost.Run(2);
 			InfoSlotWidget[] slots = ListInfoSlotsWidget.instance.GetComponentsInChildren<InfoSlotWidget>();
-			Assert.Equal(2, slots.Length);
+			Assert.Equal(3, slots.Length);
 			Assert.Equal("100", slots[0].GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.name == "Amount").text);
+			// A totem, not equipment, shows its amount on the layer that holds it.
+			UnityEngine.UI.Text totemAmount = slots[2].GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.name == "Amount");
+			Assert.Equal(("3", 1f), (totemAmount.text, totemAmount.transform.parent.GetComponent<CanvasGroup>().alpha));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

@@ -194,9 +194,14 @@ namespace Game.Tests
 			ExecuteEvents.Execute(mask.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(10, 10) }, ExecuteEvents.pointerClickHandler);
 			EngineHost.Frame();
 			Assert.Equal(tutorial, EntityTutorialActivator.CurrentTutorial);
+			int logged = Firebase.Analytics.FirebaseAnalytics.Logged.Count;
 			ExecuteEvents.Execute(mask.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(300, 300) }, ExecuteEvents.pointerClickHandler);
 			RunUntil(() => TutorialController.IsTutorialCompleted(TutorialTypes.startFight), 10);
 			EngineHost.Run(5);
+			// Only the step that was shown is reported as stopped, not one past the last.
+			List<string> stops = Firebase.Analytics.FirebaseAnalytics.Logged.Skip(logged).Select(e => e.Name).Where(n => n.EndsWith("_Stop")).ToList();
+			Assert.Single(stops);
+			Assert.EndsWith("_Step_0_Stop", stops[0]);
 			Assert.Null(EntityTutorialActivator.CurrentTutorial);
 			Assert.True(shop.enabled);
 			PlayerDataManager.Save();
