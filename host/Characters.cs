@@ -1,4 +1,4 @@
-// The character and equipment prefabs the fragment lacks, built as the game's prefabs would hold them (issue 10).
+// The character and equipment prefabs the fragment lacks, built as the game's prefabs would hold them.
 using PeldaTia.Features.UI;
 using RootMotion.Dynamics;
 using RootMotion.FinalIK;

@@ -1,4 +1,4 @@
-// The battle area's part of the scenes (issue 9): an arena scene for each scene index the arena profiles name (and PvP's scene 4),
+// The battle area's part of the scenes: an arena scene for each scene index the arena profiles name (and PvP's scene 4),
 // holding the battle objects (the combat sounds and the crowd among them); the battle screens of scene 1 (HUD, pause, victory, fail) and the arena screen's Fight button.
 using System.Collections.Generic;
 using System.Linq;
