@@ -57,7 +57,7 @@ namespace TPC_Controller
         {
             TPCActionUserHandlerAbstract handler = null;
 
-            switch ((action as TPCAbstractAction).ActionType)
+            switch (action.ActionType)
             {
                 case TPCActionTypes.move:
                     handler = new TPCActionHandlerMove(action, _data);
@@ -72,7 +72,7 @@ namespace TPC_Controller
             {
                 // Dictionary.Add throws if a handler for this action type is already registered,
                 // so the same type must be removed before it is added again.
-                _actionHandlers.Add(action.ActionType, handler as TPCActionHandlerAbstract);
+                _actionHandlers.Add(action.ActionType, handler);
 
                 // The array is rebuilt from the dictionary so that Update iterates a snapshot and
                 // not the dictionary while it changes.

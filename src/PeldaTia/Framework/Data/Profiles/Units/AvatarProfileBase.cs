@@ -106,9 +106,9 @@ namespace PeldaTia.Framework.Data.Profiles.Units
                     break;
 
                 case BonusCategories.Stat:
-                    var stat = Unit.Stats.Find(x => x.First == (int) reward.EntityId);
+                    var stat = Unit.Stats.Find(x => x.First == reward.EntityId);
                     if (stat != null)
-                        ModifyStatValue(stat.First, (int) reward.Amount);
+                        ModifyStatValue(stat.First, reward.Amount);
                     break;
 
                 case BonusCategories.Bonus:
@@ -116,7 +116,7 @@ namespace PeldaTia.Framework.Data.Profiles.Units
 
                 case BonusCategories.PlayerExp:
 
-                    AddXp((int) reward.Amount);
+                    AddXp(reward.Amount);
                     break;
 
                 default:
