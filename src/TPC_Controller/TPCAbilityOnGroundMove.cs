@@ -77,12 +77,12 @@ namespace TPC_Controller
 		{
 			GenerateActions();
 			Vector3 gravitation = GlobalGravity.GetGravity(_tpcData.TransformTPC.position);
-			Vector3 vector = _tpcData.TargetVelocity;
+			Vector3 velocity = _tpcData.TargetVelocity;
 			// An active attack overrides the velocity with the first attack's MoveSpeed unless
 			// root motion already drives movement.
 			if (_attackInteractions.Count > 0 && !_tpcData.RootMotionMode)
 			{
-				vector = _tpcData.TransformTPC.forward * _attackInteractions[0].MoveSpeed;
+				velocity = _tpcData.TransformTPC.forward * _attackInteractions[0].MoveSpeed;
 			}
 
 			// Move blocks are skipped during a dodge so the dodge motion is not clamped.
@@ -90,13 +90,13 @@ namespace TPC_Controller
 			{
 				foreach (TPCMoveBlock item in _tpcData.HumanInteractiveObject.MoveBlockes)
 				{
-					vector = item.RecalcVelocity(_tpcData.TransformTPC.position, vector, deltaTime);
+					velocity = item.RecalcVelocity(_tpcData.TransformTPC.position, velocity, deltaTime);
 				}
 			}
 
 			// VelocityChange by the difference sets the velocity to the target in one step,
 			// ignoring mass.
-			_tpcData.RigidbodyTPC.AddForce(vector - _tpcData.RigidbodyTPC.velocity, ForceMode.VelocityChange);
+			_tpcData.RigidbodyTPC.AddForce(velocity - _tpcData.RigidbodyTPC.velocity, ForceMode.VelocityChange);
 			AlignToTheSurface(_alignToSurfaceSpeed * deltaTime, gravitation);
 			GlobalGravity.AlignTransformByVector(_tpcData.TransformTPC, gravitation, _animatorDeltaYRotation);
 		}
@@ -125,13 +125,13 @@ namespace TPC_Controller
 			deltaPosition = Vector3.ProjectOnPlane(deltaPosition, -GlobalGravity.GetGravity(_tpcData.TransformTPC.position));
 			var deltaRotation = _tpcData.AnimatorTPC.deltaRotation;
 
-			deltaRotation.ToAngleAxis(out float angle2, out Vector3 axise);
+			deltaRotation.ToAngleAxis(out float animatorTurnAngle, out Vector3 animatorTurnAxis);
 			// Turn rate is TurnAxis * 180 degrees per second, doubled when "TransAnimations" is
 			// false.
-			float num = _tpcData.MoveAxis.TurnAxis * 180f * deltaTime;
+			float inputTurn = _tpcData.MoveAxis.TurnAxis * 180f * deltaTime;
 			if (!_tpcData.AnimatorTPC.GetBool("TransAnimations"))
 			{
-				num *= 2f;
+				inputTurn *= 2f;
 			}
 			if (_listForRootMove.Count > 0 || _tpcData.RootMotionMode)
 			{
@@ -157,32 +157,32 @@ namespace TPC_Controller
 			// The axis sign gives the animator's yaw direction. The larger of the input turn and
 			// the animator turn in that direction wins, e.g. animator 3 degrees left with input 5
 			// degrees left uses the input.
-			if (axise.y < 0f)
+			if (animatorTurnAxis.y < 0f)
 			{
-				if (num > 0f)
+				if (inputTurn > 0f)
 				{
-					_animatorDeltaYRotation = num;
+					_animatorDeltaYRotation = inputTurn;
 				}
-				else if (num < -angle2)
+				else if (inputTurn < -animatorTurnAngle)
 				{
-					_animatorDeltaYRotation = num;
+					_animatorDeltaYRotation = inputTurn;
 				}
 				else
 				{
-					_animatorDeltaYRotation = -angle2;
+					_animatorDeltaYRotation = -animatorTurnAngle;
 				}
 			}
-			else if (num < 0f)
+			else if (inputTurn < 0f)
 			{
-				_animatorDeltaYRotation = num;
+				_animatorDeltaYRotation = inputTurn;
 			}
-			else if (num > angle2)
+			else if (inputTurn > animatorTurnAngle)
 			{
-				_animatorDeltaYRotation = num;
+				_animatorDeltaYRotation = inputTurn;
 			}
 			else
 			{
-				_animatorDeltaYRotation = angle2;
+				_animatorDeltaYRotation = animatorTurnAngle;
 			}
 			// Only a standable character rotates; dead or other ragdoll states get no yaw.
 			if (_tpcData.CurrentRagdollState != DataTPC.RagdollState.standable)
@@ -196,21 +196,21 @@ namespace TPC_Controller
 			RaycastHit hit = new RaycastHit();
 			// Casts from one unit above the body along gravity for up to 2 units, so hit.distance
 			// - 1 is the ground offset from the body position.
-			int num = LayerMask.GetMask("Default");
-			float num2 = 0f;
-			float num3 = 2f;
-			if (Physics.Raycast(_tpcData.TransformTPC.position - gravitation.normalized, gravitation.normalized, out hit, num3, num))
+			int groundMask = LayerMask.GetMask("Default");
+			float groundOffset = 0f;
+			float castDistance = 2f;
+			if (Physics.Raycast(_tpcData.TransformTPC.position - gravitation.normalized, gravitation.normalized, out hit, castDistance, groundMask))
 			{
-				num2 = hit.distance - 1f;
+				groundOffset = hit.distance - 1f;
 			}
 			else
 			{
-				num2 = num3;
+				groundOffset = castDistance;
 			}
 
 			// The snap runs only when the ray hits ground and the feet are grounded. The step
 			// scales with speed, clamped to at least 1.
-			if (_tpcData.isFootsOnGround && num2 != 0f && hit.collider != null)
+			if (_tpcData.isFootsOnGround && groundOffset != 0f && hit.collider != null)
 			{
 				_tpcData.TransformTPC.position = Vector3.MoveTowards(_tpcData.TransformTPC.position, hit.point, alignSpeed * Mathf.Clamp(_tpcData.TargetVelocity.magnitude, 1f, 1000f));
 			}

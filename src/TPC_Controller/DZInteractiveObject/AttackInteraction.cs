@@ -217,11 +217,11 @@ namespace TPC_Controller.DZInteractiveObject {
 		private DamageParameters CreatDamageParams(Human human) {
 			if (human == null)
 				return null;
-			Vector3 vector = (human.ObjTransform.position - MasterObject.ObjTransform.position).normalized;
+			Vector3 direction = (human.ObjTransform.position - MasterObject.ObjTransform.position).normalized;
 			DamageParameters damage = null;
 			// Damage and push both scale with PowerMultiplier; the hit point is the target's spine
 			// bone.
-			damage = new DamageParameters(_attackType , MasterObject, _meleeWeapon, human, _meleeWeapon.AttackPower * _powerMultiplier, vector, human.Data.AnimatorTPC.GetBoneTransform(HumanBodyBones.Spine).position, IsCrit, _meleeWeapon.PushPower * _powerMultiplier);
+			damage = new DamageParameters(_attackType , MasterObject, _meleeWeapon, human, _meleeWeapon.AttackPower * _powerMultiplier, direction, human.Data.AnimatorTPC.GetBoneTransform(HumanBodyBones.Spine).position, IsCrit, _meleeWeapon.PushPower * _powerMultiplier);
 			return damage;
 		}
 

@@ -90,12 +90,12 @@ namespace TPC_Controller.DZInteractiveObject
 				{
 					TPCGlobalEventSystem.OnDamage(this._damag, this.SubmessiveObject);
 				}
-				foreach (Interaction interaction2 in this.SubmessiveObject.ActiveInteractions)
+				foreach (Interaction activeInteraction in this.SubmessiveObject.ActiveInteractions)
 				{
-					if (interaction2 is AttackPreperingInteraction)
+					if (activeInteraction is AttackPreperingInteraction)
 					{
 						// Taking real damage cancels any attack being wound up.
-						interaction2.Break();
+						activeInteraction.Break();
 					}
 				}
 				// Damage above 3 counts as a heavy hit: it holds for 1 second and turns the target
@@ -153,19 +153,19 @@ namespace TPC_Controller.DZInteractiveObject
 			{
 				return;
 			}
-			Vector3 vector = this.SubmessiveObject.ObjTransform.InverseTransformVector(-this._damag.Vector);
-			vector.y = 0f;
-			vector.Normalize();
-			float num = 0f;
-			if (vector.x > 0f)
+			Vector3 hitDirection = this.SubmessiveObject.ObjTransform.InverseTransformVector(-this._damag.Vector);
+			hitDirection.y = 0f;
+			hitDirection.Normalize();
+			float turnAngle = 0f;
+			if (hitDirection.x > 0f)
 			{
-				num = Vector3.Angle(Vector3.forward, vector);
+				turnAngle = Vector3.Angle(Vector3.forward, hitDirection);
 			}
 			else
 			{
-				num = -Vector3.Angle(Vector3.forward, vector);
+				turnAngle = -Vector3.Angle(Vector3.forward, hitDirection);
 			}
-			this.SubmessiveObject.ObjTransform.Rotate(this.SubmessiveObject.ObjTransform.up, num, Space.World);
+			this.SubmessiveObject.ObjTransform.Rotate(this.SubmessiveObject.ObjTransform.up, turnAngle, Space.World);
 		}
 
 		public override void Update(float deltaTime)

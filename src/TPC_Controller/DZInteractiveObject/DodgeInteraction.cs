@@ -52,10 +52,10 @@ namespace TPC_Controller.DZInteractiveObject
 			this._exitTime = Time.fixedTime + DodgeInteraction._duration;
 			// Probes 1.5 units ahead at chest height; any hit on another root cancels the dodge
 			// before the trigger fires, marked by a chance of -1.
-			RaycastHit[] array = Physics.RaycastAll(this.MasterObject.ObjTransform.position + Vector3.up, this.MasterObject.ObjTransform.TransformDirection(this._direction), 1.5f, 65535);
-			for (int i = 0; i < array.Length; i++)
+			RaycastHit[] hits = Physics.RaycastAll(this.MasterObject.ObjTransform.position + Vector3.up, this.MasterObject.ObjTransform.TransformDirection(this._direction), 1.5f, 65535);
+			for (int i = 0; i < hits.Length; i++)
 			{
-				RaycastHit raycastHit = array[i];
+				RaycastHit raycastHit = hits[i];
 				if (!(raycastHit.transform.root == this.MasterObject.ObjTransform.root))
 				{
 					this._chanceToDodge = -1f;

@@ -58,12 +58,12 @@ namespace TPC_Controller.DZInteractiveObject
 					}
 				}
 			}
-			Vector3 vector = (this.SubmessiveObject as TakebleObject).ObjTransform.position;
-			vector = Vector3.ProjectOnPlane(vector, this._masterData.TransformTPC.up);
-			Vector3 vector2 = vector - this._masterData.TransformTPC.position;
+			Vector3 targetPosition = (this.SubmessiveObject as TakebleObject).ObjTransform.position;
+			targetPosition = Vector3.ProjectOnPlane(targetPosition, this._masterData.TransformTPC.up);
+			Vector3 toTarget = targetPosition - this._masterData.TransformTPC.position;
 			// The last argument grows with the horizontal distance: 4 units away gives 2 + 4/2 =
 			// 4.
-			this._masterData.autoMoveTarget = new AutoMoveTarget((this.SubmessiveObject as TakebleObject).ObjTransform, 0.8f, 0.2f, 1f, 2f + vector2.magnitude / 2f);
+			this._masterData.autoMoveTarget = new AutoMoveTarget((this.SubmessiveObject as TakebleObject).ObjTransform, 0.8f, 0.2f, 1f, 2f + toTarget.magnitude / 2f);
 			this._masterData.autoMoveTarget.OnComplite += this.AutoMoveCompeted;
 		}
 
