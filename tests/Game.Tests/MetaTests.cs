@@ -119,7 +119,7 @@ namespace Game.Tests
 			Assert.Equal(ScreenTypes.news, UI.CurrentScreen.ScreenType);
 			int[] shown = On(ScreenTypes.news, "NewsList/Container").GetComponentsInChildren<NewsElement>().Select(n => n.Profile.Id).ToArray();
 			Assert.Contains(3030, shown);
-			Assert.Contains(3034, shown);
+			Assert.Contains(Host.Scenes.RateUsNewsId, shown);
 			Assert.DoesNotContain(3031, shown);
 			Assert.DoesNotContain(3032, shown);
 			Assert.DoesNotContain(3033, shown);
@@ -134,7 +134,7 @@ namespace Game.Tests
 			EngineHost.Frame();
 			shown = On(ScreenTypes.news, "NewsList/Container").GetComponentsInChildren<NewsElement>().Select(n => n.Profile.Id).ToArray();
 			Assert.DoesNotContain(3030, shown);
-			Assert.Contains(3034, shown);
+			Assert.Contains(Host.Scenes.RateUsNewsId, shown);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -129,7 +129,7 @@ namespace Game.Tests
 		public void AFinishedRepeatingMarathonRestartsOnlyAfterItsDaysOffset()
 		{
 			StartGame();
-			MarathonProfile marathon = Profile<MarathonProfile>(303);
+			MarathonProfile marathon = Profile<MarathonProfile>(Host.Scenes.MarathonId);
 			PlayFabLogin.ServerDateTime = new DateTime(2026, 3, 10, 9, 0, 0);
 			var status = PlayerDataManager.GetMarathonStatus(marathon);
 			status.Second = marathon.Model.Rewards.Count;
