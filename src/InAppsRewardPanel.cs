@@ -44,7 +44,7 @@ public class InAppsRewardPanel : MonoBehaviour
                 if (profile is EquipmentProfileBase)
                 {
                     var p = profile as EquipmentProfileBase;
-                    var itemSlot = PlayerDataManager.GetPlayerAvatar().GetInventorySlot((ItemProfileBase) p);
+                    var itemSlot = PlayerDataManager.GetPlayerAvatar().GetInventorySlot(p);
 
                     // Equipment the player now holds more than once is queued for the fusion
                     // animation.

@@ -532,7 +532,7 @@ namespace AdapterRPGtoTPC
             // Half of the final damage becomes rage. The target gains it only when controlled by
             // the player, while the source gains it whenever its handlers allow.
             if (allHumanAdapters[targetRPGGO].abilityHandlersController.CanRageAccumulation() 
-                && (targetRPGGO as HumanCharacter).ControlledByPlayer)
+                && targetRPGGO.ControlledByPlayer)
                 targetRPGGO.CurrentRage += damag.ValueDamag * 0.5f;
             
             if (allHumanAdapters[sourceRPGGO].abilityHandlersController.CanRageAccumulation())

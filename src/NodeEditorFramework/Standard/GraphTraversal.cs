@@ -9,7 +9,7 @@ namespace NodeEditorFramework.Standard
         public GraphTraversal(GraphCanvasType canvas) :
             base(canvas)
         {
-            this.Canvas = (GraphCanvasType)canvas;
+            this.Canvas = canvas;
         }
         public override void TraverseAll()
         {

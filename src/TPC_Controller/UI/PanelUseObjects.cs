@@ -94,7 +94,7 @@ namespace TPC_Controller.UI
                 }
                 else
                 {
-                    Transform newUseObject = Instantiate(_btnPrefub, transform) as Transform;
+                    Transform newUseObject = Instantiate(_btnPrefub, transform);
                     _interOnBtns.Add(att, newUseObject.GetComponent<UseObjectButton>());
                     newUseObject.GetComponent<UseObjectButton>().InteractionOnClick = att;
 
@@ -183,7 +183,7 @@ namespace TPC_Controller.UI
                 // per frame here.
                 while (buttonIndex >= _spawnedBtns.Count)
                 {
-                    Transform newUseObject = Instantiate(_btnPrefub, transform) as Transform;
+                    Transform newUseObject = Instantiate(_btnPrefub, transform);
                     _spawnedBtns.Add(newUseObject.GetComponent<UseObjectButton>());
                 }
 

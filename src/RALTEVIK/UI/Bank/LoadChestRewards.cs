@@ -53,7 +53,7 @@ namespace RALTEVIK.UI.Bank
                     if (profile is EquipmentProfileBase)
                     {
                         var p = profile as EquipmentProfileBase;
-                        var itemSlot = PlayerDataManager.GetPlayerAvatar().GetInventorySlot((ItemProfileBase)p);
+                        var itemSlot = PlayerDataManager.GetPlayerAvatar().GetInventorySlot(p);
                         
                         // Inventory count above 1 means a duplicate, so the element gets the
                         // fusion animation.

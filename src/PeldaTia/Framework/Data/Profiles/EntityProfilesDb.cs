@@ -59,7 +59,7 @@ namespace PeldaTia.Framework.Data.Profiles
         public static T CreateNewProfile<T>() where T : EntityProfileBase
         {
             // The id comes from GetNextId, so it is one past the highest id already used.
-            var result = ScriptableObject.CreateInstance<T>() as T;
+            var result = ScriptableObject.CreateInstance<T>();
             result.InitProfile(Instance.GetNextId());
 
             Instance.Add(result);
