@@ -104,21 +104,21 @@ namespace Host
 
 			GameObject topBar = Ui("[TopBar]", root);
 			topBar.AddComponent<CanvasGroup>();
-			UITopBar bar2 = topBar.AddComponent<UITopBar>();
+			UITopBar uiTopBar = topBar.AddComponent<UITopBar>();
 			GameObject back = Ui("BackButton", topBar);
 			back.AddComponent<Button>().onClick.AddListener(controller.ToPreviousScreen);
 			GameObject menuButton = Ui("MainMenuButton", topBar);
-			menuButton.AddComponent<Button>().onClick.AddListener(bar2.MainMenuTrigger);
+			menuButton.AddComponent<Button>().onClick.AddListener(uiTopBar.MainMenuTrigger);
 			GameObject menuPanel = Ui("MainMenuPanel", topBar);
 			menuPanel.SetActive(false);
 			Ui("Settings", menuPanel).AddComponent<Button>().onClick.AddListener(() => controller.SwitchScreen(ScreenTypes.settings));
 			Ui("PrivacyPolicy", menuPanel).AddComponent<Button>().onClick.AddListener(() => controller.SwitchScreen(ScreenTypes.privacyPolicy));
-			Set(bar2, "_mainBar", Ui("MainBar", topBar));
-			Set(bar2, "_backButton", back);
-			Set(bar2, "_mainMenuButton", menuButton);
-			Set(bar2, "_mainMenuPanel", menuPanel);
-			Set(bar2, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.pvpLoader, ScreenTypes.news });
-			Set(bar2, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.arena, ScreenTypes.pvpLoader, ScreenTypes.news });
+			Set(uiTopBar, "_mainBar", Ui("MainBar", topBar));
+			Set(uiTopBar, "_backButton", back);
+			Set(uiTopBar, "_mainMenuButton", menuButton);
+			Set(uiTopBar, "_mainMenuPanel", menuPanel);
+			Set(uiTopBar, "_targeScreenTypeses", new[] { ScreenTypes.province, ScreenTypes.map, ScreenTypes.arena, ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.pvpLoader, ScreenTypes.news });
+			Set(uiTopBar, "_backButtonScreenTypes", new[] { ScreenTypes.profile, ScreenTypes.settings, ScreenTypes.bankScreen, ScreenTypes.libraryScreen, ScreenTypes.statUpgrades, ScreenTypes.leaderBoard, ScreenTypes.privacyPolicy, ScreenTypes.arena, ScreenTypes.pvpLoader, ScreenTypes.news });
 
 			GameObject loader = Ui("[LoaderScreen]", root);
 			loader.AddComponent<CanvasGroup>().alpha = 0;

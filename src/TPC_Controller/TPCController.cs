@@ -10,12 +10,12 @@ namespace TPC_Controller
     public class TPCController : MonoBehaviour
     {
         private TPCAbstractAbility _currentState;
-        private List<ITPCActionsHandler> _ai = new List<ITPCActionsHandler>();
+        private List<ITPCActionsHandler> _handlers = new List<ITPCActionsHandler>();
         private List<TPCAbstractAction> _avalibleActions = new List<TPCAbstractAction>();
 
         public void AddHandler(ITPCActionsHandler handler)
         {
-            _ai.Add(handler);
+            _handlers.Add(handler);
             foreach (var action in _avalibleActions)
             {
                 handler.AddTPCAction(action);
@@ -23,7 +23,7 @@ namespace TPC_Controller
         }
         public void RemoveHandler(ITPCActionsHandler handler)
         {
-            _ai.Remove(handler);
+            _handlers.Remove(handler);
         }
         public void Init()
         {
@@ -49,7 +49,7 @@ namespace TPC_Controller
 
         void AddTPCAction(TPCAbstractAction action)
         {
-            foreach (var handler in _ai)
+            foreach (var handler in _handlers)
             {
                 handler.AddTPCAction(action);
             }
@@ -59,7 +59,7 @@ namespace TPC_Controller
         }
         void RemoveTPCAction(TPCAbstractAction action)
         {
-            foreach (var handler in _ai)
+            foreach (var handler in _handlers)
             {
                 handler.RemoveTPCAction(action);
             }
