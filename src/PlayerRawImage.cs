@@ -66,11 +66,7 @@ public class PlayerRawImage : MonoBehaviour
         _targetAlpha = 0;
         // The copy is made at the same size and format as the live texture, because
         // Graphics.CopyTexture needs them to match. A new texture is allocated on every call.
-        if (_copyTexture != null)
-        {
-            _copyTexture.Release();
-            Destroy(_copyTexture);
-        }
+        ReleaseCopyTexture();
         _copyTexture = new RenderTexture(_mainTexture.width, _mainTexture.height, _mainTexture.depth, _mainTexture.format);
         Graphics.CopyTexture(_mainTexture, _copyTexture);
         _rawImage.texture = _copyTexture;
@@ -78,11 +74,7 @@ public class PlayerRawImage : MonoBehaviour
 
     private void BeforeHide()
     {
-        if (_copyTexture != null)
-        {
-            _copyTexture.Release();
-            Destroy(_copyTexture);
-        }
+        ReleaseCopyTexture();
         _copyTexture = new RenderTexture(_mainTexture.width, _mainTexture.height, _mainTexture.depth, _mainTexture.format);
         Graphics.CopyTexture(_mainTexture, _copyTexture);
         _rawImage.texture = _copyTexture;
@@ -92,5 +84,15 @@ public class PlayerRawImage : MonoBehaviour
     private void AfterShow()
     {
         _rawImage.texture = _mainTexture;
+    }
+
+    // The frozen copy from the previous call is freed before a new one is made.
+    private void ReleaseCopyTexture()
+    {
+        if (_copyTexture != null)
+        {
+            _copyTexture.Release();
+            Destroy(_copyTexture);
+        }
     }
 }
