@@ -76,8 +76,7 @@ public class PvPLoaderController : MonoBehaviour {
     AdvertisingManager.Instance.ShowRewardedVideo(() => 
     { 
       Reset();
-      // Saves the time of the ad reroll. Later calls only hide the ad button, so this value is not
-      // read here.
+      // Saves the time of the ad reroll; this value is not read here.
       PlayerDataManager.LastOpponentAdsRerollServerTime = PlayFabLogin.ServerDateTime;
       PlayerDataManager.Save();
 
@@ -143,7 +142,7 @@ public class PvPLoaderController : MonoBehaviour {
       return;
     }
 
-    rerollForAdsButton.gameObject.SetActive(false);
+    rerollForAdsButton.gameObject.SetActive(true);
     rerollForGoldButton.gameObject.SetActive(true);
 
   }

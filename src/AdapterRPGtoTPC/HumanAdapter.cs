@@ -36,8 +36,9 @@ namespace AdapterRPGtoTPC
 
         /// <summary>
         /// Maps each HumanCharacter to its adapter so DamagRecalc can reach the ability handlers of
-        /// both the target and the source. Start adds the entry and OnDestroy removes it, so a
-        /// second adapter for the same character makes Add throw.
+        /// both the target and the source. Start adds the entry, a replacing character takes it
+        /// over and OnDestroy removes it, so a second adapter for the same character makes Add
+        /// throw.
         /// </summary>
         static Dictionary<HumanCharacter, HumanAdapter> allHumanAdapters = new Dictionary<HumanCharacter, HumanAdapter>();
 
@@ -46,9 +47,9 @@ namespace AdapterRPGtoTPC
         {
             get { return _humanRPGObject; }
             // Replacing an existing character undoes everything tied to the old one first:
-            // interaction handlers, ability handlers, held objects and the transform registration.
-            // After that the new character is set up again in the same order as a first
-            // assignment. Setting null on an adapter that has no character does nothing.
+            // interaction handlers, ability handlers, held objects and the transform and adapter
+            // registrations. After that the new character is set up again in the same order as a
+            // first assignment. Setting null on an adapter that has no character does nothing.
             set
             {
                 if (_humanRPGObject != null)
@@ -61,6 +62,7 @@ namespace AdapterRPGtoTPC
                     RemoveAllClosed(value);
 
                     RPGGOTransformsManager.Remove(transform);
+                    bool registered = allHumanAdapters.Remove(_humanRPGObject);
 
                     // The field has to change only after the old subscriptions are removed, or the
                     // -= calls would target the new character.
@@ -69,6 +71,9 @@ namespace AdapterRPGtoTPC
                     SubscribeCurrentHumRPG();
 
                     RPGGOTransformsManager.Add(transform, _humanRPGObject);
+                    // Start registers a first character; a replacement takes over its entry.
+                    if (registered)
+                        allHumanAdapters.Add(_humanRPGObject, this);
 
                     if (OnHumanCreated != null)
                         OnHumanCreated(_humanRPGObject);
@@ -623,7 +628,10 @@ namespace AdapterRPGtoTPC
                 UnSubscribeCurrentHumIntr();
 
             if (_humanRPGObject != null)
+            {
                 UnSubscribeCurrentHumRPG();
+                _humanRPGObject.StatsController.Release();
+            }
         }
     }
 }

@@ -18,7 +18,8 @@ namespace AdapterRPGtoTPC
         void Start()
         {
             // The transform can be looked up in RPGGOTransformsManager from Start until the object
-            // is destroyed.
+            // is destroyed. A weapon placed in the scene has no profile, only its type.
+            _weaponRPGObject = new Weapon(_weaponType, null, 1);
             RPGGOTransformsManager.Add(transform, _weaponRPGObject);
         }
 

@@ -39,10 +39,10 @@ namespace TPC_Controller {
             // ConnectedToOtherBody must be set before Start, or this throws. The
             // detect-from-falling ability sets it together with the animation type.
             _tpcData.TransformTPC.position= _tpcData.ConnectedToOtherBody.TransformPoint(_tpcData.LocalConnectedPosition);
+            _tpcData.TransformTPC.LookAt(_tpcData.TransformTPC.position+_tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedForward), _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedUp));
             // The end point lies 2 units against gravity and 1 unit forward of the hang point. For
             // example, with gravity down, a hang point at (0,0,0) and forward +z gives (0,2,1).
             _uppingEndPosition = _tpcData.ConnectedToOtherBody.TransformPoint(_tpcData.LocalConnectedPosition) - GlobalGravity.GetGravity(_tpcData.TransformTPC.position).normalized * 2    + _tpcData.TransformTPC.forward;
-            _tpcData.TransformTPC.LookAt(_tpcData.TransformTPC.position+_tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedForward), _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedUp));
             _tpcData.RigidbodyTPC.velocity = Vector3.zero;
             _currentTimer = Mathf.Infinity;
             StartUpOnCorner();

@@ -30,10 +30,10 @@ namespace TPC_Controller {
 
         protected override void Start () {
             _tpcData.TransformTPC.position = _tpcData.ConnectedToOtherBody.TransformPoint(_tpcData.LocalConnectedPosition);
+            _tpcData.TransformTPC.LookAt(_tpcData.TransformTPC.position + _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedForward), _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedUp));
             // The end point lies 1 unit up and 0.7 forward of the ledge point. For example,
             // (0,0,0) with gravity down and forward +z gives (0,1,0.7).
             _uppingEndPosition = _tpcData.ConnectedToOtherBody.TransformPoint(_tpcData.LocalConnectedPosition) - GlobalGravity.GetGravity(_tpcData.TransformTPC.position).normalized * 1 + _tpcData.TransformTPC.forward * .7f;
-            _tpcData.TransformTPC.LookAt(_tpcData.TransformTPC.position + _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedForward), _tpcData.ConnectedToOtherBody.TransformVector(_tpcData.LocalConnectedUp));
             _tpcData.RigidbodyTPC.velocity = Vector3.zero;
 
             _currentTimer = Mathf.Infinity;

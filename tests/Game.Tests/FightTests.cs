@@ -5,6 +5,7 @@ using PeldaTia;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Units;
 using PrilaVo.Framework.Systems;
+using RALTEVIK.UI.fighting;
 using RootMotion.FinalIK;
 using TPC_Controller;
 using TPC_Controller.AI;
@@ -228,6 +229,26 @@ namespace Game.Tests
 			Assert.True(a.ObjTransform.position.z > 1f);
 		}
 
+		// Turned 50° off the ledge's face, the character walks into a low ledge, or stands under a high one and hangs from it;
+		// either climb goes straight over the edge, not the way the character came.
+		[Theory]
+		[InlineData(1.1f, 0.5f)]
+		[InlineData(2.3f, 0f)]
+		public void ClimbsStraightOverALedgeReachedAtAnAngle(float height, float walk)
+		{
+			Pair(20f);
+			a.ObjTransform.rotation = Quaternion.Euler(0f, 50f, 0f);
+			GameObject ledge = new GameObject("Ledge");
+			ledge.AddComponent<BoxCollider>().size = new Vector3(8f, height, 4f);
+			ledge.transform.position = new Vector3(0f, height / 2f, 2.5f);
+			a.Actions.Moving.Move.ForwardAxis = walk;
+			RunUntil(() => a.Data.ConnectedToOtherBody != null, 200);
+			float x = a.Data.ConnectedToOtherBody.TransformPoint(a.Data.LocalConnectedPosition).x;
+			RunUntil(() => a.Data.ConnectedToOtherBody == null, 400);
+			Assert.True(Mathf.Abs(a.ObjTransform.position.x - x) < 0.05f);
+			Assert.True(a.ObjTransform.position.y > 0.9f);
+		}
+
 		[Fact]
 		public void TheAIMovesToAPointAndTakesAnObject()
 		{
@@ -374,6 +395,56 @@ namespace Game.Tests
 			Assert.True(Control("Ability").GetComponent<Button>().interactable);
 			ExecuteEvents.Execute(Control("Ability"), new PointerEventData(null), ExecuteEvents.pointerClickHandler);
 			Assert.Equal(ActiveAbilityType.lotOfCrits, used);
+		}
+
+		[Fact]
+		public void TheBlockButtonBlocksAHostileWindUp()
+		{
+			PlayerAndMob(2f);
+			GG2BlockBtn button = new GameObject("Block", typeof(Button)).AddComponent<GG2BlockBtn>();
+			AttackAIv2Job job = null;
+			RunUntil(() => (job = mob.ObjTransform.GetComponent<AIController>().ActiveJob as AttackAIv2Job) != null && job.CurrentState is PreperingAttackState, 1500);
+			button.OnBlock();
+			Assert.NotNull(Interaction<BlockInteraction>(player));
+		}
+
+		[Fact]
+		public void AMobGivenANewCharacterTakesTheNextHitAsIt()
+		{
+			PlayerAndMob(30f);
+			HumanCharacter other = (HumanCharacter)RPGObjectByDataBaseGenerator.Generate(130);
+			other.FractionMask = 1;
+			mob.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject = other;
+			EngineHost.Run(5);
+			float health = other.CurrentHealth;
+			mob.ObjTransform.position = new Vector3(0f, 0f, 1.6f);
+			UserController.Inst.LookTarget = mob.ObjTransform;
+			player.Actions.Attacks.SimpleAttack.StartAction();
+			RunUntil(() => other.CurrentHealth < health, 200);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void AGoneCharactersStatsNoLongerFollowItsProfile()
+		{
+			PlayerAndMob(30f, 0);
+			UnitProfileBase avatar = pc.UnitProfile;
+			int strength = avatar.Unit.Stats.Find(s => ((PrilaVo.Framework.Profiles.Stats.StatProfileBase)EntityProfilesDb.GetProfile(s.First)).Stat.StatModelProperty.First == StatTypes.Strength).First;
+			float before = pc.Strength;
+			Object.Destroy(player.ObjTransform.root.gameObject);
+			EngineHost.Run(1);
+			avatar.ModifyStatValue(strength, 5f);
+			Assert.Equal(before, pc.Strength);
+			avatar.ModifyStatValue(strength, -5f);
+		}
+
+		[Fact]
+		public void AWeaponPlacedInTheSceneIsKnownAsAWeapon()
+		{
+			GameObject sword = new GameObject("Sword");
+			sword.AddComponent<WeaponAdapter>();
+			EngineHost.Run(1);
+			Assert.IsType<Weapon>(RPGGOTransformsManager.GetRPGGO(sword.transform));
 		}
 
 		[Fact]

@@ -229,7 +229,7 @@ namespace Game.Tests
 			Assert.NotNull(loader.Find("Enemy/Preview").GetComponent<RawImage>().texture);
 			Assert.NotNull(loader.Find("Player/Preview").GetComponent<RawImage>().texture);
 			Assert.Equal(rival, ShopTests.Saved().LastRandomPvpOpponentId);
-			Assert.False(loader.Find("RerollForAds").gameObject.activeSelf);
+			Assert.True(loader.Find("RerollForAds").gameObject.activeSelf);
 			int hard = PlayerDataManager.GetCurrency(Currency.Hard), searches = Me.Events.Count(e => e.Name == "CloudScript.GetRandomPvPPlayer");
 			EngineHost.Run(110);
 			loader.Find("RerollForGold").GetComponent<Button>().onClick.Invoke();

@@ -37,6 +37,14 @@ namespace RALTEVIK.UI.fighting
             images = GetComponentsInChildren<Image>();
             inst = this;
             _button = GetComponent<Button>();                       
+            PreperingAttackState.OnStartPreperingAttack += OnStartPreperingAttack;
+            PreperingAttackState.OnStopPreperingAttack += OnStopPreperingAttack;
+        }
+
+        void OnDisable()
+        {
+            PreperingAttackState.OnStartPreperingAttack -= OnStartPreperingAttack;
+            PreperingAttackState.OnStopPreperingAttack -= OnStopPreperingAttack;
         }
 
         private bool isBtnPressed = false;

@@ -41,6 +41,16 @@ namespace PeldaTia.Project.Features.Stats.Data
                 unitProfileBase.OnChangeStat -= UnitProfileBaseOnChangeStat;
         }
 
+        /// <summary>
+        /// The profile's event holds the collection, so the finalizer can't run while it is
+        /// subscribed; the owner releases it when its character goes.
+        /// </summary>
+        public void Release()
+        {
+            if (unitProfileBase)
+                unitProfileBase.OnChangeStat -= UnitProfileBaseOnChangeStat;
+        }
+
         #endregion
 
         #region Properties
