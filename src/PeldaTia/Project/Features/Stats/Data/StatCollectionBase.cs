@@ -37,8 +37,7 @@ namespace PeldaTia.Project.Features.Stats.Data
 
         ~StatCollectionBase()
         {
-            if (unitProfileBase)
-                unitProfileBase.OnChangeStat -= UnitProfileBaseOnChangeStat;
+            Release();
         }
 
         /// <summary>
