@@ -415,6 +415,9 @@ namespace Game.Tests
 			Vector3Reference offset = new Vector3Reference(Host.Scenes.Variable<Vector3Variable, Vector3>(Vector3.up));
 			offset.ApplyChanges(Vector3.right);
 			Assert.Equal(new Vector3(1, 1, 0), offset.Value);
+			StringReference text = new StringReference(Host.Scenes.Variable<StringVariable, string>("ab"));
+			Assert.Equal("abc", text.ApplyChanges("c"));
+			Assert.Equal("abc", text.Value);
 			AssertNoCoreExceptions();
 		}
 

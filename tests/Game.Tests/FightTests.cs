@@ -211,6 +211,9 @@ namespace Game.Tests
 			Assert.Equal("LeftHand", shield.parent.name);
 			Assert.False(shield.GetComponent<Collider>().enabled);
 			Assert.Equal(TakingTypes.inRightHand, HoldInteraction.GetCurrentTakingType(swordA));
+			// b walks up to the shield a now holds and finds it taken: its take ends there.
+			new TakeInteraction(b.Data, TakingTypes.inLeftHand, b, item).Start();
+			RunUntil(() => Interaction<TakeInteraction>(b) == null, 300);
 		}
 
 		[Fact]

@@ -3,10 +3,12 @@ using System.Linq;
 using com.ootii.Messages;
 using PeldaTia;
 using PeldaTia.Core;
+using BattleGenerator;
 using DZ_RPG_Engine;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using PeldaTia.Framework.Data.Profiles.Units;
+using PeldaTia.Framework.Data.Profiles.WorldMap;
 using PeldaTia.Framework.Tests;
 using PrilaVo.Framework.Data.Profiles.Marathons;
 using PrilaVo.Framework.Systems;
@@ -135,6 +137,16 @@ namespace Game.Tests
 			shown = On(ScreenTypes.news, "NewsList/Container").GetComponentsInChildren<NewsElement>().Select(n => n.Profile.Id).ToArray();
 			Assert.DoesNotContain(3030, shown);
 			Assert.Contains(Host.Scenes.RateUsNewsId, shown);
+			// Once the news system and its rate-us activator are gone, a battle that meets the activator's terms still ends and is saved.
+			PlayerDataManager.PlayerData.PvpVictories = 3;
+			var avatar = PlayerDataManager.GetPlayerAvatar();
+			avatar.AddXp(avatar.GetXpRequired());
+			avatar.AddXp(avatar.GetXpRequired());
+			Object.Destroy(NewsSystem.Instance.gameObject);
+			EngineHost.Frame();
+			StaticBattleGenerator.CurrentArena = EntityProfilesDb.GetProfile(110) as ArenaProfileBase;
+			PlayerDataManager.EndBattle(new BattleResult(StaticBattleGenerator.CurrentArena, null, ArenaType.Content, 0, BattleResultType.Escape));
+			Assert.Equal(1, ShopTests.Saved().PveEscapes);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -79,6 +79,7 @@ namespace TPC_Controller.DZInteractiveObject
 			{
 				return;
 			}
+			this.Break();
 		}
 	}
 }

@@ -8,5 +8,12 @@ namespace PeldaTia.Framework.Data.Variables
     [CreateAssetMenu(menuName = "PeldaTia / Data / Variables / String variable", fileName = "New string", order = 3)]
     public class StringVariable : VariableBlueprint<string>
     {
+        /// <summary>
+        /// Appends to the runtime value, which Value reads.
+        /// </summary>
+        public override string ApplyChanges(string value)
+        {
+            return RuntimeValue += value;
+        }
     }
 }

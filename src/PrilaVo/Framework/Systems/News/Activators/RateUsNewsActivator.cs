@@ -18,6 +18,12 @@ namespace PrilaVo.Framework.Systems.News.Activators
             PlayerDataManager.OnEndBattle += PlayerDataManagerOnEndBattle;
             PlayerDataManager.OnLevelChanged += PlayerDataManagerOnLevelChanged;
         }
+
+        private void OnDestroy()
+        {
+            PlayerDataManager.OnEndBattle -= PlayerDataManagerOnEndBattle;
+            PlayerDataManager.OnLevelChanged -= PlayerDataManagerOnLevelChanged;
+        }
         
         private void Start()
         {
